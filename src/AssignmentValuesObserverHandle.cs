@@ -1,0 +1,49 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using Cnc.Planes.Observable;
+using ManagedUI.Interop;
+using NativeInterop;
+
+public sealed partial class AssignmentValuesObserverHandle : IDisposable
+{
+	/// <summary>
+	/// Block whose first field holds an adi pointer. op_MemberSelection dereferences it.
+	/// </summary>
+	private unsafe NativeInterop.OpaqueBlock82* pPtr;
+
+	[SpecialName]
+	public unsafe adi* op_MemberSelection()
+	{
+		adi* result = *(adi**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Releases the native block. op_MemberSelection must not be called after this.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.psb(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose(bool disposing)
+	{
+		if (disposing)
+		{
+			OnDispose();
+			return;
+		}
+		OnFinalize();
+	}
+
+	public void Dispose()
+	{
+		Dispose(disposing: true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

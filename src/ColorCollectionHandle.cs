@@ -1,0 +1,60 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using ManagedUI.Interop;
+using ZalvoBex.ViewModels.Color;
+using NativeInterop;
+
+public sealed partial class ColorCollectionHandle : System.IDisposable
+{
+  private unsafe OpaqueBlock69* pPtr;
+
+  public unsafe NativeColorCollection* GetReference()
+  {
+    // The first word of the block is the collection pointer; no reference is added.
+    NativeColorCollection* collectionPtr = (NativeColorCollection*) *(long*) this.pPtr;
+    System.GC.KeepAlive((object) this);
+    return collectionPtr;
+  }
+
+  /// <summary>
+  /// Same read as GetReference, for pointer-member style access.
+  /// </summary>
+  [SpecialName]
+  public unsafe NativeColorCollection* op_MemberSelection()
+  {
+    NativeColorCollection* collectionPtr = (NativeColorCollection*) *(long*) this.pPtr;
+    System.GC.KeepAlive((object) this);
+    return collectionPtr;
+  }
+
+  public unsafe void reset()
+  {
+    // Releases the observed collection; later reads return whatever the reset leaves in the block.
+    Module1.nam((void*) this.pPtr);
+    System.GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.ula();
+    }
+    else
+    {
+      this.ukz();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    System.GC.SuppressFinalize((object) this);
+    System.GC.KeepAlive((object) this);
+  }
+}

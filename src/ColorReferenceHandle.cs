@@ -1,0 +1,60 @@
+using ManagedUI.Interop;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+public sealed partial class ColorReferenceHandle : IDisposable
+{
+  private unsafe OpaqueBlock162* pPtr;
+
+  public unsafe IColorReference* GetReference()
+  {
+    // pPtr points at a block whose first word is the raw reference, so this reads that word
+    // without adding a reference of its own.
+    IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
+    // Stops the handle from being finalized while the raw pointer is still being read.
+    GC.KeepAlive((object) this);
+    return colorReferencePtr;
+  }
+
+  [SpecialName]
+  public unsafe IColorReference* op_MemberSelection()
+  {
+    IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return colorReferencePtr;
+  }
+
+  public unsafe void reset()
+  {
+    // Releases the referenced object while leaving the handle itself allocated.
+    Module1.nap((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing releases through one native path and finalizing through another, so cleanup does not
+  /// depend on managed state during finalization.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.ukn();
+    }
+    else
+    {
+      this.ukm();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

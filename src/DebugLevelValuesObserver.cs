@@ -1,0 +1,46 @@
+public sealed partial class DebugLevelValuesObserver : System.IDisposable
+{
+    private unsafe NativeInterop.OpaqueBlock80* pPtr;
+    
+    [System.Runtime.CompilerServices.SpecialName()]
+    public unsafe ManagedUI.Interop.DebugLevelValueNode* op_MemberSelection()
+    {
+        // The first word of the native block holds the node pointer; it is read each time, so the
+        // result reflects the latest reset.
+        ManagedUI.Interop.DebugLevelValueNode* result = *((ManagedUI.Interop.DebugLevelValueNode**)(this.pPtr));
+        System.GC.KeepAlive(this);
+        return result;
+    }
+    
+    /// <summary>
+    /// Releases the node held in the native block; after this the pointer returned by
+    /// op_MemberSelection is not to be used.
+    /// </summary>
+    public unsafe void reset()
+    {
+        global::Module1.ptf(this.pPtr);
+        System.GC.KeepAlive(this);
+    }
+    
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        // Disposing and finalizing take different release paths, since only the disposing path may
+        // touch other managed objects.
+        if ((A_0 != false))
+        {
+            this.voa();
+        }
+        else
+        {
+            this.vnz();
+        }
+    }
+    
+    public void Dispose()
+    {
+        this.Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}

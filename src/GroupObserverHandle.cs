@@ -1,0 +1,55 @@
+using ManagedUI.Interop;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class GroupObserverHandle : IDisposable
+{
+	private unsafe OpaqueBlock59* pPtr;
+
+	/// <summary>
+	/// GetValue and op_MemberSelection return the same stored pointer.
+	/// </summary>
+	public unsafe qm* GetValue()
+	{
+		qm* result = *(qm**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe qm* op_MemberSelection()
+	{
+		qm* result = *(qm**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Clears the observer; GetValue reads null afterwards, which the collections use to drop
+	/// events.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nzl(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uvs();
+			return;
+		}
+		uvr();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,38 @@
+using Cnc.Levels.Observable;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class GroupReferenceHandle : IDisposable
+{
+	private unsafe qi* pPtr;
+
+	/// <summary>
+	/// Reads the group pointer from the owned block; it is invalid after Dispose.
+	/// </summary>
+	public unsafe IGroupReference* op_MemberSelection()
+	{
+		IGroupReference* result = *(IGroupReference**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uvm();
+			return;
+		}
+		uvl();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

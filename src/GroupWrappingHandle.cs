@@ -1,0 +1,67 @@
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class GroupWrappingHandle : IDisposable
+{
+	private unsafe OpaqueBlock122* pPtr;
+
+	/// <summary>
+	/// Allocates a 16-byte block and builds the wrapper in it. If the build throws, the block is
+	/// freed so nothing leaks. A null allocation leaves pPtr null.
+	/// </summary>
+	public unsafe GroupWrappingHandle(qk* t)
+	{
+		OpaqueBlock122* block = (OpaqueBlock122*)Module1.@new(16ul);
+		bool constructed = false;
+		OpaqueBlock122* created;
+		try
+		{
+			created = (block != null) ? Module1.obu(block, t) : null;
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+			{
+				Module1.delete((void*)block, 16ul);
+			}
+		}
+		pPtr = created;
+	}
+
+	public unsafe qk* GetValue()
+	{
+		qk* result = *(qk**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Releases the held value while the block itself stays allocated until Dispose.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nzj(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uvq();
+			return;
+		}
+		uvp();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

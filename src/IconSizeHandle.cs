@@ -1,0 +1,56 @@
+using Cnc.Common.Observable;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+public sealed partial class IconSizeHandle : IDisposable
+{
+  private unsafe NativeIconSizeBuffer* pPtr;
+
+  public unsafe ITreeItem.IEditableIconSize* GetReference()
+  {
+    // The buffer's first word is the icon size pointer; no reference is added.
+    ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return editableIconSizePtr;
+  }
+
+  /// <summary>
+  /// Same read as GetReference, for pointer-member style access.
+  /// </summary>
+  [SpecialName]
+  public unsafe ITreeItem.IEditableIconSize* op_MemberSelection()
+  {
+    ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return editableIconSizePtr;
+  }
+
+  public unsafe void reset()
+  {
+    // Releases the icon size object; the handle stays allocated.
+    Module1.nij((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+      this.uoc();
+    else
+      this.uob();
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+public sealed partial class IconSizeObserverHandle : IDisposable
+{
+  private unsafe OpaqueBlock85* pPtr;
+
+  public unsafe void reset()
+  {
+    // Detaches the icon size observer; the handle stays allocated until Dispose.
+    Module1.nhm((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+      this.uoe();
+    else
+      this.uod();
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

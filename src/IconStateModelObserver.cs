@@ -1,0 +1,34 @@
+public sealed partial class IconStateModelObserver : System.IDisposable
+{
+    private unsafe NativeInterop.OpaqueBlock94* pPtr;
+    
+    /// <summary>
+    /// Releases the native observer so it no longer gets model callbacks.
+    /// </summary>
+    public unsafe void reset()
+    {
+        global::Module1.ptk(this.pPtr);
+        System.GC.KeepAlive(this);
+    }
+    
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        // Only explicit disposal takes the full release path; the finalizer uses the other one.
+        if ((A_0 != false))
+        {
+            this.vol();
+        }
+        else
+        {
+            this.vok();
+        }
+    }
+    
+    public void Dispose()
+    {
+        this.Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}

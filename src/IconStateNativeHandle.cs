@@ -1,0 +1,52 @@
+public sealed partial class IconStateNativeHandle : System.IDisposable
+{
+    private unsafe NativeInterop.OpaqueBlock05* pPtr;
+    
+    public unsafe Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* GetModel()
+    {
+        // The first word of the native block is the model pointer; it remains valid until reset or
+        // Dispose.
+        Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* result = *((Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState**)(this.pPtr));
+        System.GC.KeepAlive(this);
+        return result;
+    }
+    
+    [System.Runtime.CompilerServices.SpecialName()]
+    public unsafe Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* op_MemberSelection()
+    {
+        Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* result = *((Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState**)(this.pPtr));
+        System.GC.KeepAlive(this);
+        return result;
+    }
+    
+    /// <summary>
+    /// Releases the native model; pointers already returned by GetModel must not be used
+    /// afterwards.
+    /// </summary>
+    public unsafe void reset()
+    {
+        global::Module1.ptv(this.pPtr);
+        System.GC.KeepAlive(this);
+    }
+    
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        // Disposing and finalizing take separate native release paths.
+        if ((A_0 != false))
+        {
+            this.voj();
+        }
+        else
+        {
+            this.voi();
+        }
+    }
+    
+    public void Dispose()
+    {
+        this.Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}

@@ -1,0 +1,43 @@
+public sealed partial class IconStateValuesObserver : System.IDisposable
+{
+    private unsafe NativeInterop.OpaqueBlock81* pPtr;
+    
+    [System.Runtime.CompilerServices.SpecialName()]
+    public unsafe ManagedUI.Interop.IconStateValueNode* op_MemberSelection()
+    {
+        // Reads the node pointer stored in the first word of the native block.
+        ManagedUI.Interop.IconStateValueNode* result = *((ManagedUI.Interop.IconStateValueNode**)(this.pPtr));
+        System.GC.KeepAlive(this);
+        return result;
+    }
+    
+    /// <summary>
+    /// Releases the node; pointers already obtained must not be used afterwards.
+    /// </summary>
+    public unsafe void reset()
+    {
+        global::Module1.ptp(this.pPtr);
+        System.GC.KeepAlive(this);
+    }
+    
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        // The disposing and finalizing paths release differently.
+        if ((A_0 != false))
+        {
+            this.vor();
+        }
+        else
+        {
+            this.voq();
+        }
+    }
+    
+    public void Dispose()
+    {
+        this.Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}

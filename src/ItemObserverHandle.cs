@@ -1,0 +1,49 @@
+using Cnc.Planes.Observable;
+using ManagedUI.Interop;
+using NativeInterop;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+
+public sealed partial class ItemObserverHandle : IDisposable
+{
+	/// <summary>
+	/// Block whose first field holds an ado pointer.
+	/// </summary>
+	private unsafe NativeInterop.OpaqueBlock83* pPtr;
+
+	[SpecialName]
+	public unsafe ado* op_MemberSelection()
+	{
+		ado* result = *(ado**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Releases the native block. op_MemberSelection must not be called after this.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.psl(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose(bool disposing)
+	{
+		if (disposing)
+		{
+			OnDispose();
+			return;
+		}
+		OnFinalize();
+	}
+
+	public void Dispose()
+	{
+		Dispose(disposing: true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,56 @@
+using ManagedUI.Interop;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class LevelObserverHandle : IDisposable
+{
+	private unsafe OpaqueBlock60* pPtr;
+
+	/// <summary>
+	/// GetValue and op_MemberSelection return the same stored pointer.
+	/// </summary>
+	public unsafe qs* GetValue()
+	{
+		qs* result = *(qs**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe qs* op_MemberSelection()
+	{
+		qs* result = *(qs**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Clears the observer; GetValue then reads null and change events are dropped.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nzy(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uwc();
+		}
+		else
+		{
+			uwb();
+		}
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,30 @@
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class LevelReferenceHandle : IDisposable
+{
+	private unsafe qo* pPtr;
+
+	/// <summary>
+	/// disposing true and false take separate release paths.
+	/// </summary>
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uvw();
+			return;
+		}
+		uvv();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

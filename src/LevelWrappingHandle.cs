@@ -1,0 +1,69 @@
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class LevelWrappingHandle : IDisposable
+{
+	private unsafe OpaqueBlock123* pPtr;
+
+	/// <summary>
+	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
+	/// allocation leaves pPtr null.
+	/// </summary>
+	public unsafe LevelWrappingHandle(qq* t)
+	{
+		OpaqueBlock123* block = (OpaqueBlock123*)Module1.@new(16ul);
+		bool constructed = false;
+		OpaqueBlock123* created;
+		try
+		{
+			created = (block != null) ? Module1.obt(block, t) : null;
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+			{
+				Module1.delete((void*)block, 16ul);
+			}
+		}
+		pPtr = created;
+	}
+
+	public unsafe qq* GetValue()
+	{
+		qq* result = *(qq**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Releases the held value; the holder itself lives until Dispose.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nzw(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uwa();
+		}
+		else
+		{
+			uvz();
+		}
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,85 @@
+namespace ManagedUI.Interop
+{
+    public class DebugLevelEditor : DebugLevelEditorBase
+    {
+        
+        [System.ComponentModel.Browsable(false)]
+        [System.ComponentModel.DisplayName("AssignValueCommand")]
+        public System.Windows.Input.ICommand AssignValueCommand
+        {
+            get
+            {
+                return this.m_AssignValueCommand;
+            }
+        }
+        
+        private void DestroyAssignValueCommandProperty()
+        {
+            // Set before the notice so listeners know this is teardown, not a user edit.
+            this.m_InPropertyDestroyer = true;
+            System.Windows.Input.ICommand oldValue = this.m_AssignValueCommand;
+            this.m_AssignValueCommand = null;
+            // Bindings drop the command before it is disposed.
+            this.RaisePropertyChanged("AssignValueCommand");
+            // The following will destroy the property value if the object type implements IDisposable
+            System.IDisposable val = (oldValue) as System.IDisposable;
+            if ((val != null))
+            {
+                val.Dispose();
+            }
+            System.GC.KeepAlive(this);
+        }
+        
+        private System.Windows.Input.ICommand m_AssignValueCommand;
+        
+        private bool m_IsDisposed;
+        
+        public override ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel Value
+        {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// The command argument is the name of a debug level; Enum.Parse is case-sensitive and
+        /// throws on an unknown or empty name, so only exact member names are accepted.
+        /// </summary>
+        private void OnAssignValueCommand(string value)
+        {
+            this.Value = ((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)(System.Enum.Parse(((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)(ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel.None)).GetType(), value)));
+            System.GC.KeepAlive(this);
+        }
+        
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        {
+            if ((A_0 != false))
+            {
+                // The flag is set before the base dispose runs, and the base dispose still runs in
+                // the finally even if setting the flag fails.
+                try
+                {
+                    if ((this.m_IsDisposed == false))
+                    {
+                        this.m_IsDisposed = true;
+                    }
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+
+}

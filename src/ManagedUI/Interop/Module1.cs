@@ -1,0 +1,288 @@
+using ManagedUI.Interop;
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+public sealed partial class NativeModelHandle : IDisposable {
+    private unsafe OpaqueBlock15* pPtr;
+    public unsafe IChainReference* GetChainReference() {
+        IChainReference* t;
+        // The first pointer-sized field of the native block holds the chain reference. A null pPtr
+        // faults here.
+        t = *(IChainReference**)pPtr;
+        // Keeps this wrapper reachable until the native read has finished, so its finalizer cannot
+        // release pPtr while the pointer is still being used.
+        System.GC.KeepAlive(this);
+        return t;
+    }
+    [SpecialName]
+    public unsafe IChainReference* op_MemberSelection() {
+        IChainReference* t;
+        t = *(IChainReference**)pPtr;
+        System.GC.KeepAlive(this);
+        return t;
+    }
+    public unsafe void reset() {
+        Module1.ResetNativeModel(pPtr);
+        System.GC.KeepAlive(this);
+    }
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        // True means an explicit Dispose call and releases through DisposeNative. False is the
+        // finalizer path, which uses FinalizeNative.
+        if (A_0) {
+            DisposeNative();
+        } else {
+            FinalizeNative();
+        }
+    }
+    public void Dispose() {
+        Dispose(true);
+        // The native block is already released by this point, so the finalizer is no longer
+        // needed.
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}
+public sealed partial class ModelObserverHandle5 : IDisposable {
+    private unsafe OpaqueBlock102* pPtr;
+    public unsafe void reset() {
+        Module1.ResetModelObserver(pPtr);
+        System.GC.KeepAlive(this);
+    }
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        if (A_0) {
+            DisposeNative();
+        } else {
+            FinalizeNative();
+        }
+    }
+    public void Dispose() {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}
+namespace ManagedUI.Interop {
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public partial class ViewModelBase2 : IViewModelBase, IDisposable {
+        public static string IsInvalidPropertyName;
+        public static string ErrorSeverity;
+        public static string WarningSeverity;
+        public static string InformationSeverity;
+        private PropertyChangedEventHandler m_PropertyChanged;
+        private EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> m_ErrorsChanged;
+        protected readonly NativeModelHandle m_spNativeModel;
+        protected unsafe IObservableModelProxy* m_pModelProxy;
+        protected bool m_InPropertyDestroyer;
+        private readonly ModelObserverHandle5 m_spModelObserver;
+        private bool m_IsDisposed;
+        private System.Action m_PropertyDestroyer;
+        private void FinalizeViewModel() {
+        }
+        public virtual event PropertyChangedEventHandler PropertyChanged {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add {
+                // Synchronized locks on this instance, so concurrent subscribers cannot lose each
+                // other's Combine result.
+                m_PropertyChanged = (PropertyChangedEventHandler)System.Delegate.Combine(m_PropertyChanged, value);
+                System.GC.KeepAlive(this);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove {
+                m_PropertyChanged = (PropertyChangedEventHandler)System.Delegate.Remove(m_PropertyChanged, value);
+                System.GC.KeepAlive(this);
+            }
+        }
+        [SpecialName]
+        protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1) {
+            // Copying the handler to a local means a concurrent unsubscribe cannot null it between
+            // the check and the call.
+            PropertyChangedEventHandler handler = m_PropertyChanged;
+            if (handler != null) {
+                handler.Invoke(value0, value1);
+            }
+        }
+        public virtual void RaisePropertyChanged(string propertyName) {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        public virtual event System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> ErrorsChanged {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add {
+                m_ErrorsChanged = (EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)System.Delegate.Combine(m_ErrorsChanged, value);
+                System.GC.KeepAlive(this);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove {
+                m_ErrorsChanged = (EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)System.Delegate.Remove(m_ErrorsChanged, value);
+                System.GC.KeepAlive(this);
+            }
+        }
+        [SpecialName]
+        protected virtual void raise_ErrorsChanged(object value0, System.ComponentModel.DataErrorsChangedEventArgs value1) {
+            System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> handler = m_ErrorsChanged;
+            if (handler != null) {
+                handler.Invoke(value0, value1);
+            }
+        }
+        public void RaiseErrorsChanged(string propertyName) {
+            raise_ErrorsChanged(this, new System.ComponentModel.DataErrorsChangedEventArgs(propertyName));
+        }
+        [Browsable(false)]
+        public unsafe IChainReference* RawNativeModel {
+            get {
+                IChainReference* t;
+                t = m_spNativeModel.GetChainReference();
+                System.GC.KeepAlive(this);
+                return t;
+            }
+        }
+        /// <summary>
+        /// Lets this method's handlers see corrupted-state exceptions such as access violations
+        /// raised by native code.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+            if (A_0) {
+                try {
+                    // Runs first, while the observer and native model are still alive.
+                    DestroyViewModel();
+                } finally {
+                    // The observer is released before the native model it watches, and each nested
+                    // finally makes every release run even if an earlier step throws.
+                    try {
+                        m_spModelObserver.Dispose();
+                    } finally {
+                        m_spNativeModel.Dispose();
+                    }
+                }
+            }
+        }
+        public void Dispose() {
+            Dispose(true);
+            System.GC.SuppressFinalize(this);
+            System.GC.KeepAlive(this);
+        }
+    }
+}
+namespace ZalvoBex.ViewModels.Chaining {
+    public partial class ChainReferenceViewModel : ManagedUI.Interop.ViewModelBase2 {
+        private bool m_IsDisposed;
+        private void ReleaseChainReference() {
+            if (!m_IsDisposed) {
+                m_IsDisposed = true;
+            }
+        }
+        private void FinalizeChainReference() {
+        }
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+            if (A_0) {
+                try {
+                    if (!m_IsDisposed) {
+                        m_IsDisposed = true;
+                    }
+                } finally {
+                    // Runs in finally so the base always releases the observer and model, even if
+                    // marking this instance throws.
+                    base.Dispose(true);
+                }
+            } else {
+                try {
+                } finally {
+                    // The base only releases resources when passed true, so nothing native is
+                    // released on this path.
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}
+public sealed partial class ChainWrappingHandle : IDisposable {
+    private unsafe OpaqueBlock118* pPtr;
+    public unsafe ChainWrappingHandle(NativeChainBuffer* t) {
+        OpaqueBlock118* p;
+        OpaqueBlock118* s;
+        // Allocates raw storage of 16 bytes, then constructs the wrapper in place inside it.
+        p = (OpaqueBlock118*)Module1.@new(16ul);
+        try {
+            if (p != null) {
+                s = Module1.ConstructChainWrapper(p, t);
+            } else {
+                // When allocation returns null, pPtr stays null and later pointer reads will
+                // fault.
+                s = null;
+            }
+            pPtr = s;
+        } catch {
+            // Construction threw, so the raw storage is freed here with the same size, and the
+            // exception is passed on.
+            Module1.delete(p, 16ul);
+            throw;
+        }
+    }
+    public unsafe NativeChainBuffer* GetChainPointer() {
+        NativeChainBuffer* t;
+        // The chain buffer pointer is stored in the block's first field.
+        t = *(NativeChainBuffer**)pPtr;
+        System.GC.KeepAlive(this);
+        return t;
+    }
+    public unsafe void reset() {
+        Module1.ResetChainWrapper(pPtr);
+        System.GC.KeepAlive(this);
+    }
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        if (A_0) {
+            DisposeNative();
+        } else {
+            FinalizeNative();
+        }
+    }
+    public void Dispose() {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}
+public sealed partial class ChainObserverHandle : IDisposable {
+    private unsafe OpaqueBlock68* pPtr;
+    /// <summary>
+    /// Reads the pointer held in the first field of the observer block.
+    /// </summary>
+    public unsafe ManagedUI.Interop.ElementPointerB* GetModelProxy() {
+        ManagedUI.Interop.ElementPointerB* t;
+        t = *(ManagedUI.Interop.ElementPointerB**)pPtr;
+        System.GC.KeepAlive(this);
+        return t;
+    }
+    [SpecialName]
+    public unsafe ManagedUI.Interop.ElementPointerB* op_MemberSelection() {
+        ManagedUI.Interop.ElementPointerB* t;
+        t = *(ManagedUI.Interop.ElementPointerB**)pPtr;
+        System.GC.KeepAlive(this);
+        return t;
+    }
+    public unsafe void reset() {
+        Module1.ResetChainObserver(pPtr);
+        System.GC.KeepAlive(this);
+    }
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+        if (A_0) {
+            DisposeNative();
+        } else {
+            FinalizeNative();
+        }
+    }
+    public void Dispose() {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+        System.GC.KeepAlive(this);
+    }
+}

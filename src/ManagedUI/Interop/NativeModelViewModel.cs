@@ -1,0 +1,140 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.ExceptionServices;
+using Cnc.Planes.Observable;
+using Cnc.Planes.Observable.IPlaneTreeItem;
+
+namespace ManagedUI.Interop
+{
+    /// <summary>
+    /// View Model.
+    /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public partial class NativeModelViewModel : IViewModelBase, IDisposable
+    {
+        #region Error Strings
+        public static string IsInvalidPropertyName;
+        public static string ErrorSeverity;
+        public static string WarningSeverity;
+        public static string InformationSeverity;
+        #endregion        
+        #region Events
+        public virtual event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        {
+            // Copying the delegate first avoids a race in which the last handler unsubscribes
+            // between the null check and the call.
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(value0, value1);
+            }
+        }
+
+
+        public virtual void RaisePropertyChanged(string propertyName)
+        {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        public virtual event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
+
+        protected virtual void raise_ErrorsChanged(Object value0, DataErrorsChangedEventArgs value1)
+        {
+            var handler = ErrorsChanged;
+            if (handler != null)
+            {
+                handler(value0, value1);
+            }
+        }
+        /// <summary>
+        /// Not virtual, unlike RaisePropertyChanged, so subclasses change only the raising step.
+        /// </summary>
+        public void RaiseErrorsChanged(string propertyName)
+        {
+            raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
+        }
+        #endregion
+        #region Properties
+        public virtual bool HasErrors { get; }
+        public bool IsInvalid { get; }
+        
+        [Browsable(false)]
+        public unsafe IEditableCoordinateDisplay* RawNativeModel
+        {
+            get { return m_spNativeModel.GetNativeDisplay(); }
+        }
+
+        protected readonly NativeCoordinateDisplayPtr m_spNativeModel;
+        protected unsafe IObservableModelProxy* m_pModelProxy;
+        protected bool m_InPropertyDestroyer = false;
+        #endregion
+        #region Interface
+        #region Create/Destroy
+        private void Create()
+        {
+        }
+        #endregion
+        #region Members
+        readonly private NativeValuesHandle m_spModelObserver;
+        private bool m_IsDisposed;
+        #endregion
+
+        private Action m_PropertyDestroyer = null;
+
+        /// <summary>
+        /// A destroyer is added only once; the invocation list is searched so the same delegate is
+        /// never called twice at teardown.
+        /// </summary>
+        protected void RegisterPropertyDestroyer(Action destroyer)
+        {
+            // With no destroyer yet, the list is empty, so the null check must come before
+            // GetInvocationList.
+            if (m_PropertyDestroyer == null || Array.LastIndexOf(m_PropertyDestroyer.GetInvocationList(), destroyer) == -1)
+            {
+                m_PropertyDestroyer += destroyer;
+            }
+        }
+        #endregion
+        #region Dispose
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposing)
+        {
+            // Native handles are released only on explicit disposal; the finalizer path does
+            // nothing here.
+            if (disposing)
+            {
+                try
+                {
+                    // Derived teardown runs before the observer and model handles are released, so
+                    // observers stop before the model goes away.
+                    Destroy();
+                }
+                finally
+                {
+                    try
+                    {
+                        ((IDisposable)m_spModelObserver).Dispose();
+                    }
+                    finally
+                    {
+                        try
+                        {
+                            ((IDisposable)m_spNativeModel).Dispose();
+                        }
+                        finally
+                        {
+                        }
+                    }
+                }
+            }
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            // Suppresses finalization once the native resources have been released.
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,39 @@
+using Cnc.Planes.Observable;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+
+public sealed partial class ModelObserverHandle : IDisposable
+{
+	/// <summary>
+	/// Native observer block. It is released only through reset.
+	/// </summary>
+	private unsafe NativeInterop.OpaqueBlock95* pPtr;
+
+	/// <summary>
+	/// Detaches the native side of the observer. The caller calls this during teardown.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.prw(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose(bool disposing)
+	{
+		if (disposing)
+		{
+			OnDispose();
+			return;
+		}
+		OnFinalize();
+	}
+
+	public void Dispose()
+	{
+		Dispose(disposing: true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

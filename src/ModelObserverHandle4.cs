@@ -1,0 +1,44 @@
+using ManagedUI.Interop;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using ZalvoBex.ViewModels.Color;
+using NativeInterop;
+using System.Windows;
+
+public sealed partial class ModelObserverHandle4 : IDisposable
+{
+  private unsafe OpaqueBlock103* pPtr;
+
+  public unsafe void reset()
+  {
+    // Detaches the model observer; the handle stays allocated until Dispose is called.
+    Module1.naa((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// The disposing flag selects the native release path; the finalizer path avoids other managed
+  /// objects.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.ukp();
+    }
+    else
+    {
+      this.uko();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

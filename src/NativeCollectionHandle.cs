@@ -1,0 +1,43 @@
+using System;
+using System.Runtime.ExceptionServices;
+using ManagedUI.Interop;
+using NativeInterop;
+
+/// <summary>
+/// Owning handle of a native collection observer.
+/// </summary>
+public sealed partial class NativeCollectionHandle : IDisposable
+{
+    private unsafe OpaqueBlock79* pPtr;
+
+    public unsafe NativeCollectionItem* op_MemberSelection()
+    {
+        // Reads the first pointer-sized field of the native block as the collection item.
+        return *(NativeCollectionItem**)pPtr;
+    }
+
+    public unsafe void reset()
+    {
+        NativeMethods.ResetCollection(pPtr);
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            // The finalizer path frees only native memory.
+            ReleaseAll();
+        }
+        else
+        {
+            ReleaseNative();
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}

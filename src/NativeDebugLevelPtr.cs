@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.ExceptionServices;
+using Cnc.Planes.Observable.IPlaneTreeItem;
+using NativeInterop;
+
+/// <summary>
+/// Owning handle of a native editable debug level.
+/// </summary>
+public sealed partial class NativeDebugLevelPtr : IDisposable
+{
+    private unsafe OpaqueBlock04* pPtr;
+
+    public unsafe IEditableDebugLevel* GetNativeDebugLevel()
+    {
+        // Returns the pointer stored at the start of the native block; it equals
+        // op_MemberSelection.
+        return *(IEditableDebugLevel**)pPtr;
+    }
+
+    public unsafe IEditableDebugLevel* op_MemberSelection()
+    {
+        return *(IEditableDebugLevel**)pPtr;
+    }
+
+    public unsafe void reset()
+    {
+        NativeMethods.ResetDebugLevel(pPtr);
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            // Managed parts are released only on explicit disposal; the finalizer frees native
+            // memory alone.
+            ReleaseAll();
+        }
+        else
+        {
+            ReleaseNative();
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,39 @@
+using Cnc.Planes.Observable;
+using ManagedUI.Interop;
+using System;
+
+public sealed partial class NativeHandle : IDisposable
+{
+    private unsafe NativeInterop.OpaqueBlock08* pPtr;
+
+    public unsafe Cnc.Planes.Observable.IPlaneTreeItem* op_MemberSelection()
+    {
+        // Reads the first eight bytes behind pPtr as the address of the tree item.
+        Cnc.Planes.Observable.IPlaneTreeItem* p = (Cnc.Planes.Observable.IPlaneTreeItem*)*(long*)pPtr;
+        // Keeps this wrapper alive until the read is done, so its finalizer cannot free the block
+        // mid-read.
+        GC.KeepAlive(this);
+
+        return p;
+    }
+
+    protected void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            DestroyManaged();
+        }
+        else
+        {
+            FinalizeNative();
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        // After an explicit dispose the finalizer must not release the native side again.
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+}

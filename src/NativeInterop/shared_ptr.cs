@@ -1,0 +1,92 @@
+using NativeInterop;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace NativeInterop
+{
+	/// <summary>
+	/// Opaque 64-byte native object; only its size and layout cross into managed code.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 64)]
+	[UnsafeValueType]
+	[NativeCppClass]
+	public struct NativeBlock2
+	{
+		private long m_Storage;
+
+		/// <summary>
+		/// Runs the native destructor on the block in place; it does not free the memory.
+		/// </summary>
+		public static unsafe void DestroyNativeBlock(NativeBlock2* block)
+		{
+			Module1.nrw((ox*)block);
+		}
+	}
+}
+
+public sealed partial class NativeStructHandle : IDisposable
+{
+	private unsafe OpaqueBlock121* pPtr;
+
+	/// <summary>
+	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
+	/// allocation leaves pPtr null.
+	/// </summary>
+	public unsafe NativeStructHandle(NativeBlock2* t)
+	{
+		OpaqueBlock121* block = (OpaqueBlock121*)Module1.@new(16ul);
+		bool constructed = false;
+		OpaqueBlock121* created;
+		try
+		{
+			created = (block != null) ? Module1.ntj(block, t) : null;
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+			{
+				Module1.delete((void*)block, 16ul);
+			}
+		}
+		pPtr = created;
+	}
+
+	public unsafe NativeBlock2* GetValue()
+	{
+		NativeBlock2* result = *(NativeBlock2**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Releases the held block; GetValue is not meaningful after this.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nse(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			utg();
+		}
+		else
+		{
+			utf();
+		}
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,56 @@
+using ManagedUI.Interop;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class NativeObserverHandle : IDisposable
+{
+	private unsafe OpaqueBlock72* pPtr;
+
+	/// <summary>
+	/// The pointer read here is tested against null to decide whether change events are raised.
+	/// </summary>
+	public unsafe ou* GetValue()
+	{
+		ou* result = *(ou**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe ou* op_MemberSelection()
+	{
+		ou* result = *(ou**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// Clears the observer; GetValue then reads null and change events are dropped.
+	/// </summary>
+	public unsafe void reset()
+	{
+		Module1.nsg(pPtr);
+		GC.KeepAlive(this);
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uti();
+		}
+		else
+		{
+			uth();
+		}
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class NativePlaneSelectionHandle : IDisposable
+{
+  /// <summary>
+  /// Owning pointer to a native plane selection.
+  /// </summary>
+  private unsafe NativeInterop.OpaqueBlock41* pPtr;
+
+  public unsafe IPlaneSelection* GetPlaneSelection()
+  {
+    // The interface pointer is the first pointer-sized word of the block.
+    IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
+    // Keeps the handle reachable until the pointer has been read.
+    GC.KeepAlive((object) this);
+    return P;
+  }
+
+  [SpecialName]
+  public unsafe IPlaneSelection* op_MemberSelection()
+  {
+    IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return P;
+  }
+
+  public unsafe void reset()
+  {
+    // Native reset of the selection.
+    NativeModule.ResetPlaneSelection(this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+      this.DestroyPointer();
+    else
+      this.FinalizePointer();
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    // Prevents a second release from the finalizer.
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

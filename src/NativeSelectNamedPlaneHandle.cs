@@ -1,0 +1,55 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
+{
+  /// <summary>
+  /// Owning pointer to the native plane picker model.
+  /// </summary>
+  private unsafe NativeInterop.OpaqueBlock09* pPtr;
+
+  public unsafe Cnc.Planes.Observable.ISelectNamedPlane* GetNativeSelection()
+  {
+    // Reads the interface pointer stored in the first word of the block.
+    Cnc.Planes.Observable.ISelectNamedPlane* P = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
+    // Keeps the handle alive through the read, so finalization cannot free the block early.
+    GC.KeepAlive((object) this);
+    return P;
+  }
+
+  [SpecialName]
+  public unsafe Cnc.Planes.Observable.ISelectNamedPlane* op_MemberSelection()
+  {
+    Cnc.Planes.Observable.ISelectNamedPlane* P = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return P;
+  }
+
+  /// <summary>
+  /// Native reset of the picker model.
+  /// </summary>
+  public unsafe void reset()
+  {
+    global::NativeModule.ResetSelectNamedPlane(this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+      this.DestroyPointer();
+    else
+      this.FinalizePointer();
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    // Prevents the finalizer from freeing the pointer again.
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

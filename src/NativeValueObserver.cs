@@ -1,0 +1,67 @@
+using System;
+using System.Runtime.ExceptionServices;
+#pragma warning disable 1591
+
+public sealed partial class NativeValueObserver : IDisposable
+{
+    #region ------------- Fields -------------
+
+    private unsafe NativeInterop.OpaqueBlock76* pPtr;
+
+    #endregion
+
+    #region ------------ Methods -------------
+
+    /// <summary>
+    /// Dereferences the handle's block to get the stored observer pointer; the handle must not have
+    /// been reset or disposed.
+    /// </summary>
+    public unsafe ManagedUI.Interop.ValueObserverNative* op_MemberSelection()
+    {
+        ManagedUI.Interop.ValueObserverNative* result = *(ManagedUI.Interop.ValueObserverNative**)this.pPtr;
+        GC.KeepAlive(this);
+        return result;
+    }
+
+    public unsafe void reset()
+    {
+        // The KeepAlive call after the native reset stops the finalizer from running while the
+        // block is still in use.
+        Module1.ResetValueObserver(this.pPtr);
+        GC.KeepAlive(this);
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose(bool disposing)
+    {
+        // Dispose(true) runs OnDisposing, and the finalizer path runs OnFinalizing.
+        if (disposing)
+        {
+            this.OnDisposing();
+        }
+        else
+        {
+            this.OnFinalizing();
+        }
+    }
+
+    #region ---- Overrides ----
+
+    #region ---- IDisposable ----
+
+    /// <summary>
+    /// [InheritDoc]
+    /// </summary>
+    public void Dispose()
+    {
+        this.Dispose(true);
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion
+}

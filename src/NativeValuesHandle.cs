@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.ExceptionServices;
+using NativeInterop;
+
+/// <summary>
+/// Owning handle of a native values observer.
+/// </summary>
+public sealed partial class NativeValuesHandle : IDisposable
+{
+    private unsafe OpaqueBlock92* pPtr;
+
+    public unsafe void reset()
+    {
+        NativeMethods.ResetValues(pPtr);
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            // Managed and native parts are freed together only when Dispose is called explicitly.
+            ReleaseAll();
+        }
+        else
+        {
+            ReleaseNative();
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using ZalvoBex.ViewModels.Color;
+using NativeInterop;
+
+public sealed partial class NativeWrappingHandle : IDisposable
+{
+  private unsafe OpaqueBlock119* pPtr;
+
+  public unsafe NativeWrappingHandle(NativeColorBuffer* buffer)
+  {
+    // Allocates 16 bytes of native storage; if construction throws, the finally below frees it, so
+    // nothing leaks.
+    OpaqueBlock119* block = (OpaqueBlock119*) Module1.@new(16UL);
+    bool constructed = false;
+    OpaqueBlock119* wrapping;
+    try
+    {
+      // A failed allocation yields a null wrapping instead of a call on a null block.
+      if (block != null)
+        wrapping = Module1.nbt(block, buffer);
+      else
+        wrapping = (OpaqueBlock119*) null;
+      constructed = true;
+    }
+    finally
+    {
+      if (!constructed)
+        Module1.delete((void*) block, 16UL);
+    }
+    // pPtr is assigned only after construction has succeeded.
+    this.pPtr = wrapping;
+  }
+
+  public unsafe NativeColorBuffer* GetReference()
+  {
+    // The first word of the block holds the buffer pointer.
+    NativeColorBuffer* bufferPtr = (NativeColorBuffer*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return bufferPtr;
+  }
+
+  public unsafe void reset()
+  {
+    Module1.nak((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.uky();
+    }
+    else
+    {
+      this.ukx();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

@@ -1,0 +1,78 @@
+using System;
+ 
+public sealed partial class PlanesGroupHandle : global::System.IDisposable
+{
+    public unsafe global::Cnc.Planes.Observable.ISelectPlanesGroup* GetPlanesGroup()
+    {
+        global::Cnc.Planes.Observable.ISelectPlanesGroup* RetVal__ = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
+        global::System.GC.KeepAlive(this);
+        return RetVal__;
+    }
+ 
+    [global::System.Runtime.CompilerServices.SpecialName]
+    public unsafe global::Cnc.Planes.Observable.ISelectPlanesGroup* op_MemberSelection()
+    {
+        global::Cnc.Planes.Observable.ISelectPlanesGroup* RetVal__ = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
+        global::System.GC.KeepAlive(this);
+        return RetVal__;
+    }
+ 
+    public unsafe void reset()
+    {
+        global::NativeModule.ResetPlanesGroup(pPtr);
+        global::System.GC.KeepAlive(this);
+    }
+ 
+    [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            ReleaseOnDispose();
+        }
+        else
+        {
+            ReleaseOnFinalize();
+        }
+    }
+ 
+    unsafe global::NativeInterop.OpaqueBlock10* pPtr;
+ 
+    public void Dispose()
+    {
+        Dispose(true);
+        global::System.GC.SuppressFinalize(this);
+        global::System.GC.KeepAlive(this);
+    }
+}
+ 
+public sealed partial class ModelObserverHandle2 : global::System.IDisposable
+{
+    public unsafe void reset()
+    {
+        global::NativeModule.ResetModelObserver(pPtr);
+        global::System.GC.KeepAlive(this);
+    }
+ 
+    [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            ReleaseOnDispose();
+        }
+        else
+        {
+            ReleaseOnFinalize();
+        }
+    }
+ 
+    unsafe global::NativeInterop.OpaqueBlock98* pPtr;
+ 
+    public void Dispose()
+    {
+        Dispose(true);
+        global::System.GC.SuppressFinalize(this);
+        global::System.GC.KeepAlive(this);
+    }
+}

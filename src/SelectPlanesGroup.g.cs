@@ -1,0 +1,78 @@
+using System;
+ 
+public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposable
+{
+    public unsafe global::IMiscellaneousInteger* GetMiscellaneousInteger()
+    {
+        global::IMiscellaneousInteger* RetVal__ = *(global::IMiscellaneousInteger**)pPtr;
+        global::System.GC.KeepAlive(this);
+        return RetVal__;
+    }
+ 
+    [global::System.Runtime.CompilerServices.SpecialName]
+    public unsafe global::IMiscellaneousInteger* op_MemberSelection()
+    {
+        global::IMiscellaneousInteger* RetVal__ = *(global::IMiscellaneousInteger**)pPtr;
+        global::System.GC.KeepAlive(this);
+        return RetVal__;
+    }
+ 
+    public unsafe void reset()
+    {
+        global::NativeModule.ResetMiscellaneousInteger(pPtr);
+        global::System.GC.KeepAlive(this);
+    }
+ 
+    [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            ReleaseOnDispose();
+        }
+        else
+        {
+            ReleaseOnFinalize();
+        }
+    }
+ 
+    unsafe global::NativeInterop.OpaqueBlock26* pPtr;
+ 
+    public void Dispose()
+    {
+        Dispose(true);
+        global::System.GC.SuppressFinalize(this);
+        global::System.GC.KeepAlive(this);
+    }
+}
+ 
+public sealed partial class MiscellaneousObserverHandle : global::System.IDisposable
+{
+    public unsafe void reset()
+    {
+        global::NativeModule.ResetMiscellaneousObserver(pPtr);
+        global::System.GC.KeepAlive(this);
+    }
+ 
+    [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            ReleaseOnDispose();
+        }
+        else
+        {
+            ReleaseOnFinalize();
+        }
+    }
+ 
+    unsafe global::NativeInterop.OpaqueBlock107* pPtr;
+ 
+    public void Dispose()
+    {
+        Dispose(true);
+        global::System.GC.SuppressFinalize(this);
+        global::System.GC.KeepAlive(this);
+    }
+}

@@ -1,0 +1,41 @@
+using Cnc.Levels.Observable;
+using NativeInterop;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+public sealed partial class SummaryTreeItemHandle : IDisposable
+{
+	private unsafe pt* pPtr;
+
+	/// <summary>
+	/// Reads the item pointer stored in the owned block; it is invalid once Dispose has run.
+	/// </summary>
+	public unsafe IEntitySummaryTreeItem* op_MemberSelection()
+	{
+		IEntitySummaryTreeItem* result = *(IEntitySummaryTreeItem**)pPtr;
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	/// <summary>
+	/// disposing true and false take separate release paths.
+	/// </summary>
+	[HandleProcessCorruptedStateExceptions]
+	protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			uuy();
+			return;
+		}
+		uux();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+		GC.KeepAlive(this);
+	}
+}

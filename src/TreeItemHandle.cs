@@ -1,0 +1,60 @@
+using Cnc.Common.Observable;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+public sealed partial class TreeItemHandle : IDisposable
+{
+  private unsafe NativeTreeItemBuffer* pPtr;
+
+  public unsafe ITreeItem* GetReference()
+  {
+    // The buffer's first word is the ITreeItem pointer.
+    ITreeItem* treeItemPtr = (ITreeItem*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return treeItemPtr;
+  }
+
+  /// <summary>
+  /// Same read as GetReference, for pointer-member style access.
+  /// </summary>
+  [SpecialName]
+  public unsafe ITreeItem* op_MemberSelection()
+  {
+    ITreeItem* treeItemPtr = (ITreeItem*) *(long*) this.pPtr;
+    GC.KeepAlive((object) this);
+    return treeItemPtr;
+  }
+
+  public unsafe void reset()
+  {
+    // Releases the tree item while leaving the handle allocated.
+    Module1.nil((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.unf();
+    }
+    else
+    {
+      this.une();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

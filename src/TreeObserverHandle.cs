@@ -1,0 +1,46 @@
+using System;
+using System.Dynamic;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Cnc.Common.Observable;
+using ZalvoBex.ViewModels.Color;
+using ZalvoBex.ViewModels.Common;
+using ZalvoBex.ViewModels.Planes;
+using NativeInterop;
+using System.Windows.Threading;
+
+public sealed partial class TreeObserverHandle : IDisposable
+{
+  private unsafe OpaqueBlock86* pPtr;
+
+  public unsafe void reset()
+  {
+    // Detaches the tree observer; the handle stays allocated until Dispose.
+    Module1.nhk((void*) this.pPtr);
+    GC.KeepAlive((object) this);
+  }
+
+  /// <summary>
+  /// Disposing and finalizing take separate native release paths.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.unh();
+    }
+    else
+    {
+      this.ung();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+    GC.KeepAlive((object) this);
+  }
+}

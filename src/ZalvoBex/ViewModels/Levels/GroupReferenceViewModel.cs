@@ -1,0 +1,71 @@
+using Cnc.Levels.Observable;
+using ZalvoBex.ViewModels.Common;
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace ZalvoBex.ViewModels.Levels
+{
+	public class GroupReferenceViewModel : TreeItemViewModel
+	{
+		private bool m_IsDisposed;
+
+		private TreeItemViewModelCollection m_Children;
+
+		private readonly GroupReferenceHandle m_spNativeModel;
+
+		public TreeItemViewModelCollection Children => m_Children;
+
+		/// <summary>
+		/// Bindings see Children become null before the old collection and its native observers are
+		/// disposed.
+		/// </summary>
+		private void DestroyChildrenProperty()
+		{
+			m_InPropertyDestroyer = true;
+			TreeItemViewModelCollection children = m_Children;
+			m_Children = null;
+			RaisePropertyChanged("Children");
+			children?.Dispose();
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// The base is disposed first; the group's native model is freed in the finally, so it goes
+		/// even if the base throws.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				try
+				{
+					if (!m_IsDisposed)
+					{
+						m_IsDisposed = true;
+					}
+				}
+				finally
+				{
+					try
+					{
+						base.Dispose(true);
+					}
+					finally
+					{
+						m_spNativeModel.Dispose();
+					}
+				}
+				return;
+			}
+			try
+			{
+			}
+			finally
+			{
+				base.Dispose(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using ManagedUI.Interop;
+
+namespace ZalvoBex.ViewModels.Levels
+{
+	/// <summary>
+	/// View model for picking a level, holding the root group and the selected level.
+	/// </summary>
+	public class SelectLevelViewModel : ViewModelBase
+	{
+		private bool m_IsDisposed;
+
+		private GroupReferenceViewModel m_RootGroup;
+
+		private LevelReferenceViewModel m_SelectedLevel;
+
+		/// <summary>
+		/// Clears and notifies before disposing so bindings never see a disposed root group.
+		/// </summary>
+		private void DestroyRootGroupProperty()
+		{
+			m_InPropertyDestroyer = true;
+			GroupReferenceViewModel rootGroup = m_RootGroup;
+			m_RootGroup = null;
+			RaisePropertyChanged("RootGroup");
+			if (rootGroup != null)
+			{
+				((IDisposable)rootGroup).Dispose();
+			}
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// Clears and notifies before disposing so bindings never see a disposed selection.
+		/// </summary>
+		private void DestroySelectedLevelProperty()
+		{
+			m_InPropertyDestroyer = true;
+			LevelReferenceViewModel selectedLevel = m_SelectedLevel;
+			m_SelectedLevel = null;
+			RaisePropertyChanged("SelectedLevel");
+			if (selectedLevel != null)
+			{
+				((IDisposable)selectedLevel).Dispose();
+			}
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// The finalizer path goes straight to the base; explicit disposal always reaches the base
+		/// through finally.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (!disposing)
+			{
+				base.Dispose(false);
+				return;
+			}
+			try
+			{
+				if (!m_IsDisposed)
+				{
+					m_IsDisposed = true;
+				}
+			}
+			finally
+			{
+				base.Dispose(true);
+			}
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Windows;
+using System.Windows.Threading;
+using ManagedUI.Interop;
+
+namespace ZalvoBex.ViewModels.Planes
+{
+  /// <summary>
+  /// Plane picker content: owns the root group tree and the current selection.
+  /// </summary>
+  public class SelectNamedPlaneViewModel : SelectNamedPlaneViewModelBase
+  {
+    private bool m_IsDisposed;
+    private GroupReferenceViewModel m_RootGroup;
+    private PlaneReferenceViewModel m_SelectedPlane;
+
+    /// <summary>
+    /// Notifies with the field already null, then disposes the old tree.
+    /// </summary>
+    private void DestroyRootGroupProperty()
+    {
+      this.m_InPropertyDestroyer = true;
+      GroupReferenceViewModel rootGroup = this.m_RootGroup;
+      this.m_RootGroup = (GroupReferenceViewModel) null;
+      this.RaisePropertyChanged("RootGroup");
+      if (rootGroup != null)
+        rootGroup.Dispose();
+      GC.KeepAlive((object) this);
+    }
+
+    /// <summary>
+    /// The selected plane is owned here and disposed when cleared, so other holders must not keep
+    /// using it.
+    /// </summary>
+    private void DestroySelectedPlaneProperty()
+    {
+      this.m_InPropertyDestroyer = true;
+      PlaneReferenceViewModel selectedPlane = this.m_SelectedPlane;
+      this.m_SelectedPlane = (PlaneReferenceViewModel) null;
+      this.RaisePropertyChanged("SelectedPlane");
+      if (selectedPlane != null)
+        selectedPlane.Dispose();
+      GC.KeepAlive((object) this);
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+      {
+        try
+        {
+          // A repeated Dispose(true) returns here, though the finally still runs base disposal.
+          if (this.m_IsDisposed)
+            return;
+          this.m_IsDisposed = true;
+        }
+        finally
+        {
+          base.Dispose(true);
+        }
+      }
+      else
+      {
+        // Empty try; only the base finalizer path runs.
+        try
+        {
+        }
+        finally
+        {
+          base.Dispose(false);
+        }
+      }
+    }
+  }
+}

@@ -1,0 +1,96 @@
+namespace ZalvoBex.ViewModels.Planes
+{
+    using System;
+
+    /// <summary>
+    /// View model for picking a planes group; holds the root and the selected group references.
+    /// </summary>
+    public class SelectPlanesGroupViewModel : global::ManagedUI.Interop.PlanesGroupViewModelBase
+    {
+        bool m_IsDisposed;
+
+        private global::ZalvoBex.ViewModels.Planes.GroupReferenceViewModel m_RootGroup;
+
+        private global::ZalvoBex.ViewModels.Planes.GroupReferenceViewModel m_SelectedGroup;
+
+        private void OnDispose()
+        {
+            if (!m_IsDisposed)
+            {
+                m_IsDisposed = true;
+            }
+        }
+
+        private void Destruct()
+        {
+            OnDispose();
+        }
+
+        private void OnFinalize()
+        {
+        }
+
+        /// <summary>
+        /// Nulls the field and notifies before disposing, so bindings never see a disposed
+        /// RootGroup.
+        /// </summary>
+        void DestroyRootGroupProperty()
+        {
+            this.m_InPropertyDestroyer = true;
+            var RetVal__ = this.m_RootGroup;
+            this.m_RootGroup = null;
+            RaisePropertyChanged("RootGroup");
+            if (RetVal__ != null)
+                RetVal__.Dispose();
+            global::System.GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Same order as RootGroup: clear, notify, then dispose the previous reference.
+        /// </summary>
+        void DestroySelectedGroupProperty()
+        {
+            this.m_InPropertyDestroyer = true;
+            var RetVal__ = this.m_SelectedGroup;
+            this.m_SelectedGroup = null;
+            RaisePropertyChanged("SelectedGroup");
+            if (RetVal__ != null)
+                RetVal__.Dispose();
+            global::System.GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Always chains to the base in finally, so the native group and observer are released
+        /// after this level's flag is set.
+        /// </summary>
+        [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean A_0)
+        {
+            if (A_0)
+            {
+                try
+                {
+                    if (!m_IsDisposed)
+                    {
+                        m_IsDisposed = true;
+                    }
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}
