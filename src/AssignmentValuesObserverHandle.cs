@@ -46,4 +46,24 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe AssignmentValuesObserverHandle(adi* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock82>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

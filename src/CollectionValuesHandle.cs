@@ -48,4 +48,24 @@ public sealed partial class CollectionValuesHandle : IDisposable
     ~CollectionValuesHandle() {
         Dispose(false);
     }
+
+    public unsafe CollectionValuesHandle(ManagedUI.Interop.NativeCollectionEntry* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock84>(p);
+    }
+
+    private unsafe void ReleaseHandle()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeHandle()
+    {
+        ReleaseHandle();
+    }
 }

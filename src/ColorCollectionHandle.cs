@@ -57,4 +57,24 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
     System.GC.SuppressFinalize((object) this);
     System.GC.KeepAlive((object) this);
   }
+
+  public unsafe ColorCollectionHandle(NativeColorCollection* p)
+  {
+    pPtr = Module1.NewBlock<OpaqueBlock69>(p);
+  }
+
+  private unsafe void ula()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void ukz()
+  {
+    ula();
+  }
 }

@@ -57,4 +57,24 @@ public sealed partial class ColorReferenceHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe ColorReferenceHandle(IColorReference* p)
+  {
+    pPtr = Module1.NewBlock<OpaqueBlock162>(p);
+  }
+
+  private unsafe void ukn()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void ukm()
+  {
+    ukn();
+  }
 }

@@ -43,4 +43,24 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    public unsafe DebugLevelValuesObserver(ManagedUI.Interop.DebugLevelValueNode* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock80>(p);
+    }
+
+    private unsafe void voa()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void vnz()
+    {
+        voa();
+    }
 }

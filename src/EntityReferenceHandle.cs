@@ -74,4 +74,24 @@ public sealed partial class EntityReferenceHandle : IDisposable
     #endregion
 
     #endregion
+
+    public unsafe EntityReferenceHandle(IEntityReference* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock25>(p);
+    }
+
+    private unsafe void OnDisposing()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void OnFinalizing()
+    {
+        OnDisposing();
+    }
 }

@@ -52,4 +52,24 @@ public sealed partial class GroupObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe GroupObserverHandle(qm* p)
+	{
+		pPtr = Module1.NewBlock<OpaqueBlock59>(p);
+	}
+
+	private unsafe void uvs()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uvr()
+	{
+		uvs();
+	}
 }

@@ -35,4 +35,24 @@ public sealed partial class GroupReferenceHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe GroupReferenceHandle(IGroupReference* p)
+	{
+		pPtr = Module1.NewBlock<qi>(p);
+	}
+
+	private unsafe void uvm()
+	{
+		if (pPtr != null)
+		{
+			Module1.ResetModelBlock(pPtr);
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uvl()
+	{
+		uvm();
+	}
 }

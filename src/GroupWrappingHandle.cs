@@ -64,4 +64,19 @@ public sealed partial class GroupWrappingHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	private unsafe void uvq()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uvp()
+	{
+		uvq();
+	}
 }

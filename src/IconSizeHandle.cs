@@ -53,4 +53,24 @@ public sealed partial class IconSizeHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe IconSizeHandle(ITreeItem.IEditableIconSize* p)
+  {
+    pPtr = Module1.NewBlock<NativeIconSizeBuffer>(p);
+  }
+
+  private unsafe void uoc()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void uob()
+  {
+    uoc();
+  }
 }

@@ -33,4 +33,24 @@ public sealed partial class IconSizeObserverHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe IconSizeObserverHandle(NativeInterop.NativeObserver* p)
+  {
+    pPtr = Module1.NewBlock<OpaqueBlock85>(p);
+  }
+
+  private unsafe void uoe()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void uod()
+  {
+    uoe();
+  }
 }

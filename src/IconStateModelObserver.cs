@@ -31,4 +31,24 @@ public sealed partial class IconStateModelObserver : System.IDisposable
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    public unsafe IconStateModelObserver(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock94>(p);
+    }
+
+    private unsafe void vol()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void vok()
+    {
+        vol();
+    }
 }

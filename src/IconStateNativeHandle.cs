@@ -49,4 +49,24 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    public unsafe IconStateNativeHandle(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock05>(p);
+    }
+
+    private unsafe void voj()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void voi()
+    {
+        voj();
+    }
 }

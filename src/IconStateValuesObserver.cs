@@ -40,4 +40,24 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    public unsafe IconStateValuesObserver(ManagedUI.Interop.IconStateValueNode* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock81>(p);
+    }
+
+    private unsafe void vor()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void voq()
+    {
+        vor();
+    }
 }

@@ -46,4 +46,24 @@ public sealed partial class ItemObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe ItemObserverHandle(ado* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock83>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

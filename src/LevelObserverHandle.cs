@@ -53,4 +53,24 @@ public sealed partial class LevelObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe LevelObserverHandle(qs* p)
+	{
+		pPtr = Module1.NewBlock<OpaqueBlock60>(p);
+	}
+
+	private unsafe void uwc()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uwb()
+	{
+		uwc();
+	}
 }

@@ -27,4 +27,24 @@ public sealed partial class LevelReferenceHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe LevelReferenceHandle(Cnc.Common.Observable.ITreeItem* p)
+	{
+		pPtr = Module1.NewBlock<qo>(p);
+	}
+
+	private unsafe void uvw()
+	{
+		if (pPtr != null)
+		{
+			Module1.ResetModelBlock(pPtr);
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uvv()
+	{
+		uvw();
+	}
 }

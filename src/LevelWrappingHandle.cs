@@ -66,4 +66,19 @@ public sealed partial class LevelWrappingHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	private unsafe void uwa()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uvz()
+	{
+		uwa();
+	}
 }

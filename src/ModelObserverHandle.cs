@@ -36,4 +36,24 @@ public sealed partial class ModelObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe ModelObserverHandle(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock95>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

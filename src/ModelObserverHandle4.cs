@@ -41,4 +41,24 @@ public sealed partial class ModelObserverHandle4 : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe ModelObserverHandle4(NativeInterop.NativeObserver* p)
+  {
+    pPtr = Module1.NewBlock<OpaqueBlock103>(p);
+  }
+
+  private unsafe void ukp()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void uko()
+  {
+    ukp();
+  }
 }

@@ -40,4 +40,24 @@ public sealed partial class NativeCollectionHandle : IDisposable
         Dispose(true);
         GC.SuppressFinalize(this);
     }
+
+    public unsafe NativeCollectionHandle(NativeCollectionItem* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock79>(p);
+    }
+
+    private unsafe void ReleaseAll()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseNative()
+    {
+        ReleaseAll();
+    }
 }

@@ -71,4 +71,24 @@ public sealed partial class NativeCollectionObserver : IDisposable
     #endregion
 
     #endregion
+
+    public unsafe NativeCollectionObserver(ManagedUI.Interop.CollectionObserverNative* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock58>(p);
+    }
+
+    private unsafe void OnDisposing()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void OnFinalizing()
+    {
+        OnDisposing();
+    }
 }

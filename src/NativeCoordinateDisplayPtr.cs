@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.ExceptionServices;
-using Cnc.Planes.Observable.IPlaneTreeItem;
+using static Cnc.Planes.Observable.IPlaneTreeItem;
 using NativeInterop;
 
 /// <summary>
@@ -45,5 +45,25 @@ public sealed partial class NativeCoordinateDisplayPtr : IDisposable
     {
         Dispose(true);
         GC.SuppressFinalize(this);
+    }
+
+    public unsafe NativeCoordinateDisplayPtr(IEditableCoordinateDisplay* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock03>(p);
+    }
+
+    private unsafe void ReleaseAll()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseNative()
+    {
+        ReleaseAll();
     }
 }

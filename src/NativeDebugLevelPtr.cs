@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.ExceptionServices;
-using Cnc.Planes.Observable.IPlaneTreeItem;
+using static Cnc.Planes.Observable.IPlaneTreeItem;
 using NativeInterop;
 
 /// <summary>
@@ -46,5 +46,25 @@ public sealed partial class NativeDebugLevelPtr : IDisposable
     {
         Dispose(true);
         GC.SuppressFinalize(this);
+    }
+
+    public unsafe NativeDebugLevelPtr(IEditableDebugLevel* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock04>(p);
+    }
+
+    private unsafe void ReleaseAll()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseNative()
+    {
+        ReleaseAll();
     }
 }

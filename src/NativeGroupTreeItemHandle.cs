@@ -36,4 +36,24 @@ public sealed partial class NativeGroupTreeItemHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativeGroupTreeItemHandle(Cnc.Planes.Observable.IGroupTreeItem* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.NativeGroupTreeItem>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      Module1.ResetModelBlock(pPtr);
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

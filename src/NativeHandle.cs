@@ -36,4 +36,24 @@ public sealed partial class NativeHandle : IDisposable
         GC.SuppressFinalize(this);
         GC.KeepAlive(this);
     }
+
+    public unsafe NativeHandle(Cnc.Planes.Observable.IPlaneTreeItem* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock08>(p);
+    }
+
+    private unsafe void DestroyManaged()
+    {
+        if (pPtr != null)
+        {
+            Module1.ResetModelBlock(pPtr);
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeNative()
+    {
+        DestroyManaged();
+    }
 }

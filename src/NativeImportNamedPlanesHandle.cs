@@ -53,4 +53,24 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativeImportNamedPlanesHandle(Cnc.Planes.Observable.IImportNamedPlanes* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock01>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

@@ -47,4 +47,24 @@ public sealed partial class NativeLevelTreeItemHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe NativeLevelTreeItemHandle(Cnc.Levels.Observable.ILevelTreeItem* p)
+	{
+		pPtr = Module1.NewBlock<NativeLevelTreeItem>(p);
+	}
+
+	private unsafe void DestroyNative()
+	{
+		if (pPtr != null)
+		{
+			Module1.ResetModelBlock(pPtr);
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeNative()
+	{
+		DestroyNative();
+	}
 }

@@ -53,4 +53,24 @@ public sealed partial class NativeObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe NativeObserverHandle(ou* p)
+	{
+		pPtr = Module1.NewBlock<OpaqueBlock72>(p);
+	}
+
+	private unsafe void uti()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uth()
+	{
+		uti();
+	}
 }

@@ -46,4 +46,24 @@ public sealed partial class NativeObserverHandle2 : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe NativeObserverHandle2(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<OpaqueBlock89>(p);
+	}
+
+	private unsafe void DestroyNative()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeNative()
+	{
+		DestroyNative();
+	}
 }

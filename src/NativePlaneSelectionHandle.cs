@@ -50,4 +50,24 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativePlaneSelectionHandle(IPlaneSelection* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock41>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

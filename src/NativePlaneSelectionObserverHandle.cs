@@ -34,4 +34,24 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativePlaneSelectionObserverHandle(NativeInterop.NativeObserver* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock110>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

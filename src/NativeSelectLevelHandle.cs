@@ -62,4 +62,24 @@ public sealed partial class NativeSelectLevelHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe NativeSelectLevelHandle(ISelectLevel* p)
+	{
+		pPtr = Module1.NewBlock<NativeSelectLevel>(p);
+	}
+
+	private unsafe void DestroyNative()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeNative()
+	{
+		DestroyNative();
+	}
 }

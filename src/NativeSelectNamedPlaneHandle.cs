@@ -52,4 +52,24 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativeSelectNamedPlaneHandle(Cnc.Planes.Observable.ISelectNamedPlane* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock09>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

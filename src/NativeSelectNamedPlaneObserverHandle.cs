@@ -34,4 +34,24 @@ public sealed partial class NativeSelectNamedPlaneObserverHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe NativeSelectNamedPlaneObserverHandle(NativeInterop.NativeObserver* p)
+  {
+    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock97>(p);
+  }
+
+  private unsafe void DestroyPointer()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void FinalizePointer()
+  {
+    DestroyPointer();
+  }
 }

@@ -33,4 +33,24 @@ public sealed partial class NativeSelectionHandle : IDisposable
         Dispose(true);
         GC.SuppressFinalize(this);
     }
+
+    public unsafe NativeSelectionHandle(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock93>(p);
+    }
+
+    private unsafe void ReleaseAll()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseNative()
+    {
+        ReleaseAll();
+    }
 }

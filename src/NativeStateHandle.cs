@@ -52,4 +52,24 @@ public sealed partial class NativeStateHandle : IDisposable
     #endregion
 
     #endregion
+
+    public unsafe NativeStateHandle(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock106>(p);
+    }
+
+    private unsafe void OnDisposing()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void OnFinalizing()
+    {
+        OnDisposing();
+    }
 }

@@ -64,4 +64,24 @@ public sealed partial class NativeValueObserver : IDisposable
     #endregion
 
     #endregion
+
+    public unsafe NativeValueObserver(ManagedUI.Interop.ValueObserverNative* p)
+    {
+        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock76>(p);
+    }
+
+    private unsafe void OnDisposing()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void OnFinalizing()
+    {
+        OnDisposing();
+    }
 }

@@ -33,4 +33,24 @@ public sealed partial class NativeValuesHandle : IDisposable
         Dispose(true);
         GC.SuppressFinalize(this);
     }
+
+    public unsafe NativeValuesHandle(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock92>(p);
+    }
+
+    private unsafe void ReleaseAll()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseNative()
+    {
+        ReleaseAll();
+    }
 }

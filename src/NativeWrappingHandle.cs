@@ -70,4 +70,19 @@ public sealed partial class NativeWrappingHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  private unsafe void uky()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void ukx()
+  {
+    uky();
+  }
 }

@@ -95,4 +95,19 @@ public sealed partial class NativeWrappingHandle2 : IDisposable
     #endregion
 
     #endregion
+
+    private unsafe void OnDisposing()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void OnFinalizing()
+    {
+        OnDisposing();
+    }
 }

@@ -57,4 +57,24 @@ public sealed partial class PlaneAssignmentHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe PlaneAssignmentHandle(IPlaneTreeItem.IEditablePlaneAssignment* p)
+	{
+		pPtr = Module1.NewBlock<OpaqueBlock06>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

@@ -44,6 +44,26 @@ public sealed partial class PlanesGroupHandle : global::System.IDisposable
         global::System.GC.SuppressFinalize(this);
         global::System.GC.KeepAlive(this);
     }
+
+    public unsafe PlanesGroupHandle(global::Cnc.Planes.Observable.ISelectPlanesGroup* p)
+    {
+        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock10>(p);
+    }
+
+    private unsafe void ReleaseOnDispose()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseOnFinalize()
+    {
+        ReleaseOnDispose();
+    }
 }
  
 public sealed partial class ModelObserverHandle2 : global::System.IDisposable
@@ -74,5 +94,25 @@ public sealed partial class ModelObserverHandle2 : global::System.IDisposable
         Dispose(true);
         global::System.GC.SuppressFinalize(this);
         global::System.GC.KeepAlive(this);
+    }
+
+    public unsafe ModelObserverHandle2(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock98>(p);
+    }
+
+    private unsafe void ReleaseOnDispose()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseOnFinalize()
+    {
+        ReleaseOnDispose();
     }
 }

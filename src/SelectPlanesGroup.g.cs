@@ -44,6 +44,26 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
         global::System.GC.SuppressFinalize(this);
         global::System.GC.KeepAlive(this);
     }
+
+    public unsafe MiscellaneousIntegerHandle(global::IMiscellaneousInteger* p)
+    {
+        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock26>(p);
+    }
+
+    private unsafe void ReleaseOnDispose()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseOnFinalize()
+    {
+        ReleaseOnDispose();
+    }
 }
  
 public sealed partial class MiscellaneousObserverHandle : global::System.IDisposable
@@ -74,5 +94,25 @@ public sealed partial class MiscellaneousObserverHandle : global::System.IDispos
         Dispose(true);
         global::System.GC.SuppressFinalize(this);
         global::System.GC.KeepAlive(this);
+    }
+
+    public unsafe MiscellaneousObserverHandle(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock107>(p);
+    }
+
+    private unsafe void ReleaseOnDispose()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void ReleaseOnFinalize()
+    {
+        ReleaseOnDispose();
     }
 }

@@ -38,4 +38,24 @@ public sealed partial class SummaryTreeItemHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe SummaryTreeItemHandle(IEntitySummaryTreeItem* p)
+	{
+		pPtr = Module1.NewBlock<pt>(p);
+	}
+
+	private unsafe void uuy()
+	{
+		if (pPtr != null)
+		{
+			Module1.ResetModelBlock(pPtr);
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void uux()
+	{
+		uuy();
+	}
 }

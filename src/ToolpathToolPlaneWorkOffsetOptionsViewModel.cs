@@ -53,6 +53,26 @@ public sealed partial class ToolpathToolPlaneWorkOffsetNativeHandle : IDisposabl
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe ToolpathToolPlaneWorkOffsetNativeHandle(IToolpathToolPlaneWorkOffset* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock56>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
+	}
 }
 
 public sealed partial class ToolpathToolPlaneWorkOffsetObserver : IDisposable
@@ -83,5 +103,25 @@ public sealed partial class ToolpathToolPlaneWorkOffsetObserver : IDisposable
 		Dispose(true);
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
+	}
+
+	public unsafe ToolpathToolPlaneWorkOffsetObserver(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock116>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
 	}
 }

@@ -57,4 +57,24 @@ public sealed partial class TreeItemHandle : IDisposable
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
   }
+
+  public unsafe TreeItemHandle(ITreeItem* p)
+  {
+    pPtr = Module1.NewBlock<NativeTreeItemBuffer>(p);
+  }
+
+  private unsafe void unf()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void une()
+  {
+    unf();
+  }
 }

@@ -8,7 +8,6 @@ using ZalvoBex.ViewModels.Color;
 using ZalvoBex.ViewModels.Common;
 using ZalvoBex.ViewModels.Planes;
 using NativeInterop;
-using System.Windows.Threading;
 
 public sealed partial class TreeObserverHandle : IDisposable
 {
@@ -42,5 +41,25 @@ public sealed partial class TreeObserverHandle : IDisposable
     this.Dispose(true);
     GC.SuppressFinalize((object) this);
     GC.KeepAlive((object) this);
+  }
+
+  public unsafe TreeObserverHandle(NativeInterop.NativeObserver* p)
+  {
+    pPtr = Module1.NewBlock<OpaqueBlock86>(p);
+  }
+
+  private unsafe void unh()
+  {
+    if (pPtr != null)
+    {
+      reset();
+      Module1.delete(pPtr, 16ul);
+      pPtr = null;
+    }
+  }
+
+  private void ung()
+  {
+    unh();
   }
 }

@@ -60,6 +60,26 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
     ~EditableOffsetMethodHandle() {
         Dispose(false);
     }
+
+    public unsafe EditableOffsetMethodHandle(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock55>(p);
+    }
+
+    private unsafe void ReleaseHandle()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeHandle()
+    {
+        ReleaseHandle();
+    }
 }
 
 public sealed partial class ModelObserverHandle3 : IDisposable
@@ -97,5 +117,25 @@ public sealed partial class ModelObserverHandle3 : IDisposable
     
     ~ModelObserverHandle3() {
         Dispose(false);
+    }
+
+    public unsafe ModelObserverHandle3(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock115>(p);
+    }
+
+    private unsafe void ReleaseHandle()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeHandle()
+    {
+        ReleaseHandle();
     }
 }

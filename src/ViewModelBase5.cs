@@ -54,6 +54,26 @@ public sealed partial class AxisCombinationHandle : IDisposable
     ~AxisCombinationHandle() {
         Dispose(false);
     }
+
+    public unsafe AxisCombinationHandle(IAxisCombinationReference* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock12>(p);
+    }
+
+    private unsafe void ReleaseHandle()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeHandle()
+    {
+        ReleaseHandle();
+    }
 }
 
 public sealed partial class AxisCombinationObserverHandle : IDisposable
@@ -91,5 +111,25 @@ public sealed partial class AxisCombinationObserverHandle : IDisposable
     
     ~AxisCombinationObserverHandle() {
         Dispose(false);
+    }
+
+    public unsafe AxisCombinationObserverHandle(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock99>(p);
+    }
+
+    private unsafe void ReleaseHandle()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeHandle()
+    {
+        ReleaseHandle();
     }
 }

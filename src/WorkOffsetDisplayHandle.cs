@@ -56,4 +56,24 @@ public sealed partial class WorkOffsetDisplayHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe WorkOffsetDisplayHandle(IPlaneTreeItem.IEditableWorkOffsetDisplay* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock07>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

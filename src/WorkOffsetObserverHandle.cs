@@ -37,4 +37,24 @@ public sealed partial class WorkOffsetObserverHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe WorkOffsetObserverHandle(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock96>(p);
+	}
+
+	private unsafe void OnDispose()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void OnFinalize()
+	{
+		OnDispose();
+	}
 }

@@ -89,4 +89,19 @@ public sealed partial class NativeStructHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	private unsafe void utg()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void utf()
+	{
+		utg();
+	}
 }

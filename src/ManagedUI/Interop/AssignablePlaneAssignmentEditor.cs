@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Cnc.Planes.Observable;
 using ManagedUI.Interop;
 using ZalvoBex.ViewModels.Planes;
@@ -80,6 +81,23 @@ namespace ManagedUI.Interop
 			{
 				base.Dispose(disposing: false);
 			}
+		}
+
+		protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.OpaqueBlock48* spValue)
+		{
+			collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.PlaneAssignment>(spValue));
+		}
+
+		protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.OpaqueBlock48* spValue)
+		{
+			collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.PlaneAssignment>(spValue));
+		}
+
+		public unsafe AssignablePlaneAssignmentEditor(Cnc.Planes.Observable.IPlaneTreeItem.IEditablePlaneAssignment* model)
+			: base(model)
+		{
+			m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+			RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace ManagedUI.Interop
     {
       // After Destroy resets the observer, change notifications are swallowed, so the UI never
       // sees updates from a torn-down collection.
-      if (this.m_spCollectionObserver.@get() == null)
+      if (this.m_spCollectionObserver.GetModelProxy() == null)
         return;
       base.OnCollectionChanged(args);
     }
@@ -104,5 +104,24 @@ namespace ManagedUI.Interop
     }
 
     public unsafe delegate ChainReferenceViewModel ProxyWrapping(IObservableModelProxy* proxy);
+
+    public unsafe ChainReferenceObservableList(NativeChainReferenceCollection* collection, ProxyWrapping wrapping, int unused)
+        : base(new ObservableCollection<ChainReferenceViewModel>())
+    {
+        m_ProxyWrapping = wrapping;
+        m_spWrapping = new ChainWrappingHandle(Module1.NewWrapping<NativeInterop.NativeChainBuffer>(wrapping));
+        m_spCollectionObserver = new ChainObserverHandle((ElementPointerB*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        ProxyList.Fill(collection, ObservableItems, Wrap);
+    }
+
+    public unsafe ChainReferenceObservableList(NativeChainReferenceCollection* collection)
+        : this(collection, proxy => new ChainReferenceViewModel((IChainReference*)proxy), 0)
+    {
+    }
+
+    private unsafe ChainReferenceViewModel Wrap(IntPtr proxy)
+    {
+        return m_ProxyWrapping((IObservableModelProxy*)proxy);
+    }
   }
 }

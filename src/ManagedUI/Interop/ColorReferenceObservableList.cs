@@ -100,5 +100,24 @@ namespace ManagedUI.Interop
     }
 
     public unsafe delegate ColorReferenceViewModel ProxyWrapping(IObservableModelProxy* proxy);
+
+    public unsafe ColorReferenceObservableList(NativeColorReferenceCollection* collection, ProxyWrapping wrapping, int unused)
+        : base(new ObservableCollection<ColorReferenceViewModel>())
+    {
+        m_ProxyWrapping = wrapping;
+        m_spWrapping = new NativeWrappingHandle(Module1.NewWrapping<NativeInterop.NativeColorBuffer>(wrapping));
+        m_spCollectionObserver = new ColorCollectionHandle((NativeInterop.NativeColorCollection*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        ProxyList.Fill(collection, ObservableItems, Wrap);
+    }
+
+    public unsafe ColorReferenceObservableList(NativeColorReferenceCollection* collection)
+        : this(collection, proxy => new ColorReferenceViewModel((IColorReference*)proxy), 0)
+    {
+    }
+
+    private unsafe ColorReferenceViewModel Wrap(IntPtr proxy)
+    {
+        return m_ProxyWrapping((IObservableModelProxy*)proxy);
+    }
   }
 }

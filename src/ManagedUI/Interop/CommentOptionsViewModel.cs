@@ -61,6 +61,26 @@ public sealed partial class ToolpathCommentNativeHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe ToolpathCommentNativeHandle(IToolpathComment* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock53>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
+	}
 }
 
 public sealed partial class ToolpathCommentObserver : IDisposable
@@ -91,6 +111,26 @@ public sealed partial class ToolpathCommentObserver : IDisposable
 		Dispose(true);
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
+	}
+
+	public unsafe ToolpathCommentObserver(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock113>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
 	}
 }
 
@@ -244,6 +284,23 @@ namespace ManagedUI.Interop
 			Dispose(true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
+		}
+
+		protected unsafe ToolpathCommentInterop(IToolpathComment* model)
+		{
+			m_spNativeModel = new ToolpathCommentNativeHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new ToolpathCommentObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			InitLifetimeMonitoring();
+		}
+
+		private void DestroyViewModel()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
 		}
 	}
 }

@@ -1,10 +1,10 @@
+using System.Collections.ObjectModel;
 using System;
 using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using System.Windows.Input;
 using Cnc.Planes.Observable;
-using Cnc.Planes.Observable.IPlaneTreeItem;
-using CNCSoftware.MVVM;
+using static Cnc.Planes.Observable.IPlaneTreeItem;
 using ZalvoBex.ViewModels.Planes;
 
 namespace ManagedUI.Interop
@@ -94,5 +94,22 @@ namespace ManagedUI.Interop
             }
         }
         #endregion
+
+        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.OpaqueBlock45* spValue)
+        {
+            collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.CoordinateDisplay>(spValue));
+        }
+
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.OpaqueBlock45* spValue)
+        {
+            collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.CoordinateDisplay>(spValue));
+        }
+
+        public unsafe CoordinateEditor(Cnc.Planes.Observable.IPlaneTreeItem.IEditableCoordinateDisplay* model)
+            : base(model)
+        {
+            m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+            RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
+        }
     }
 }

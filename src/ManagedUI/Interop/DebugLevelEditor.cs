@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 namespace ManagedUI.Interop
 {
     public class DebugLevelEditor : DebugLevelEditorBase
@@ -79,6 +80,23 @@ namespace ManagedUI.Interop
                     base.Dispose(false);
                 }
             }
+        }
+
+        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue)
+        {
+            collection.Add(Module1.HeldValue<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>(spValue));
+        }
+
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue)
+        {
+            collection.Remove(Module1.HeldValue<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>(spValue));
+        }
+
+        public unsafe DebugLevelEditor(Cnc.Planes.Observable.IPlaneTreeItem.IEditableDebugLevel* model)
+            : base(model)
+        {
+            m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+            RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
         }
     }
 

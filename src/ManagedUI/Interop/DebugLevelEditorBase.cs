@@ -234,6 +234,31 @@ namespace ManagedUI.Interop
                 }
             }
         }
+
+        protected unsafe DebugLevelEditorBase(Cnc.Planes.Observable.IPlaneTreeItem.IEditableDebugLevel* model)
+            : base(model)
+        {
+            m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+            RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+            m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+            Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+            StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>();
+            RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>();
+            m_spStandardValuesObserver = new global::DebugLevelValuesObserver((ManagedUI.Interop.DebugLevelValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new global::DebugLevelValuesObserver((ManagedUI.Interop.DebugLevelValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+        }
+
+        private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> values, System.IntPtr item, bool added)
+        {
+            if (added)
+            {
+                AddCollectionValue(values, (NativeInterop.OpaqueBlock46*)&item);
+            }
+            else
+            {
+                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock46*)&item);
+            }
+        }
     }
 
 }

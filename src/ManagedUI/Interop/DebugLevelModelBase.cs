@@ -160,5 +160,21 @@ namespace ManagedUI.Interop
             System.GC.SuppressFinalize(this);
             System.GC.KeepAlive(this);
         }
+
+        protected unsafe DebugLevelModelBase(Cnc.Planes.Observable.IPlaneTreeItem.IEditableDebugLevel* model)
+        {
+            m_spNativeModel = new global::NativeDebugLevelPtr(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new global::NativeSelectionHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void vnx()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

@@ -7,8 +7,7 @@ using System.Runtime.ExceptionServices;
 using System.Windows;
 using System.Windows.Input;
 using Cnc.Planes.Observable;
-using Cnc.Planes.Observable.IPlaneTreeItem;
-using CNCSoftware.MVVM;
+using static Cnc.Planes.Observable.IPlaneTreeItem;
 using ZalvoBex.ViewModels.Planes;
 using NativeInterop;
 
@@ -188,5 +187,30 @@ namespace ManagedUI.Interop
             }
         }
         #endregion
+
+        protected unsafe EditableCoordinateBase(Cnc.Planes.Observable.IPlaneTreeItem.IEditableCoordinateDisplay* model)
+            : base(model)
+        {
+            m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+            RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+            m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+            Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+            StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay>();
+            RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay>();
+            m_spStandardValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+        }
+
+        private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay> values, System.IntPtr item, bool added)
+        {
+            if (added)
+            {
+                AddCollectionValue(values, (NativeInterop.OpaqueBlock45*)&item);
+            }
+            else
+            {
+                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock45*)&item);
+            }
+        }
     }
 }

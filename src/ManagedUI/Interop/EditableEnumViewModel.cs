@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System;
 using System.ComponentModel;
 using System.Runtime.ExceptionServices;
@@ -114,5 +115,22 @@ namespace ManagedUI.Interop
         private ICommand m_AssignValueCommand;
 
         #endregion ------- Fields -------
+
+        protected override unsafe void AddCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.OpaqueBlock42* spValue)
+        {
+            collection.Add(Module1.HeldValue<TreeItemViewModel.IconSize>(spValue));
+        }
+
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.OpaqueBlock42* spValue)
+        {
+            collection.Remove(Module1.HeldValue<TreeItemViewModel.IconSize>(spValue));
+        }
+
+        public unsafe EditableEnumViewModel(Cnc.Common.Observable.ITreeItem.IEditableIconSize* model)
+            : base(model)
+        {
+            m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+            RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
+        }
     }
 }

@@ -7,8 +7,8 @@ namespace ManagedUI.Interop
    using System.Runtime.ExceptionServices;
    using System.Windows;
    using System.Windows.Input;
-   using CNCSoftware.MVVM;
    using ZalvoBex.ViewModels.Levels;
+   using ZalvoBex.ViewModels.Planes;
    using Cnc.Levels;
    using Cnc.Levels.Observable;
 
@@ -305,6 +305,31 @@ namespace ManagedUI.Interop
    #endregion
 
    #endregion
+
+      protected unsafe EditableValueBase(IObservableModelProxy* model)
+         : base(model)
+      {
+         m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+         RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+         m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+         Value = (ZalvoBex.ViewModels.Planes.GroupTreeItemViewModel.AggregateIcon)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+         StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.GroupTreeItemViewModel.AggregateIcon>();
+         RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.GroupTreeItemViewModel.AggregateIcon>();
+         m_spStandardValuesObserver = new TreeItemHandle((Cnc.Common.Observable.ITreeItem*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+         m_spRecentValuesObserver = new TreeItemHandle((Cnc.Common.Observable.ITreeItem*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+      }
+
+      private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.GroupTreeItemViewModel.AggregateIcon> values, System.IntPtr item, bool added)
+      {
+         if (added)
+         {
+            AddCollectionValue(values, (NativeInterop.OpaqueBlock43*)&item);
+         }
+         else
+         {
+            RemoveCollectionValue(values, (NativeInterop.OpaqueBlock43*)&item);
+         }
+      }
    }
 }
 
@@ -365,4 +390,24 @@ public sealed partial class TreeItemHandle2 : System.IDisposable
       System.GC.KeepAlive(this);
    }
    #endregion
+
+   public unsafe TreeItemHandle2(Cnc.Levels.Observable.IGroupTreeItem* p)
+   {
+       pPtr = Module1.NewBlock<NativeInterop.TreeItemBlock>(p);
+   }
+
+   private unsafe void DestroyNative()
+   {
+       if (pPtr != null)
+       {
+           Module1.ResetModelBlock(pPtr);
+           Module1.delete(pPtr, 16ul);
+           pPtr = null;
+       }
+   }
+
+   private void FinalizeNative()
+   {
+       DestroyNative();
+   }
 }

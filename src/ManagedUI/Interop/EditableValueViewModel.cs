@@ -290,5 +290,30 @@ namespace ManagedUI.Interop
         #endregion
 
         #endregion ------- Fields -------
+
+        protected unsafe EditableValueViewModel(Cnc.Common.Observable.ITreeItem.IEditableIconSize* model)
+            : base(model)
+        {
+            m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+            RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+            m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+            Value = (ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+            StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize>();
+            RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize>();
+            m_spStandardValuesObserver = new NativeValueObserver((ManagedUI.Interop.ValueObserverNative*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new NativeValueObserver((ManagedUI.Interop.ValueObserverNative*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+        }
+
+        private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize> values, System.IntPtr item, bool added)
+        {
+            if (added)
+            {
+                AddCollectionValue(values, (NativeInterop.OpaqueBlock42*)&item);
+            }
+            else
+            {
+                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock42*)&item);
+            }
+        }
     }
 }

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Windows;
 using NativeInterop;
-using QuameFen.MVVM;
 
 namespace ManagedUI.Interop {
     [TypeConverter(typeof(ExpandableObjectConverter))] 
@@ -167,6 +166,22 @@ namespace ManagedUI.Interop {
         
         ~EditableValueViewModelBase() {
             Dispose(false);
+        }
+
+        protected unsafe EditableValueViewModelBase(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* model)
+        {
+            m_spNativeModel = new EditableOffsetMethodHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new ModelObserverHandle3(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void ReleaseModel()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
         }
     }
 }

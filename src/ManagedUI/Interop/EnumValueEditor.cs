@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 namespace ManagedUI.Interop
 {
    using System;
@@ -5,6 +6,7 @@ namespace ManagedUI.Interop
    using System.Runtime.ExceptionServices;
    using System.Windows.Input;
    using ZalvoBex.ViewModels.Levels;
+   using ZalvoBex.ViewModels.Planes;
    using Cnc.Levels;
    using Cnc.Levels.Observable;
 
@@ -112,5 +114,22 @@ namespace ManagedUI.Interop
    #endregion
 
    #endregion
+
+      protected override unsafe void AddCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue)
+      {
+         collection.Add(Module1.HeldValue<GroupTreeItemViewModel.AggregateIcon>(spValue));
+      }
+
+      protected override unsafe void RemoveCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue)
+      {
+         collection.Remove(Module1.HeldValue<GroupTreeItemViewModel.AggregateIcon>(spValue));
+      }
+
+      public unsafe EnumValueEditor(IObservableModelProxy* model)
+         : base(model)
+      {
+         m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+         RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
+      }
    }
 }

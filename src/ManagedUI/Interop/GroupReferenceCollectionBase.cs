@@ -104,5 +104,24 @@ namespace ManagedUI.Interop
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
+
+		public unsafe GroupReferenceCollectionBase(qn* collection, ProxyWrapping wrapping, int unused)
+			: base(new ObservableCollection<GroupReferenceViewModel>())
+		{
+			m_ProxyWrapping = wrapping;
+			m_spWrapping = new GroupWrappingHandle(Module1.NewWrapping<qk>(wrapping));
+			m_spCollectionObserver = new GroupObserverHandle((qm*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			ProxyList.Fill(collection, ObservableItems, Wrap);
+		}
+
+		public unsafe GroupReferenceCollectionBase(qn* collection)
+			: this(collection, proxy => new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)proxy), 0)
+		{
+		}
+
+		private unsafe GroupReferenceViewModel Wrap(IntPtr proxy)
+		{
+			return m_ProxyWrapping((IObservableModelProxy*)proxy);
+		}
 	}
 }

@@ -229,5 +229,30 @@ namespace ManagedUI.Interop
                 }
             }
         }
+
+        protected unsafe IconStateEditorBase(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
+            : base(model)
+        {
+            m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+            RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+            m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+            Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+            StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState>();
+            RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState>();
+            m_spStandardValuesObserver = new global::IconStateValuesObserver((ManagedUI.Interop.IconStateValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new global::IconStateValuesObserver((ManagedUI.Interop.IconStateValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+        }
+
+        private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState> values, System.IntPtr item, bool added)
+        {
+            if (added)
+            {
+                AddCollectionValue(values, (NativeInterop.OpaqueBlock47*)&item);
+            }
+            else
+            {
+                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock47*)&item);
+            }
+        }
     }
 }

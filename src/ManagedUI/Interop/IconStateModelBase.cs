@@ -150,5 +150,21 @@ namespace ManagedUI.Interop
             System.GC.SuppressFinalize(this);
             System.GC.KeepAlive(this);
         }
+
+        protected unsafe IconStateModelBase(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
+        {
+            m_spNativeModel = new global::IconStateNativeHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new global::IconStateModelObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void voo()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

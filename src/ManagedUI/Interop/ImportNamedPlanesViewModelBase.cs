@@ -135,5 +135,21 @@ namespace ManagedUI.Interop
     }
 
     public void RaiseErrorsChanged(string propertyName) => this.raise_ErrorsChanged((object) this, new DataErrorsChangedEventArgs(propertyName));
+
+    protected unsafe ImportNamedPlanesViewModelBase(Cnc.Planes.Observable.IImportNamedPlanes* model)
+    {
+        m_spNativeModel = new NativeImportNamedPlanesHandle(model);
+        m_pModelProxy = (IObservableModelProxy*)model;
+        m_spModelObserver = new NativeImportNamedPlanesObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+    }
+
+    private void DestroyManagedState()
+    {
+        if (!m_IsDisposed)
+        {
+            m_PropertyDestroyer?.Invoke();
+            m_IsDisposed = true;
+        }
+    }
   }
 }

@@ -103,5 +103,24 @@ namespace ManagedUI.Interop
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
+
+		public unsafe LevelReferenceCollectionBase(IObservableModelProxy* collection, ProxyWrapping wrapping, int unused)
+			: base(new ObservableCollection<LevelReferenceViewModel>())
+		{
+			m_ProxyWrapping = wrapping;
+			m_spWrapping = new LevelWrappingHandle(Module1.NewWrapping<qq>(wrapping));
+			m_spCollectionObserver = new LevelObserverHandle((qs*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			ProxyList.Fill(collection, ObservableItems, Wrap);
+		}
+
+		public unsafe LevelReferenceCollectionBase(IObservableModelProxy* collection)
+			: this(collection, proxy => new LevelReferenceViewModel((Cnc.Common.Observable.ITreeItem*)proxy), 0)
+		{
+		}
+
+		private unsafe LevelReferenceViewModel Wrap(IntPtr proxy)
+		{
+			return m_ProxyWrapping((IObservableModelProxy*)proxy);
+		}
 	}
 }

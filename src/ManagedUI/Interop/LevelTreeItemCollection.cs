@@ -128,6 +128,25 @@ namespace ManagedUI.Interop
    private readonly WrappingHandle m_spWrapping;
    private readonly CollectionObserverHandle m_spCollectionObserver;
    #endregion
+
+      public unsafe LevelTreeItemCollection(NativeCollectionHandle2* collection, ProxyWrapping wrapping, int unused)
+        : base(new ObservableCollection<LevelTreeItemViewModel>())
+      {
+        m_ProxyWrapping = wrapping;
+        m_spWrapping = new WrappingHandle(Module1.NewWrapping<NativeInterop.NativeBlock64>(wrapping));
+        m_spCollectionObserver = new CollectionObserverHandle((LevelCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        ProxyList.Fill(collection, ObservableItems, Wrap);
+      }
+
+      public unsafe LevelTreeItemCollection(NativeCollectionHandle2* collection)
+        : this(collection, proxy => new LevelTreeItemViewModel((Cnc.Levels.Observable.ILevelTreeItem*)proxy), 0)
+      {
+      }
+
+      private unsafe LevelTreeItemViewModel Wrap(IntPtr proxy)
+      {
+        return m_ProxyWrapping((IObservableModelProxy*)proxy);
+      }
    }
 }
 
@@ -203,6 +222,21 @@ public sealed partial class WrappingHandle : System.IDisposable
       System.GC.KeepAlive(this);
    }
    #endregion
+
+   private unsafe void DestroyNative()
+   {
+       if (pPtr != null)
+       {
+           reset();
+           Module1.delete(pPtr, 16ul);
+           pPtr = null;
+       }
+   }
+
+   private void FinalizeNative()
+   {
+       DestroyNative();
+   }
 }
 
 public sealed partial class CollectionObserverHandle : System.IDisposable
@@ -258,4 +292,24 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
       System.GC.KeepAlive(this);
    }
    #endregion
+
+   public unsafe CollectionObserverHandle(ManagedUI.Interop.LevelCollectionObserver* p)
+   {
+       pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock61>(p);
+   }
+
+   private unsafe void DestroyNative()
+   {
+       if (pPtr != null)
+       {
+           reset();
+           Module1.delete(pPtr, 16ul);
+           pPtr = null;
+       }
+   }
+
+   private void FinalizeNative()
+   {
+       DestroyNative();
+   }
 }

@@ -23,7 +23,7 @@ namespace ManagedUI.Interop
 		protected readonly MiscellaneousValuesOptionsNativeHandle m_spNativeModel;
 		protected unsafe IObservableModelProxy* m_pModelProxy;
 		protected bool m_InPropertyDestroyer;
-		private readonly MiscellaneousValuesOptionsObserver m_spModelObserver;
+		private readonly MiscellaneousObserverHandle m_spModelObserver;
 		private bool m_IsDisposed;
 		private Action m_PropertyDestroyer;
 
@@ -154,6 +154,23 @@ namespace ManagedUI.Interop
 			Dispose(true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
+		}
+
+		protected unsafe MiscellaneousValuesOptionsInterop(IMiscellaneousValuesOptions* model)
+		{
+			m_spNativeModel = new MiscellaneousValuesOptionsNativeHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new MiscellaneousObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			InitLifetimeMonitoring();
+		}
+
+		private void DestroyViewModel()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
 		}
 	}
 }

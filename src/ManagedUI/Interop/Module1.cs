@@ -46,6 +46,26 @@ public sealed partial class NativeModelHandle : IDisposable {
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    public unsafe NativeModelHandle(IChainReference* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock15>(p);
+    }
+
+    private unsafe void DisposeNative()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeNative()
+    {
+        DisposeNative();
+    }
 }
 public sealed partial class ModelObserverHandle5 : IDisposable {
     private unsafe OpaqueBlock102* pPtr;
@@ -65,6 +85,26 @@ public sealed partial class ModelObserverHandle5 : IDisposable {
         Dispose(true);
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
+    }
+
+    public unsafe ModelObserverHandle5(NativeInterop.NativeObserver* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock102>(p);
+    }
+
+    private unsafe void DisposeNative()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeNative()
+    {
+        DisposeNative();
     }
 }
 namespace ManagedUI.Interop {
@@ -167,6 +207,22 @@ namespace ManagedUI.Interop {
             System.GC.SuppressFinalize(this);
             System.GC.KeepAlive(this);
         }
+
+        protected unsafe ViewModelBase2(IChainReference* model)
+        {
+            m_spNativeModel = new NativeModelHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new ModelObserverHandle5(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void DestroyViewModel()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }
 namespace ZalvoBex.ViewModels.Chaining {
@@ -249,6 +305,21 @@ public sealed partial class ChainWrappingHandle : IDisposable {
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
     }
+
+    private unsafe void DisposeNative()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeNative()
+    {
+        DisposeNative();
+    }
 }
 public sealed partial class ChainObserverHandle : IDisposable {
     private unsafe OpaqueBlock68* pPtr;
@@ -284,5 +355,25 @@ public sealed partial class ChainObserverHandle : IDisposable {
         Dispose(true);
         System.GC.SuppressFinalize(this);
         System.GC.KeepAlive(this);
+    }
+
+    public unsafe ChainObserverHandle(ManagedUI.Interop.ElementPointerB* p)
+    {
+        pPtr = Module1.NewBlock<OpaqueBlock68>(p);
+    }
+
+    private unsafe void DisposeNative()
+    {
+        if (pPtr != null)
+        {
+            reset();
+            Module1.delete(pPtr, 16ul);
+            pPtr = null;
+        }
+    }
+
+    private void FinalizeNative()
+    {
+        DisposeNative();
     }
 }

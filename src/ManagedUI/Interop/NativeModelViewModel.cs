@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using Cnc.Planes.Observable;
-using Cnc.Planes.Observable.IPlaneTreeItem;
+using static Cnc.Planes.Observable.IPlaneTreeItem;
 
 namespace ManagedUI.Interop
 {
@@ -136,5 +136,22 @@ namespace ManagedUI.Interop
             GC.SuppressFinalize(this);
         }
         #endregion
+
+        protected unsafe NativeModelViewModel(IEditableCoordinateDisplay* model)
+        {
+            m_spNativeModel = new NativeCoordinateDisplayPtr(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new NativeValuesHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            Create();
+        }
+
+        private void Destroy()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

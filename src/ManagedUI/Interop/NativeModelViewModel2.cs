@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Windows;
 using NativeInterop;
-using QuameFen.MVVM;
 
 namespace ManagedUI.Interop {
     [TypeConverter(typeof(ExpandableObjectConverter))] 
@@ -175,6 +174,22 @@ namespace ManagedUI.Interop {
         
         ~NativeModelViewModel2() {
             Dispose(false);
+        }
+
+        protected unsafe NativeModelViewModel2(IToolpathToolPlaneWorkOffset* model)
+        {
+            m_spNativeModel = new ToolpathToolPlaneWorkOffsetNativeHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new ToolpathToolPlaneWorkOffsetObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void ReleaseModel()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
         }
     }
 }

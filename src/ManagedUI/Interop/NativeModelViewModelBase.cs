@@ -177,5 +177,21 @@ namespace ManagedUI.Interop
             global::System.GC.SuppressFinalize(this);
             global::System.GC.KeepAlive(this);
         }
+
+        protected unsafe NativeModelViewModelBase(IPlaneSelection* model)
+        {
+            m_spNativeModel = new global::NativePlaneSelectionHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new global::NativePlaneSelectionObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void Destruct()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

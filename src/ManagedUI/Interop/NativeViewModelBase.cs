@@ -145,5 +145,22 @@ namespace ManagedUI.Interop
       GC.SuppressFinalize((object) this);
       GC.KeepAlive((object) this);
     }
+
+    protected unsafe NativeViewModelBase(IColorReference* model)
+    {
+        m_spNativeModel = new ColorReferenceHandle(model);
+        m_pModelProxy = (IObservableModelProxy*)model;
+        m_spModelObserver = new ModelObserverHandle4(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        InitializeMembers();
+    }
+
+    private void uks()
+    {
+        if (!m_IsDisposed)
+        {
+            m_PropertyDestroyer?.Invoke();
+            m_IsDisposed = true;
+        }
+    }
   }
 }

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace ManagedUI.Interop
 {
@@ -167,6 +166,23 @@ namespace ManagedUI.Interop
 			Dispose(true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
+		}
+
+		protected unsafe NativeViewModelBase2(IEntityReference* model)
+		{
+			m_spNativeModel = new EntityReferenceHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new NativeStateHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			utb();
+		}
+
+		private void uta()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
 		}
 	}
 }

@@ -104,5 +104,24 @@ namespace ManagedUI.Interop
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
+
+		public unsafe ObservableProxyCollection(ov* collection, ProxyWrapping wrapping, int unused)
+			: base(new ObservableCollection<EntityReferenceViewModel>())
+		{
+			m_ProxyWrapping = wrapping;
+			m_spWrapping = new NativeStructHandle(Module1.NewWrapping<NativeInterop.NativeBlock2>(wrapping));
+			m_spCollectionObserver = new NativeObserverHandle((ou*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			ProxyList.Fill(collection, ObservableItems, Wrap);
+		}
+
+		public unsafe ObservableProxyCollection(ov* collection)
+			: this(collection, proxy => new EntityReferenceViewModel((IEntityReference*)proxy), 0)
+		{
+		}
+
+		private unsafe EntityReferenceViewModel Wrap(IntPtr proxy)
+		{
+			return m_ProxyWrapping((IObservableModelProxy*)proxy);
+		}
 	}
 }

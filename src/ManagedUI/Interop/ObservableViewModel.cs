@@ -216,5 +216,21 @@ namespace ManagedUI.Interop
         private Action m_PropertyDestroyer;
 
         #endregion ------- Fields -------
+
+        protected unsafe ObservableViewModel(Cnc.Common.Observable.ITreeItem.IEditableIconSize* model)
+        {
+            m_spNativeModel = new IconSizeHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new IconSizeObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void DestroyPropertyViewModels()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

@@ -250,5 +250,30 @@ namespace ManagedUI.Interop
 				base.Dispose(disposing: false);
 			}
 		}
+
+		protected unsafe PlaneAssignmentEditor(Cnc.Planes.Observable.IPlaneTreeItem.IEditablePlaneAssignment* model)
+			: base(model)
+		{
+			m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+			RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+			m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+			Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+			StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment>();
+			RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment>();
+			m_spStandardValuesObserver = new AssignmentValuesObserverHandle((adi*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+			m_spRecentValuesObserver = new AssignmentValuesObserverHandle((adi*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+		}
+
+		private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment> values, System.IntPtr item, bool added)
+		{
+			if (added)
+			{
+				AddCollectionValue(values, (NativeInterop.OpaqueBlock48*)&item);
+			}
+			else
+			{
+				RemoveCollectionValue(values, (NativeInterop.OpaqueBlock48*)&item);
+			}
+		}
 	}
 }

@@ -185,5 +185,21 @@ namespace ManagedUI.Interop
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
+
+		protected unsafe PlaneAssignmentViewModelBase(IPlaneTreeItem.IEditablePlaneAssignment* model)
+		{
+			m_spNativeModel = new PlaneAssignmentHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new ModelObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+		}
+
+		private void OnDispose()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
+		}
 	}
 }

@@ -112,5 +112,24 @@ namespace ManagedUI.Interop
 			// partway through.
 			GC.KeepAlive(this);
 		}
+
+		public unsafe PlaneTreeItemCollectionBase(NativePlaneTreeItemCollection* collection, ProxyWrapping wrapping, int unused)
+			: base(new ObservableCollection<PlaneTreeItemViewModel>())
+		{
+			m_ProxyWrapping = wrapping;
+			m_spWrapping = new PlaneTreeWrappingHandle(Module1.NewWrapping<NativeInterop.NativeGroupTreeItemBuffer>(wrapping));
+			m_spCollectionObserver = new ItemCollectionObserverHandle(ProxyList.Follow(collection, ObservableItems, Wrap));
+			ProxyList.Fill(collection, ObservableItems, Wrap);
+		}
+
+		public unsafe PlaneTreeItemCollectionBase(NativePlaneTreeItemCollection* collection)
+			: this(collection, proxy => new PlaneTreeItemViewModel((Cnc.Planes.Observable.IPlaneTreeItem*)proxy), 0)
+		{
+		}
+
+		private unsafe PlaneTreeItemViewModel Wrap(IntPtr proxy)
+		{
+			return m_ProxyWrapping((IObservableModelProxy*)proxy);
+		}
 	}
 }

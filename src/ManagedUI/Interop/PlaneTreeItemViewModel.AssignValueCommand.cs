@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Cnc.Planes.Observable;
 using ZalvoBex.ViewModels.Planes;
 using NativeInterop;
@@ -88,6 +89,23 @@ namespace ManagedUI.Interop
             {
                 base.Dispose(false);
             }
+        }
+
+        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue)
+        {
+            collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.IconState>(spValue));
+        }
+
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue)
+        {
+            collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.IconState>(spValue));
+        }
+
+        public unsafe PlaneTreeItemIconViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
+            : base(model)
+        {
+            m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+            RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
         }
     }
 }

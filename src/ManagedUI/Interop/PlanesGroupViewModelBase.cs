@@ -181,5 +181,21 @@ namespace ManagedUI.Interop
         {
             raise_ErrorsChanged(this, new global::System.ComponentModel.DataErrorsChangedEventArgs(propertyName));
         }
+
+        protected unsafe PlanesGroupViewModelBase(global::Cnc.Planes.Observable.ISelectPlanesGroup* model)
+        {
+            m_spNativeModel = new global::PlanesGroupHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new global::ModelObserverHandle2(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        }
+
+        private void Destruct()
+        {
+            if (!m_IsDisposed)
+            {
+                m_PropertyDestroyer?.Invoke();
+                m_IsDisposed = true;
+            }
+        }
     }
 }

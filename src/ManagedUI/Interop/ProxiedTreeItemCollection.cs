@@ -123,5 +123,24 @@ namespace ManagedUI.Interop
         protected ObservableCollection<TreeItemViewModel> ObservableItems => (ObservableCollection<TreeItemViewModel>)base.Items;
 
         #endregion
+
+        public unsafe ProxiedTreeItemCollection(NativeTreeCollection* collection, ProxyWrapping wrapping, int unused)
+            : base(new ObservableCollection<TreeItemViewModel>())
+        {
+            m_ProxyWrapping = wrapping;
+            m_spWrapping = new NativeWrappingHandle2(Module1.NewWrapping<NativeInterop.NativeBlock>(wrapping));
+            m_spCollectionObserver = new NativeCollectionObserver((CollectionObserverNative*)ProxyList.Follow(collection, ObservableItems, Wrap));
+            ProxyList.Fill(collection, ObservableItems, Wrap);
+        }
+
+        public unsafe ProxiedTreeItemCollection(NativeTreeCollection* collection)
+            : this(collection, proxy => new TreeItemViewModel((Cnc.Common.Observable.ITreeItem*)proxy), 0)
+        {
+        }
+
+        private unsafe TreeItemViewModel Wrap(IntPtr proxy)
+        {
+            return m_ProxyWrapping((IObservableModelProxy*)proxy);
+        }
     }
 }

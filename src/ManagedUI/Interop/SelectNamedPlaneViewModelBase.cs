@@ -132,5 +132,21 @@ namespace ManagedUI.Interop
     }
 
     public void RaiseErrorsChanged(string propertyName) => this.raise_ErrorsChanged((object) this, new DataErrorsChangedEventArgs(propertyName));
+
+    protected unsafe SelectNamedPlaneViewModelBase(Cnc.Planes.Observable.ISelectNamedPlane* model)
+    {
+        m_spNativeModel = new NativeSelectNamedPlaneHandle(model);
+        m_pModelProxy = (IObservableModelProxy*)model;
+        m_spModelObserver = new NativeSelectNamedPlaneObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+    }
+
+    private void DestroyManagedState()
+    {
+        if (!m_IsDisposed)
+        {
+            m_PropertyDestroyer?.Invoke();
+            m_IsDisposed = true;
+        }
+    }
   }
 }

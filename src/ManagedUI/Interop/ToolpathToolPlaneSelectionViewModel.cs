@@ -56,6 +56,26 @@ public sealed partial class ToolpathPlaneSelectionNativeHandle : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+
+	public unsafe ToolpathPlaneSelectionNativeHandle(IToolpathPlaneSelection* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock54>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
+	}
 }
 
 public sealed partial class ToolpathPlaneSelectionObserver : IDisposable
@@ -89,6 +109,26 @@ public sealed partial class ToolpathPlaneSelectionObserver : IDisposable
 		Dispose(true);
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
+	}
+
+	public unsafe ToolpathPlaneSelectionObserver(NativeInterop.NativeObserver* p)
+	{
+		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock114>(p);
+	}
+
+	private unsafe void DestroyHandle()
+	{
+		if (pPtr != null)
+		{
+			reset();
+			Module1.delete(pPtr, 16ul);
+			pPtr = null;
+		}
+	}
+
+	private void FinalizeHandle()
+	{
+		DestroyHandle();
 	}
 }
 
@@ -250,6 +290,23 @@ namespace ManagedUI.Interop
 			Dispose(true);
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
+		}
+
+		protected unsafe ToolpathPlaneSelectionInterop(IToolpathPlaneSelection* model)
+		{
+			m_spNativeModel = new ToolpathPlaneSelectionNativeHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new ToolpathPlaneSelectionObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			InitLifetimeMonitoring();
+		}
+
+		private void DestroyViewModel()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
 		}
 	}
 }

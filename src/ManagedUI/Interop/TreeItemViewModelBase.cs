@@ -175,5 +175,22 @@ namespace ManagedUI.Interop
     {
       field = new PlaneTreeItemViewModelCollection(collection);
     }
+
+    protected unsafe TreeItemViewModelBase(ITreeItem* model)
+    {
+        treeItemHandle = new TreeItemHandle(model);
+        m_pModelProxy = (IObservableModelProxy*)model;
+        m_spModelObserver = new TreeObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        InitializeMembers();
+    }
+
+    private void unl()
+    {
+        if (!m_IsDisposed)
+        {
+            m_PropertyDestroyer?.Invoke();
+            m_IsDisposed = true;
+        }
+    }
   }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Cnc.Services;
 using ZalvoBex.ViewModels.Levels;
-using ThreadedServices;
 
 namespace ManagedUI.Interop
 {

@@ -162,5 +162,21 @@ namespace ManagedUI.Interop
 		{
 			raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
 		}
+
+		protected unsafe ViewModelBase(ISelectLevel* model)
+		{
+			m_spNativeModel = new global::NativeSelectLevelHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new global::NativeObserverHandle2(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+		}
+
+		private void ReleaseViewModel()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
+		}
 	}
 }

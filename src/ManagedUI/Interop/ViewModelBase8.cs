@@ -9,7 +9,6 @@ using System.Runtime.ExceptionServices;
 using System.Windows;
 using System.Windows.Input;
 using NativeInterop;
-using QuameFen.MVVM;
 
     using ManagedUI.Interop;
 
@@ -234,6 +233,31 @@ namespace ManagedUI.Interop {
                 }
             }
         }
+
+        protected unsafe EditableOffsetMethodBase(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* model)
+            : base(model)
+        {
+            m_EnterKeyCommand = HostCommand.Create(m_pModelProxy, "EnterKey");
+            RegisterPropertyDestroyer(DestroyEnterKeyCommandProperty);
+            m_DeleteCommand = HostCommand.Create(m_pModelProxy, "Delete");
+            Value = (ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
+            StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>();
+            RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>();
+            m_spStandardValuesObserver = new CollectionValuesHandle((ManagedUI.Interop.NativeCollectionEntry*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new CollectionValuesHandle((ManagedUI.Interop.NativeCollectionEntry*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+        }
+
+        private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> values, System.IntPtr item, bool added)
+        {
+            if (added)
+            {
+                AddCollectionValue(values, (NativeInterop.OpaqueBlock50*)&item);
+            }
+            else
+            {
+                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock50*)&item);
+            }
+        }
     }
 
     public class   AssignableOffsetMethodViewModel : EditableOffsetMethodBase 
@@ -311,6 +335,23 @@ namespace ManagedUI.Interop {
                 }
             }
         }
+
+        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OpaqueBlock50* spValue)
+        {
+            collection.Add(Module1.HeldValue<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>(spValue));
+        }
+
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OpaqueBlock50* spValue)
+        {
+            collection.Remove(Module1.HeldValue<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>(spValue));
+        }
+
+        public unsafe AssignableOffsetMethodViewModel(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* model)
+            : base(model)
+        {
+            m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
+            RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
+        }
     }
 }
 
@@ -383,6 +424,11 @@ namespace ZalvoBex.ViewModels.Toolpath {
         
         public class EditableOffsetMethodViewModel : AssignableOffsetMethodViewModel
         {
+            public unsafe EditableOffsetMethodViewModel(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* model)
+                : base(model)
+            {
+            }
+
             private  bool m_IsDisposed ; 
 
             /// <summary>

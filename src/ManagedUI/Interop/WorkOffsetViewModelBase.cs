@@ -178,5 +178,21 @@ namespace ManagedUI.Interop
 			GC.SuppressFinalize(this);
 			GC.KeepAlive(this);
 		}
+
+		protected unsafe WorkOffsetViewModelBase(IPlaneTreeItem.IEditableWorkOffsetDisplay* model)
+		{
+			m_spNativeModel = new WorkOffsetDisplayHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new WorkOffsetObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+		}
+
+		private void OnDispose()
+		{
+			if (!m_IsDisposed)
+			{
+				m_PropertyDestroyer?.Invoke();
+				m_IsDisposed = true;
+			}
+		}
 	}
 }

@@ -27,6 +27,11 @@ namespace ZalvoBex.ViewModels.Common
 
         public partial class EditableIconSizeViewModel : EditableEnumViewModel
         {
+            public unsafe EditableIconSizeViewModel(Cnc.Common.Observable.ITreeItem.IEditableIconSize* model)
+                : base(model)
+            {
+            }
+
             #region ---- Overrides ----
 
             #region ---- IDisposable ----

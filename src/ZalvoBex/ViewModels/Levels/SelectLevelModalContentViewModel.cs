@@ -2,10 +2,8 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Cnc.Levels.Observable;
-using Cnc.Services;
 using ManagedUI.Interop;
 using ZalvoBex.ViewModels.Common;
-using ThreadedServices;
 
 namespace ZalvoBex.ViewModels.Levels
 {

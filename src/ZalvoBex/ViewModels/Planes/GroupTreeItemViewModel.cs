@@ -24,6 +24,14 @@ namespace ZalvoBex.ViewModels.Planes
     private ICommand m_ToggleGroupExpansionCommand;
     private readonly NativeGroupTreeItemHandle m_spNativeModel;
 
+    /// <summary>
+    /// The icon that a group shows for its planes as a whole.
+    /// </summary>
+    public enum AggregateIcon
+    {
+      Open,
+    }
+
     public TreeItemViewModelCollection Children => this.m_Children;
 
     /// <summary>

@@ -1,4 +1,5 @@
 using ManagedUI.Interop;
+using ZalvoBex.ViewModels.Levels;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.ExceptionServices;
 using System.Windows.Input;
-using QuameFen.MVVM;
 using ManagedUI.Interop;
 using ZalvoBex.ViewModels.Common;
-using ZalvoBex.ViewModels.ToolBox;
 
 
 
@@ -1144,6 +1142,11 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         public class EditableWorkOffsetDisplayViewModel : WorkOffsetEditor
         {
+            public unsafe EditableWorkOffsetDisplayViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableWorkOffsetDisplay* model)
+                : base(model)
+            {
+            }
+
             #region IDisposable Implementation
 
             private Boolean m_IsDisposed = false;
@@ -1204,6 +1207,11 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         public class EditableCoordinateDisplayViewModel : CoordinateEditor
         {
+            public unsafe EditableCoordinateDisplayViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableCoordinateDisplay* model)
+                : base(model)
+            {
+            }
+
             #region IDisposable Implementation
 
             private Boolean m_IsDisposed = false;
@@ -1257,6 +1265,11 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         public class EditablePlaneAssignmentViewModel : AssignablePlaneAssignmentEditor
         {
+            public unsafe EditablePlaneAssignmentViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditablePlaneAssignment* model)
+                : base(model)
+            {
+            }
+
             #region IDisposable Implementation
 
             private Boolean m_IsDisposed = false;
@@ -1310,6 +1323,11 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         public class EditableDebugLevelViewModel : DebugLevelEditor
         {
+            public unsafe EditableDebugLevelViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableDebugLevel* model)
+                : base(model)
+            {
+            }
+
             #region IDisposable Implementation
 
             private Boolean m_IsDisposed = false;
@@ -1364,6 +1382,11 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         public class EditableIconStateViewModel : PlaneTreeItemIconViewModel
         {
+            public unsafe EditableIconStateViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
+                : base(model)
+            {
+            }
+
             #region IDisposable Implementation
 
             private Boolean m_IsDisposed = false;

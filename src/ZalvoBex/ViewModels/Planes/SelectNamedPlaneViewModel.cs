@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Windows;
-using System.Windows.Threading;
 using ManagedUI.Interop;
+using ZalvoBex.ViewModels.Levels;
 
 namespace ZalvoBex.ViewModels.Planes
 {

@@ -9,9 +9,9 @@ namespace ZalvoBex.ViewModels.Planes
     {
         bool m_IsDisposed;
 
-        private global::ZalvoBex.ViewModels.Planes.GroupReferenceViewModel m_RootGroup;
+        private global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel m_RootGroup;
 
-        private global::ZalvoBex.ViewModels.Planes.GroupReferenceViewModel m_SelectedGroup;
+        private global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel m_SelectedGroup;
 
         private void OnDispose()
         {

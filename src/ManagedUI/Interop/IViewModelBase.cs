@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace ManagedUI.Interop
+{
+    /// <summary>
+    /// What every view model over a host model offers its view.
+    /// </summary>
+    public interface IViewModelBase : INotifyPropertyChanged
+    {
+    }
+}

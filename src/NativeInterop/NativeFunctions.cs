@@ -1,0 +1,218 @@
+// Native helper functions: allocation, the blocks' store and reset routines, and the observers that
+// join a managed callback to a host model.
+using System;
+using System.Runtime.InteropServices;
+
+public static unsafe partial class Module1
+{
+    /// <summary>Allocates a 16-byte holder, stores p in its first word, and frees it again if that throws.</summary>
+    public static TBlock* NewBlock<TBlock>(void* p) where TBlock : unmanaged
+    {
+        TBlock* block = (TBlock*)@new(16ul);
+        bool constructed = false;
+        TBlock* created;
+        try
+        {
+            created = (block != null) ? Store(block, p) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                delete((void*)block, 16ul);
+            }
+        }
+        return created;
+    }
+
+    /// <summary>Stores p into the holder's first word.</summary>
+    public static TBlock* Store<TBlock>(TBlock* block, void* p) where TBlock : unmanaged
+    {
+        *(void**)block = p;
+        return block;
+    }
+
+    /// <summary>Drops the held pointer; the host owns its models.</summary>
+    public static void ResetModelBlock(void* block) => *(void**)block = null;
+
+    /// <summary>Detaches the held observer if it is still attached, frees it, and drops it.</summary>
+    public static void ResetObserverBlock(void* block)
+    {
+        NativeInterop.NativeObserver* observer = *(NativeInterop.NativeObserver**)block;
+        if (observer != null)
+        {
+            DetachObserver(observer);
+            NativeMemory.Free(observer);
+            *(void**)block = null;
+        }
+    }
+
+    /// <summary>Destroys the held 64-byte wrapping block in place, frees it, and drops it.</summary>
+    public static void ResetWrappingBlock(void* block)
+    {
+        void* buffer = *(void**)block;
+        if (buffer != null)
+        {
+            DestroyBuffer(buffer);
+            NativeMemory.Free(buffer);
+            *(void**)block = null;
+        }
+    }
+
+    /// <summary>A 64-byte block whose first word keeps the wrapping delegate for the native side.</summary>
+    public static TBuffer* NewWrapping<TBuffer>(Delegate wrapping) where TBuffer : unmanaged
+    {
+        TBuffer* buffer = (TBuffer*)@new(64ul);
+        *(IntPtr*)buffer = GCHandle.ToIntPtr(GCHandle.Alloc(wrapping));
+        return buffer;
+    }
+
+    /// <summary>The 64-byte blocks' in-place destructor: releases the wrapping that the block keeps.</summary>
+    public static void DestroyBuffer(void* buffer)
+    {
+        IntPtr wrapping = *(IntPtr*)buffer;
+        if (wrapping != IntPtr.Zero)
+        {
+            GCHandle.FromIntPtr(wrapping).Free();
+            *(IntPtr*)buffer = IntPtr.Zero;
+        }
+    }
+
+    public static NativeInterop.NativeObserver* AttachPropertyObserver(IObservableModelProxy* model, Action<string> propertyChanged) =>
+        NewObserver(model, model->Attach(propertyChanged));
+
+    public static NativeInterop.NativeObserver* AttachItemsObserver(IObservableModelProxy* model, ItemsChangedHandler itemsChanged) =>
+        NewObserver(model, model->Attach(itemsChanged));
+
+    private static NativeInterop.NativeObserver* NewObserver(IObservableModelProxy* model, int cookie)
+    {
+        NativeInterop.NativeObserver* observer = (NativeInterop.NativeObserver*)@new((ulong)sizeof(NativeInterop.NativeObserver));
+        observer->Model = model;
+        observer->Cookie = cookie;
+        return observer;
+    }
+
+    /// <summary>Detaches the observer from its host model; it stays allocated. Null or detached: nothing.</summary>
+    public static void DetachObserver(NativeInterop.NativeObserver* observer)
+    {
+        if (observer != null && observer->Model != null)
+        {
+            observer->Model->Detach(observer->Cookie);
+            observer->Model = null;
+        }
+    }
+
+    public static void* @new(ulong size) => NativeMemory.AllocZeroed((nuint)size);
+    public static void delete(void* p, ulong size) => NativeMemory.Free(p);
+    public static NativeInterop.OpaqueBlock118* ConstructChainWrapper(NativeInterop.OpaqueBlock118* block, NativeInterop.NativeChainBuffer* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock120* ConstructWrapping(NativeInterop.OpaqueBlock120* block, NativeInterop.NativeBlock* native) => Store(block, native);
+    public static NativeInterop.OpaqueBlock124* ConstructWrapping(NativeInterop.OpaqueBlock124* block, NativeInterop.NativeBlock64* target) => Store(block, target);
+    public static NativeInterop.OpaqueBlock119* nbt(NativeInterop.OpaqueBlock119* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
+    public static NativeInterop.OpaqueBlock121* ntj(NativeInterop.OpaqueBlock121* block, NativeInterop.NativeBlock2* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock122* obu(NativeInterop.OpaqueBlock122* block, global::qk* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock123* obt(NativeInterop.OpaqueBlock123* block, global::qq* t) => Store(block, t);
+    public static void DestroyHeader(NativeInterop.NativeHeader* block) => DestroyBuffer(block);
+    public static void mpr(NativeInterop.NativeChainBufferData* block) => DestroyBuffer(block);
+    public static void nac(NativeInterop.NativeColorBufferData* block) => DestroyBuffer(block);
+    public static void nrw(global::ox* block) => DestroyBuffer(block);
+    public static void DetachCollectionObserver(ManagedUI.Interop.LevelCollectionObserver* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void moj(ManagedUI.Interop.ElementPointerB* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void mzf(NativeInterop.NativeColorCollection* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nra(global::ou* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nxz(global::qm* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nyi(global::qs* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void pol(void* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void pot(global::adi* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ppo(ManagedUI.Interop.DebugLevelValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ppv(ManagedUI.Interop.IconStateValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void sgu(ManagedUI.Interop.NativeCollectionEntry* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ResetChainObserver(NativeInterop.OpaqueBlock68* block) => Module1.ResetObserverBlock(block);
+    public static void ResetChainWrapper(NativeInterop.OpaqueBlock118* block) => Module1.ResetWrappingBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock61* block) => Module1.ResetObserverBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock58* block) => Module1.ResetObserverBlock(block);
+    public static void ResetEntityReference(NativeInterop.OpaqueBlock25* block) => Module1.ResetModelBlock(block);
+    public static void ResetModelObserver(NativeInterop.OpaqueBlock102* block) => Module1.ResetObserverBlock(block);
+    public static void ResetNativeModel(NativeInterop.OpaqueBlock15* block) => Module1.ResetModelBlock(block);
+    public static void ResetState(NativeInterop.OpaqueBlock106* block) => Module1.ResetObserverBlock(block);
+    public static void ResetValueObserver(NativeInterop.OpaqueBlock76* block) => Module1.ResetObserverBlock(block);
+    public static void ResetWrapping(NativeInterop.OpaqueBlock124* block) => Module1.ResetWrappingBlock(block);
+    public static void ResetWrapping(NativeInterop.OpaqueBlock120* block) => Module1.ResetWrappingBlock(block);
+    public static void naa(void* block) => Module1.ResetObserverBlock(block);
+    public static void nak(void* block) => Module1.ResetWrappingBlock(block);
+    public static void nam(void* block) => Module1.ResetObserverBlock(block);
+    public static void nap(void* block) => Module1.ResetModelBlock(block);
+    public static void nhk(void* block) => Module1.ResetObserverBlock(block);
+    public static void nhm(void* block) => Module1.ResetObserverBlock(block);
+    public static void nij(void* block) => Module1.ResetModelBlock(block);
+    public static void nil(void* block) => Module1.ResetModelBlock(block);
+    public static void nse(NativeInterop.OpaqueBlock121* block) => Module1.ResetWrappingBlock(block);
+    public static void nsg(NativeInterop.OpaqueBlock72* block) => Module1.ResetObserverBlock(block);
+    public static void nzj(NativeInterop.OpaqueBlock122* block) => Module1.ResetWrappingBlock(block);
+    public static void nzl(NativeInterop.OpaqueBlock59* block) => Module1.ResetObserverBlock(block);
+    public static void nzw(NativeInterop.OpaqueBlock123* block) => Module1.ResetWrappingBlock(block);
+    public static void nzy(NativeInterop.OpaqueBlock60* block) => Module1.ResetObserverBlock(block);
+    public static void prw(NativeInterop.OpaqueBlock95* block) => Module1.ResetObserverBlock(block);
+    public static void psb(NativeInterop.OpaqueBlock82* block) => Module1.ResetObserverBlock(block);
+    public static void psg(NativeInterop.OpaqueBlock96* block) => Module1.ResetObserverBlock(block);
+    public static void psl(NativeInterop.OpaqueBlock83* block) => Module1.ResetObserverBlock(block);
+    public static void ptf(NativeInterop.OpaqueBlock80* block) => Module1.ResetObserverBlock(block);
+    public static void ptk(NativeInterop.OpaqueBlock94* block) => Module1.ResetObserverBlock(block);
+    public static void ptp(NativeInterop.OpaqueBlock81* block) => Module1.ResetObserverBlock(block);
+    public static void ptv(NativeInterop.OpaqueBlock05* block) => Module1.ResetModelBlock(block);
+    public static void pub(NativeInterop.OpaqueBlock07* block) => Module1.ResetModelBlock(block);
+    public static void pud(NativeInterop.OpaqueBlock06* block) => Module1.ResetModelBlock(block);
+    public static void shp(NativeInterop.OpaqueBlock115* block) => Module1.ResetObserverBlock(block);
+    public static void shu(NativeInterop.OpaqueBlock84* block) => Module1.ResetObserverBlock(block);
+    public static void shz(NativeInterop.OpaqueBlock55* block) => Module1.ResetModelBlock(block);
+    public static void sod(NativeInterop.OpaqueBlock99* block) => Module1.ResetObserverBlock(block);
+    public static void sos(NativeInterop.OpaqueBlock12* block) => Module1.ResetModelBlock(block);
+}
+
+public static unsafe partial class NativeModule
+{
+    public static void DeleteBlock(NativeInterop.NativeBlock* block) => Module1.DestroyBuffer(block);
+    public static void DeleteObserver(NativeInterop.OpaqueBlock89* block) => Module1.ResetObserverBlock(block);
+    public static void DeleteSelectLevel(NativeInterop.NativeSelectLevel* block) => Module1.ResetModelBlock(block);
+    public static void InitializeGroupTreeItemState(global::NativeGroupTreeItemState* state) => NativeMemory.Clear(state, 64);
+    public static void ResetImportNamedPlanes(NativeInterop.OpaqueBlock01* block) => Module1.ResetModelBlock(block);
+    public static void ResetImportNamedPlanesObserver(NativeInterop.OpaqueBlock91* block) => Module1.ResetObserverBlock(block);
+    public static void ResetMiscellaneousInteger(NativeInterop.OpaqueBlock26* block) => Module1.ResetModelBlock(block);
+    public static void ResetMiscellaneousObserver(NativeInterop.OpaqueBlock107* block) => Module1.ResetObserverBlock(block);
+    public static void ResetModelObserver(NativeInterop.OpaqueBlock98* block) => Module1.ResetObserverBlock(block);
+    public static void ResetPlaneSelection(NativeInterop.OpaqueBlock41* block) => Module1.ResetModelBlock(block);
+    public static void ResetPlaneSelectionObserver(NativeInterop.OpaqueBlock110* block) => Module1.ResetObserverBlock(block);
+    public static void ResetPlanesGroup(NativeInterop.OpaqueBlock10* block) => Module1.ResetModelBlock(block);
+    public static void ResetSelectNamedPlane(NativeInterop.OpaqueBlock09* block) => Module1.ResetModelBlock(block);
+    public static void ResetSelectNamedPlaneObserver(NativeInterop.OpaqueBlock97* block) => Module1.ResetObserverBlock(block);
+    public static void ResetToolpathCommentModel(NativeInterop.OpaqueBlock53* block) => Module1.ResetModelBlock(block);
+    public static void ResetToolpathCommentObserver(NativeInterop.OpaqueBlock113* block) => Module1.ResetObserverBlock(block);
+    public static void ResetToolpathPlaneSelectionModel(NativeInterop.OpaqueBlock54* block) => Module1.ResetModelBlock(block);
+    public static void ResetToolpathPlaneSelectionObserver(NativeInterop.OpaqueBlock114* block) => Module1.ResetObserverBlock(block);
+    public static void ResetToolpathToolPlaneWorkOffsetModel(NativeInterop.OpaqueBlock56* block) => Module1.ResetModelBlock(block);
+    public static void ResetToolpathToolPlaneWorkOffsetObserver(NativeInterop.OpaqueBlock116* block) => Module1.ResetObserverBlock(block);
+}
+
+public static unsafe partial class NativeMethods
+{
+    public static void DestroyCoordinateObserver(ManagedUI.Interop.NativeCollectionItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DestroyWorkOffsetObserver(global::ado* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ResetCollection(NativeInterop.OpaqueBlock79* block) => Module1.ResetObserverBlock(block);
+    public static void ResetCoordinateDisplay(NativeInterop.OpaqueBlock03* block) => Module1.ResetModelBlock(block);
+    public static void ResetDebugLevel(NativeInterop.OpaqueBlock04* block) => Module1.ResetModelBlock(block);
+    public static void ResetSelection(NativeInterop.OpaqueBlock93* block) => Module1.ResetObserverBlock(block);
+    public static void ResetValues(NativeInterop.OpaqueBlock92* block) => Module1.ResetObserverBlock(block);
+}
+
+public static unsafe partial class Module1
+{
+    /// <summary>A host value as T; a value never set is default(T).</summary>
+    public static T ToValue<T>(object value) => value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
+
+    /// <summary>The "Value" of the item model held in the first word of spValue, as the enum TEnum.</summary>
+    public static TEnum HeldValue<TEnum>(void* spValue) where TEnum : struct, Enum =>
+        (TEnum)Enum.ToObject(typeof(TEnum), ToValue<int>((*(IObservableModelProxy**)spValue)->GetValue("Value")));
+}
