@@ -386,5 +386,24 @@ namespace ZalvoBex.ViewModels.Toolpath
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe ToolpathCommentViewModel(IToolpathComment* model)
+			: base(model)
+		{
+			m_OutputComment = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("OutputComment"));
+			RegisterPropertyDestroyer(DestroyOutputCommentProperty);
+			m_Comment = new ManagedUI.Interop.EditableStringViewModel(m_pModelProxy->GetModel("Comment"));
+			RegisterPropertyDestroyer(DestroyCommentProperty);
+		}
+
+		public ManagedUI.Interop.EditableBoolViewModel OutputComment
+		{
+			get { return m_OutputComment; }
+		}
+
+		public ManagedUI.Interop.EditableStringViewModel Comment
+		{
+			get { return m_Comment; }
+		}
 	}
 }

@@ -275,5 +275,14 @@ namespace ZalvoBex.ViewModels.Toolpath
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe MiscellaneousValuesOptionsViewModel(IMiscellaneousValuesOptions* model)
+			: base(model)
+		{
+			m_SetToPostValuesCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SetToPostValues");
+			RegisterPropertyDestroyer(DestroySetToPostValuesCommandProperty);
+			m_SetToOperationDefaultsCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SetToOperationDefaults");
+			RegisterPropertyDestroyer(DestroySetToOperationDefaultsCommandProperty);
+		}
 	}
 }

@@ -256,6 +256,11 @@ namespace ZalvoBex.ViewModels.Chaining {
                 }
             }
         }
+
+        public unsafe ChainReferenceViewModel(IChainReference* model)
+            : base(model)
+        {
+        }
     }
 }
 public sealed partial class ChainWrappingHandle : IDisposable {

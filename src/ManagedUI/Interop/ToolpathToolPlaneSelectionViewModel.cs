@@ -503,5 +503,39 @@ namespace ZalvoBex.ViewModels.Toolpath
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe ToolpathPlaneSelectionViewModel(IToolpathPlaneSelection* model)
+			: base(model)
+		{
+			InitializePlaneReferences(ref m_PlaneReferences, (Cnc.Planes.Observable.IPlaneReferenceCollection*)m_pModelProxy->GetModel("PlaneReferences"));
+			RegisterPropertyDestroyer(DestroyPlaneReferencesProperty);
+			m_OriginX = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("OriginX"));
+			RegisterPropertyDestroyer(DestroyOriginXProperty);
+			m_OriginY = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("OriginY"));
+			RegisterPropertyDestroyer(DestroyOriginYProperty);
+			m_OriginZ = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("OriginZ"));
+			RegisterPropertyDestroyer(DestroyOriginZProperty);
+			m_CreateNewPlaneCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "CreateNewPlane");
+			RegisterPropertyDestroyer(DestroyCreateNewPlaneCommandProperty);
+			m_SelectOriginCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectOrigin");
+			RegisterPropertyDestroyer(DestroySelectOriginCommandProperty);
+			m_CopyToCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "CopyTo");
+			RegisterPropertyDestroyer(DestroyCopyToCommandProperty);
+		}
+
+		public ManagedUI.Interop.EditableDoubleViewModel OriginX
+		{
+			get { return m_OriginX; }
+		}
+
+		public ManagedUI.Interop.EditableDoubleViewModel OriginY
+		{
+			get { return m_OriginY; }
+		}
+
+		public ManagedUI.Interop.EditableDoubleViewModel OriginZ
+		{
+			get { return m_OriginZ; }
+		}
 	}
 }

@@ -472,5 +472,24 @@ namespace ZalvoBex.ViewModels.Toolpath {
             Automatic = 0,
             Manual = 1,
         };
+
+        public unsafe ToolpathToolPlaneWorkOffsetViewModel(IToolpathToolPlaneWorkOffset* model)
+            : base(model)
+        {
+            m_SetWorkOffsetBy = new EditableOffsetMethodViewModel((IToolpathToolPlaneWorkOffset.IEditableOffsetMethod*)m_pModelProxy->GetModel("SetWorkOffsetBy"));
+            RegisterPropertyDestroyer(DestroySetWorkOffsetByProperty);
+            m_WorkOffset = new EditableIntViewModel(m_pModelProxy->GetModel("WorkOffset"));
+            RegisterPropertyDestroyer(DestroyWorkOffsetProperty);
+        }
+
+        public EditableOffsetMethodViewModel SetWorkOffsetBy
+        {
+            get { return m_SetWorkOffsetBy; }
+        }
+
+        public EditableIntViewModel WorkOffset
+        {
+            get { return m_WorkOffset; }
+        }
     }
 }

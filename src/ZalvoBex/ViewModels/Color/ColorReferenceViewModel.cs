@@ -57,5 +57,17 @@ namespace ZalvoBex.ViewModels.Color
         base.Dispose(false);
       }
     }
+
+    public unsafe ColorReferenceViewModel(IColorReference* model)
+      : base(model)
+    {
+      m_Color = new EditableColorViewModel(m_pModelProxy->GetModel("Color"));
+      RegisterPropertyDestroyer(DestroyColorProperty);
+    }
+
+    public EditableColorViewModel Color
+    {
+      get { return m_Color; }
+    }
   }
 }

@@ -252,5 +252,35 @@ namespace ZalvoBex.ViewModels.Common
         #endregion
 
         #endregion
+
+        public unsafe TreeItemViewModel(Cnc.Common.Observable.ITreeItem* model)
+            : base(model)
+        {
+            m_Name = new EditableStringViewModel(m_pModelProxy->GetModel("Name"));
+            RegisterPropertyDestroyer(DestroyNameProperty);
+            m_SatisfiesFilter = new EditableBoolViewModel(m_pModelProxy->GetModel("SatisfiesFilter"));
+            RegisterPropertyDestroyer(DestroySatisfiesFilterProperty);
+            m_IconSizeAs = new TreeItemViewModel.EditableIconSizeViewModel((Cnc.Common.Observable.ITreeItem.IEditableIconSize*)m_pModelProxy->GetModel("IconSizeAs"));
+            RegisterPropertyDestroyer(DestroyIconSizeAsProperty);
+            m_DragOverCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<ManagedUI.Interop.DragDrop.DragEventArgsEx>(OnDragOverCommand);
+            RegisterPropertyDestroyer(DestroyDragOverCommandProperty);
+            m_DropCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<ManagedUI.Interop.DragDrop.DragEventArgsEx>(OnDropCommand);
+            RegisterPropertyDestroyer(DestroyDropCommandProperty);
+        }
+
+        public EditableStringViewModel Name
+        {
+            get { return m_Name; }
+        }
+
+        public EditableBoolViewModel SatisfiesFilter
+        {
+            get { return m_SatisfiesFilter; }
+        }
+
+        public TreeItemViewModel.EditableIconSizeViewModel IconSizeAs
+        {
+            get { return m_IconSizeAs; }
+        }
     }
 }

@@ -55,5 +55,10 @@ namespace ZalvoBex.ViewModels.Entity
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe EntityReferenceViewModel(IEntityReference* model)
+			: base(model)
+		{
+		}
 	}
 }

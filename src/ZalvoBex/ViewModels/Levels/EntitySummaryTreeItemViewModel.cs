@@ -145,5 +145,21 @@ namespace ZalvoBex.ViewModels.Levels
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe EntitySummaryTreeItemViewModel(Cnc.Levels.Observable.IEntitySummaryTreeItem* model)
+			: base((Cnc.Common.Observable.ITreeItem*)model)
+		{
+			m_spNativeModel = new SummaryTreeItemHandle(model);
+			m_SelectCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "Select");
+			RegisterPropertyDestroyer(DestroySelectCommandProperty);
+			m_UnselectCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "Unselect");
+			RegisterPropertyDestroyer(DestroyUnselectCommandProperty);
+			m_CutCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "Cut");
+			RegisterPropertyDestroyer(DestroyCutCommandProperty);
+			m_CopyCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "Copy");
+			RegisterPropertyDestroyer(DestroyCopyCommandProperty);
+			m_DeleteCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "Delete");
+			RegisterPropertyDestroyer(DestroyDeleteCommandProperty);
+		}
 	}
 }

@@ -67,5 +67,29 @@ namespace ZalvoBex.ViewModels.Levels
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe GroupReferenceViewModel(Cnc.Levels.Observable.IGroupReference* model)
+			: base((Cnc.Common.Observable.ITreeItem*)model)
+		{
+			m_spNativeModel = new GroupReferenceHandle(model);
+			CreateTreeItemCollection(ref m_Children, (Cnc.Common.Observable.ITreeItemCollection*)m_pModelProxy->GetModel("Children"), WrapChild);
+			RegisterPropertyDestroyer(DestroyChildrenProperty);
+		}
+
+		/// <summary>
+		/// A group holds groups and the levels or planes it refers to, as the host's items are.
+		/// </summary>
+		private static unsafe TreeItemViewModel WrapChild(IObservableModelProxy* proxy)
+		{
+			if (proxy->Is<IGroupReference>())
+			{
+				return new GroupReferenceViewModel((IGroupReference*)proxy);
+			}
+			if (proxy->Is<Cnc.Planes.Observable.IPlaneTreeItem>())
+			{
+				return new ZalvoBex.ViewModels.Planes.PlaneReferenceViewModel((Cnc.Common.Observable.ITreeItem*)proxy);
+			}
+			return new LevelReferenceViewModel((Cnc.Common.Observable.ITreeItem*)proxy);
+		}
 	}
 }

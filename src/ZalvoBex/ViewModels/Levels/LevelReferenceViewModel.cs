@@ -48,5 +48,11 @@ namespace ZalvoBex.ViewModels.Levels
 				base.Dispose(false);
 			}
 		}
+
+		public unsafe LevelReferenceViewModel(Cnc.Common.Observable.ITreeItem* model)
+			: base(model)
+		{
+			m_spNativeModel = new LevelReferenceHandle(model);
+		}
 	}
 }

@@ -14,6 +14,11 @@ namespace ZalvoBex.ViewModels.Levels
 	{
 		private SelectLevelViewModel m_TypedContent;
 
+		public unsafe SelectLevelModalContentViewModel(Cnc.Levels.Observable.ISelectLevel* model)
+		{
+			m_TypedContent = new SelectLevelViewModel(model);
+		}
+
 		/// <summary>
 		/// Disposes the owned content but leaves the field set; nothing is raised here.
 		/// </summary>

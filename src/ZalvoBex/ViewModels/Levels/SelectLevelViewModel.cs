@@ -72,5 +72,25 @@ namespace ZalvoBex.ViewModels.Levels
 				base.Dispose(true);
 			}
 		}
+
+		public unsafe SelectLevelViewModel(Cnc.Levels.Observable.ISelectLevel* model)
+			: base(model)
+		{
+			m_RootGroup = new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
+			RegisterPropertyDestroyer(DestroyRootGroupProperty);
+			IObservableModelProxy* selectedLevel = m_pModelProxy->GetLink("SelectedLevel");
+			m_SelectedLevel = selectedLevel != null ? new LevelReferenceViewModel((Cnc.Common.Observable.ITreeItem*)selectedLevel) : null;
+			RegisterPropertyDestroyer(DestroySelectedLevelProperty);
+		}
+
+		public GroupReferenceViewModel RootGroup
+		{
+			get { return m_RootGroup; }
+		}
+
+		public LevelReferenceViewModel SelectedLevel
+		{
+			get { return m_SelectedLevel; }
+		}
 	}
 }

@@ -186,5 +186,35 @@ namespace ZalvoBex.ViewModels.Planes
         base.Dispose(false);
       }
     }
+
+    public unsafe GroupTreeItemViewModel(Cnc.Planes.Observable.IGroupTreeItem* model)
+      : base((Cnc.Common.Observable.ITreeItem*)model)
+    {
+      m_spNativeModel = new NativeGroupTreeItemHandle(model);
+      CreateTreeItemCollection(ref m_Children, (Cnc.Common.Observable.ITreeItemCollection*)m_pModelProxy->GetModel("Children"), WrapChild);
+      RegisterPropertyDestroyer(DestroyChildrenProperty);
+      m_RenameCommand = HostCommand.Create(m_pModelProxy, "Rename");
+      RegisterPropertyDestroyer(DestroyRenameCommandProperty);
+      m_DeleteGroupCommand = HostCommand.Create(m_pModelProxy, "DeleteGroup");
+      RegisterPropertyDestroyer(DestroyDeleteGroupCommandProperty);
+      m_DeleteGroupAndPlanesCommand = HostCommand.Create(m_pModelProxy, "DeleteGroupAndPlanes");
+      RegisterPropertyDestroyer(DestroyDeleteGroupAndPlanesCommandProperty);
+      m_GroupSelectedCommand = HostCommand.Create(m_pModelProxy, "GroupSelected");
+      RegisterPropertyDestroyer(DestroyGroupSelectedCommandProperty);
+      m_UngroupSelectedCommand = HostCommand.Create(m_pModelProxy, "UngroupSelected");
+      RegisterPropertyDestroyer(DestroyUngroupSelectedCommandProperty);
+      m_ToggleGroupExpansionCommand = HostCommand.Create(m_pModelProxy, "ToggleGroupExpansion");
+      RegisterPropertyDestroyer(DestroyToggleGroupExpansionCommandProperty);
+    }
+
+    /// <summary>
+    /// A group holds planes and groups, as the host's items are.
+    /// </summary>
+    private static unsafe TreeItemViewModel WrapChild(IObservableModelProxy* proxy)
+    {
+      if (proxy->Is<Cnc.Planes.Observable.IGroupTreeItem>())
+        return new GroupTreeItemViewModel((Cnc.Planes.Observable.IGroupTreeItem*) proxy);
+      return new PlaneTreeItemViewModel((Cnc.Planes.Observable.IPlaneTreeItem*) proxy);
+    }
   }
 }

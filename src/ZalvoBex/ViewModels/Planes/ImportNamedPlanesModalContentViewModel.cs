@@ -16,6 +16,11 @@ namespace ZalvoBex.ViewModels.Planes
     /// </summary>
     private ImportNamedPlanesViewModel m_TypedContent;
 
+    public unsafe ImportNamedPlanesModalContentViewModel(Cnc.Planes.Observable.IImportNamedPlanes* model)
+    {
+      m_TypedContent = new ImportNamedPlanesViewModel(model);
+    }
+
     /// <summary>
     /// Null content is skipped; a failure in disposal still lets base disposal run.
     /// </summary>

@@ -70,5 +70,24 @@ namespace ZalvoBex.ViewModels.Planes
         }
       }
     }
+
+    public unsafe ImportNamedPlanesViewModel(Cnc.Planes.Observable.IImportNamedPlanes* model)
+      : base(model)
+    {
+      m_RootGroup = new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
+      RegisterPropertyDestroyer(DestroyRootGroupProperty);
+      m_SelectAll = new EditableBoolViewModel(m_pModelProxy->GetModel("SelectAll"));
+      RegisterPropertyDestroyer(DestroySelectAllProperty);
+    }
+
+    public GroupReferenceViewModel RootGroup
+    {
+      get { return m_RootGroup; }
+    }
+
+    public EditableBoolViewModel SelectAll
+    {
+      get { return m_SelectAll; }
+    }
   }
 }

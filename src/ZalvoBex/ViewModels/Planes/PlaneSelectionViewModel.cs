@@ -347,5 +347,39 @@ namespace ZalvoBex.ViewModels.Planes
                 }
             }
         }
+
+        public unsafe PlaneSelectionViewModel(IPlaneSelection* model)
+            : base(model)
+        {
+            m_PlaneName = new global::ManagedUI.Interop.EditableStringViewModel(m_pModelProxy->GetModel("PlaneName"));
+            RegisterPropertyDestroyer(DestroyPlaneNameProperty);
+            m_PlaneNameGotFocusCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "PlaneNameGotFocus");
+            RegisterPropertyDestroyer(DestroyPlaneNameGotFocusCommandProperty);
+            m_PlaneNameLostFocusCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "PlaneNameLostFocus");
+            RegisterPropertyDestroyer(DestroyPlaneNameLostFocusCommandProperty);
+            m_SelectPlaneAlongXAxisCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneAlongXAxis");
+            RegisterPropertyDestroyer(DestroySelectPlaneAlongXAxisCommandProperty);
+            m_SelectPlaneAlongYAxisCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneAlongYAxis");
+            RegisterPropertyDestroyer(DestroySelectPlaneAlongYAxisCommandProperty);
+            m_SelectPlaneAlongZAxisCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneAlongZAxis");
+            RegisterPropertyDestroyer(DestroySelectPlaneAlongZAxisCommandProperty);
+            m_SelectPlaneDynamicCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneDynamic");
+            RegisterPropertyDestroyer(DestroySelectPlaneDynamicCommandProperty);
+            m_SelectPlaneFromLineCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneFromLine");
+            RegisterPropertyDestroyer(DestroySelectPlaneFromLineCommandProperty);
+            m_SelectPlaneFromThreePointsCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneFromThreePoints");
+            RegisterPropertyDestroyer(DestroySelectPlaneFromThreePointsCommandProperty);
+            m_SelectPlaneFromEntitiesCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneFromEntities");
+            RegisterPropertyDestroyer(DestroySelectPlaneFromEntitiesCommandProperty);
+            m_SelectPlaneNormalToLineCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectPlaneNormalToLine");
+            RegisterPropertyDestroyer(DestroySelectPlaneNormalToLineCommandProperty);
+            m_SelectNamedPlaneCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SelectNamedPlane");
+            RegisterPropertyDestroyer(DestroySelectNamedPlaneCommandProperty);
+        }
+
+        public global::ManagedUI.Interop.EditableStringViewModel PlaneName
+        {
+            get { return m_PlaneName; }
+        }
     }
 }

@@ -1488,5 +1488,261 @@ namespace ZalvoBex.ViewModels.Planes
             }
         }
         #endregion
+
+        public unsafe PlaneTreeItemViewModel(Cnc.Planes.Observable.IPlaneTreeItem* model)
+            : base((Cnc.Common.Observable.ITreeItem*)model)
+        {
+            m_spNativeModel = new NativeHandle(model);
+            m_ShowLockedIcon = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("ShowLockedIcon"));
+            RegisterPropertyDestroyer(DestroyShowLockedIconProperty);
+            m_IsLocked = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsLocked"));
+            RegisterPropertyDestroyer(DestroyIsLockedProperty);
+            m_IsReserved = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsReserved"));
+            RegisterPropertyDestroyer(DestroyIsReservedProperty);
+            m_IsGnomonVisible = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsGnomonVisible"));
+            RegisterPropertyDestroyer(DestroyIsGnomonVisibleProperty);
+            m_IsSectionViewActive = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsSectionViewActive"));
+            RegisterPropertyDestroyer(DestroyIsSectionViewActiveProperty);
+            m_WorkOffset = new ManagedUI.Interop.EditableIntViewModel(m_pModelProxy->GetModel("WorkOffset"));
+            RegisterPropertyDestroyer(DestroyWorkOffsetProperty);
+            m_XOrigin = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("XOrigin"));
+            RegisterPropertyDestroyer(DestroyXOriginProperty);
+            m_YOrigin = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("YOrigin"));
+            RegisterPropertyDestroyer(DestroyYOriginProperty);
+            m_ZOrigin = new ManagedUI.Interop.EditableDoubleViewModel(m_pModelProxy->GetModel("ZOrigin"));
+            RegisterPropertyDestroyer(DestroyZOriginProperty);
+            m_IsGview = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsGview"));
+            RegisterPropertyDestroyer(DestroyIsGviewProperty);
+            m_IsWcs = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsWcs"));
+            RegisterPropertyDestroyer(DestroyIsWcsProperty);
+            m_IsCplane = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsCplane"));
+            RegisterPropertyDestroyer(DestroyIsCplaneProperty);
+            m_IsTplane = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsTplane"));
+            RegisterPropertyDestroyer(DestroyIsTplaneProperty);
+            m_DisplayWorkOffsetAs = new PlaneTreeItemViewModel.EditableWorkOffsetDisplayViewModel((Cnc.Planes.Observable.IPlaneTreeItem.IEditableWorkOffsetDisplay*)m_pModelProxy->GetModel("DisplayWorkOffsetAs"));
+            RegisterPropertyDestroyer(DestroyDisplayWorkOffsetAsProperty);
+            m_DisplayCoordinateAs = new PlaneTreeItemViewModel.EditableCoordinateDisplayViewModel((Cnc.Planes.Observable.IPlaneTreeItem.IEditableCoordinateDisplay*)m_pModelProxy->GetModel("DisplayCoordinateAs"));
+            RegisterPropertyDestroyer(DestroyDisplayCoordinateAsProperty);
+            m_IconStateAs = new PlaneTreeItemViewModel.EditableIconStateViewModel((Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState*)m_pModelProxy->GetModel("IconStateAs"));
+            RegisterPropertyDestroyer(DestroyIconStateAsProperty);
+            m_IsAssociativeOrigin = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsAssociativeOrigin"));
+            RegisterPropertyDestroyer(DestroyIsAssociativeOriginProperty);
+            m_IsAssociativeOrientation = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsAssociativeOrientation"));
+            RegisterPropertyDestroyer(DestroyIsAssociativeOrientationProperty);
+            m_Comment = new ManagedUI.Interop.EditableStringViewModel(m_pModelProxy->GetModel("Comment"));
+            RegisterPropertyDestroyer(DestroyCommentProperty);
+            m_Color = new ManagedUI.Interop.EditableColorViewModel(m_pModelProxy->GetModel("Color"));
+            RegisterPropertyDestroyer(DestroyColorProperty);
+            IObservableModelProxy* linkedParent = m_pModelProxy->GetLink("LinkedParent");
+            m_LinkedParent = linkedParent != null ? new PlaneTreeItemViewModel((Cnc.Planes.Observable.IPlaneTreeItem*)linkedParent) : null;
+            RegisterPropertyDestroyer(DestroyLinkedParentProperty);
+            CreatePlaneTreeItemCollection(ref m_LinkedChildren, (Cnc.Planes.Observable.IPlaneTreeItemCollection*)m_pModelProxy->GetModel("LinkedChildren"));
+            DisplayWorkOffsets = (PlaneTreeItemViewModel.WorkOffsetDisplay[])Enum.GetValues(typeof(PlaneTreeItemViewModel.WorkOffsetDisplay));
+            DisplayCoordinates = (PlaneTreeItemViewModel.CoordinateDisplay[])Enum.GetValues(typeof(PlaneTreeItemViewModel.CoordinateDisplay));
+            RegisterPropertyDestroyer(DestroyLinkedChildrenProperty);
+            m_EditCommand = HostCommand.Create(m_pModelProxy, "Edit");
+            RegisterPropertyDestroyer(DestroyEditCommandProperty);
+            m_RenameCommand = HostCommand.Create(m_pModelProxy, "Rename");
+            RegisterPropertyDestroyer(DestroyRenameCommandProperty);
+            m_EditMultiPlanesCommand = HostCommand.Create(m_pModelProxy, "EditMultiPlanes");
+            RegisterPropertyDestroyer(DestroyEditMultiPlanesCommandProperty);
+            m_DuplicateCommand = HostCommand.Create(m_pModelProxy, "Duplicate");
+            RegisterPropertyDestroyer(DestroyDuplicateCommandProperty);
+            m_DeleteSelectedCommand = HostCommand.Create(m_pModelProxy, "DeleteSelected");
+            RegisterPropertyDestroyer(DestroyDeleteSelectedCommandProperty);
+            m_DeleteAllUnusedCommand = HostCommand.Create(m_pModelProxy, "DeleteAllUnused");
+            RegisterPropertyDestroyer(DestroyDeleteAllUnusedCommandProperty);
+            m_SetAssignmentCommand = HostCommand.Create(m_pModelProxy, "SetAssignment");
+            RegisterPropertyDestroyer(DestroySetAssignmentCommandProperty);
+            m_SetColorCommand = HostCommand.Create(m_pModelProxy, "SetColor");
+            RegisterPropertyDestroyer(DestroySetColorCommandProperty);
+            m_RotateIncrementalCommand = HostCommand.Create(m_pModelProxy, "RotateIncremental");
+            RegisterPropertyDestroyer(DestroyRotateIncrementalCommandProperty);
+            m_FitOriginCommand = HostCommand.Create(m_pModelProxy, "FitOrigin");
+            RegisterPropertyDestroyer(DestroyFitOriginCommandProperty);
+            m_SelectRelatedLinkedPlanesCommand = HostCommand.Create(m_pModelProxy, "SelectRelatedLinkedPlanes");
+            RegisterPropertyDestroyer(DestroySelectRelatedLinkedPlanesCommandProperty);
+            m_GroupSelectedPlanesCommand = HostCommand.Create(m_pModelProxy, "GroupSelectedPlanes");
+            RegisterPropertyDestroyer(DestroyGroupSelectedPlanesCommandProperty);
+            m_UngroupSelectedPlanesCommand = HostCommand.Create(m_pModelProxy, "UngroupSelectedPlanes");
+            RegisterPropertyDestroyer(DestroyUngroupSelectedPlanesCommandProperty);
+            m_ToggleLockSelectedPlanesCommand = HostCommand.Create(m_pModelProxy, "ToggleLockSelectedPlanes");
+            RegisterPropertyDestroyer(DestroyToggleLockSelectedPlanesCommandProperty);
+            m_LockAllPlanesCommand = HostCommand.Create(m_pModelProxy, "LockAllPlanes");
+            RegisterPropertyDestroyer(DestroyLockAllPlanesCommandProperty);
+            m_UnlockAllPlanesCommand = HostCommand.Create(m_pModelProxy, "UnlockAllPlanes");
+            RegisterPropertyDestroyer(DestroyUnlockAllPlanesCommandProperty);
+            m_LinkSelectedPlanesCommand = HostCommand.Create(m_pModelProxy, "LinkSelectedPlanes");
+            RegisterPropertyDestroyer(DestroyLinkSelectedPlanesCommandProperty);
+            m_UnlinkSelectedPlanesCommand = HostCommand.Create(m_pModelProxy, "UnlinkSelectedPlanes");
+            RegisterPropertyDestroyer(DestroyUnlinkSelectedPlanesCommandProperty);
+            m_UnlinkAllPlanesCommand = HostCommand.Create(m_pModelProxy, "UnlinkAllPlanes");
+            RegisterPropertyDestroyer(DestroyUnlinkAllPlanesCommandProperty);
+            m_DisplayAllPlaneGnomonsCommand = HostCommand.Create(m_pModelProxy, "DisplayAllPlaneGnomons");
+            RegisterPropertyDestroyer(DestroyDisplayAllPlaneGnomonsCommandProperty);
+            m_DisplaySelectedPlaneGnomonsCommand = HostCommand.Create(m_pModelProxy, "DisplaySelectedPlaneGnomons");
+            RegisterPropertyDestroyer(DestroyDisplaySelectedPlaneGnomonsCommandProperty);
+            m_HideAllPlaneGnomonsCommand = HostCommand.Create(m_pModelProxy, "HideAllPlaneGnomons");
+            RegisterPropertyDestroyer(DestroyHideAllPlaneGnomonsCommandProperty);
+            m_SetCoordinateDisplayCommand = HostCommand.Create(m_pModelProxy, "SetCoordinateDisplay");
+            RegisterPropertyDestroyer(DestroySetCoordinateDisplayCommandProperty);
+            m_CreateRelativePlaneCommand = HostCommand.Create(m_pModelProxy, "CreateRelativePlane");
+            RegisterPropertyDestroyer(DestroyCreateRelativePlaneCommandProperty);
+            m_GetUniqueWorkOffsetCommand = HostCommand.Create(m_pModelProxy, "GetUniqueWorkOffset");
+            RegisterPropertyDestroyer(DestroyGetUniqueWorkOffsetCommandProperty);
+            m_ResetOriginCommand = HostCommand.Create(m_pModelProxy, "ResetOrigin");
+            RegisterPropertyDestroyer(DestroyResetOriginCommandProperty);
+            m_SelectOriginCommand = HostCommand.Create(m_pModelProxy, "SelectOrigin");
+            RegisterPropertyDestroyer(DestroySelectOriginCommandProperty);
+            m_ToggleExpansionCommand = HostCommand.Create(m_pModelProxy, "ToggleExpansion");
+            RegisterPropertyDestroyer(DestroyToggleExpansionCommandProperty);
+            m_DebugContextMenuCreateFromSystemMatricesCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCreateFromSystemMatrices");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCreateFromSystemMatricesCommandProperty);
+            m_DebugContextMenuCreateFromNCICommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCreateFromNCI");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCreateFromNCICommandProperty);
+            m_DebugContextMenuCreateOnSelectedArcsCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCreateOnSelectedArcs");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCreateOnSelectedArcsCommandProperty);
+            m_DebugContextMenuCreateOnHolesInSolidCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCreateOnHolesInSolid");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCreateOnHolesInSolidCommandProperty);
+            m_DebugContextMenuCreatePointOnSelectedPlanesOriginCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCreatePointOnSelectedPlanesOrigin");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCreatePointOnSelectedPlanesOriginCommandProperty);
+            m_DebugContextMenuSysFileDisplayCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuSysFileDisplay");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuSysFileDisplayCommandProperty);
+            m_DebugContextMenuSysFileClearCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuSysFileClear");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuSysFileClearCommandProperty);
+            m_DebugContextMenuDebugLevelCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuDebugLevel");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuDebugLevelCommandProperty);
+            m_DebugContextMenuWithMatchingMatrixOriginCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuWithMatchingMatrixOrigin");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuWithMatchingMatrixOriginCommandProperty);
+            m_DebugContextMenuDebugWithMatchingMatrixCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuDebugWithMatchingMatrix");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuDebugWithMatchingMatrixCommandProperty);
+            m_DebugContextMenuByEnteringEntityNumberCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuByEnteringEntityNumber");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuByEnteringEntityNumberCommandProperty);
+            m_DebugContextMenuDisplaySystemMatricesCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuDisplaySystemMatrices");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuDisplaySystemMatricesCommandProperty);
+            m_DebugContextMenuWorkOffsetUsageCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuWorkOffsetUsage");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuWorkOffsetUsageCommandProperty);
+            m_DebugContextMenuRegenerateCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuRegenerate");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuRegenerateCommandProperty);
+            m_DebugContextMenuCompressArcViewsCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCompressArcViews");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCompressArcViewsCommandProperty);
+            m_DebugContextMenuNCICachingCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuNCICaching");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuNCICachingCommandProperty);
+            m_DebugContextMenuCompareToDiskCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCompareToDisk");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCompareToDiskCommandProperty);
+            m_DebugContextMenuCCNCMachineCountCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuCCNCMachineCount");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuCCNCMachineCountCommandProperty);
+            m_DebugContextMenuDatabaseSimpleListCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuDatabaseSimpleList");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuDatabaseSimpleListCommandProperty);
+            m_DebugContextMenuAutoRenameCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuAutoRename");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuAutoRenameCommandProperty);
+            m_DebugContextMenuDumpXmlCommand = HostCommand.Create(m_pModelProxy, "DebugContextMenuDumpXml");
+            RegisterPropertyDestroyer(DestroyDebugContextMenuDumpXmlCommandProperty);
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel ShowLockedIcon
+        {
+            get { return m_ShowLockedIcon; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsLocked
+        {
+            get { return m_IsLocked; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsReserved
+        {
+            get { return m_IsReserved; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsGnomonVisible
+        {
+            get { return m_IsGnomonVisible; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsSectionViewActive
+        {
+            get { return m_IsSectionViewActive; }
+        }
+
+        public ManagedUI.Interop.EditableIntViewModel WorkOffset
+        {
+            get { return m_WorkOffset; }
+        }
+
+        public ManagedUI.Interop.EditableDoubleViewModel XOrigin
+        {
+            get { return m_XOrigin; }
+        }
+
+        public ManagedUI.Interop.EditableDoubleViewModel YOrigin
+        {
+            get { return m_YOrigin; }
+        }
+
+        public ManagedUI.Interop.EditableDoubleViewModel ZOrigin
+        {
+            get { return m_ZOrigin; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsGview
+        {
+            get { return m_IsGview; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsWcs
+        {
+            get { return m_IsWcs; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsCplane
+        {
+            get { return m_IsCplane; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsTplane
+        {
+            get { return m_IsTplane; }
+        }
+
+        public PlaneTreeItemViewModel.EditableWorkOffsetDisplayViewModel DisplayWorkOffsetAs
+        {
+            get { return m_DisplayWorkOffsetAs; }
+        }
+
+        public PlaneTreeItemViewModel.EditableCoordinateDisplayViewModel DisplayCoordinateAs
+        {
+            get { return m_DisplayCoordinateAs; }
+        }
+
+        public PlaneTreeItemViewModel.EditableIconStateViewModel IconStateAs
+        {
+            get { return m_IconStateAs; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsAssociativeOrigin
+        {
+            get { return m_IsAssociativeOrigin; }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel IsAssociativeOrientation
+        {
+            get { return m_IsAssociativeOrientation; }
+        }
+
+        public ManagedUI.Interop.EditableStringViewModel Comment
+        {
+            get { return m_Comment; }
+        }
+
+        public ManagedUI.Interop.EditableColorViewModel Color
+        {
+            get { return m_Color; }
+        }
+
+        public PlaneTreeItemViewModel LinkedParent
+        {
+            get { return m_LinkedParent; }
+        }
     }
 }

@@ -15,6 +15,11 @@ namespace ZalvoBex.ViewModels.Planes
     /// </summary>
     private SelectNamedPlaneViewModel m_TypedContent;
 
+    public unsafe SelectNamedPlaneModalContentViewModel(Cnc.Planes.Observable.ISelectNamedPlane* model)
+    {
+      m_TypedContent = new SelectNamedPlaneViewModel(model);
+    }
+
     /// <summary>
     /// Null content is skipped; base disposal still runs if this throws.
     /// </summary>

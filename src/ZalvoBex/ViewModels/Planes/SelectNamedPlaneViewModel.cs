@@ -73,5 +73,25 @@ namespace ZalvoBex.ViewModels.Planes
         }
       }
     }
+
+    public unsafe SelectNamedPlaneViewModel(Cnc.Planes.Observable.ISelectNamedPlane* model)
+      : base(model)
+    {
+      m_RootGroup = new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
+      RegisterPropertyDestroyer(DestroyRootGroupProperty);
+      IObservableModelProxy* selectedPlane = m_pModelProxy->GetLink("SelectedPlane");
+      m_SelectedPlane = selectedPlane != null ? new PlaneReferenceViewModel((Cnc.Common.Observable.ITreeItem*)selectedPlane) : null;
+      RegisterPropertyDestroyer(DestroySelectedPlaneProperty);
+    }
+
+    public GroupReferenceViewModel RootGroup
+    {
+      get { return m_RootGroup; }
+    }
+
+    public PlaneReferenceViewModel SelectedPlane
+    {
+      get { return m_SelectedPlane; }
+    }
   }
 }

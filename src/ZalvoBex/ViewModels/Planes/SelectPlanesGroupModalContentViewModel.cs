@@ -10,6 +10,11 @@ namespace ZalvoBex.ViewModels.Planes
     {
         private global::ZalvoBex.ViewModels.Planes.SelectPlanesGroupViewModel m_TypedContent;
 
+        public unsafe SelectPlanesGroupModalContentViewModel(Cnc.Planes.Observable.ISelectPlanesGroup* model)
+        {
+            m_TypedContent = new global::ZalvoBex.ViewModels.Planes.SelectPlanesGroupViewModel(model);
+        }
+
         /// <summary>
         /// Disposes the owned content if present. The field is not cleared, so a repeated call
         /// disposes the same object again.

@@ -92,5 +92,25 @@ namespace ZalvoBex.ViewModels.Planes
                 }
             }
         }
+
+        public unsafe SelectPlanesGroupViewModel(Cnc.Planes.Observable.ISelectPlanesGroup* model)
+            : base(model)
+        {
+            m_RootGroup = new global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
+            RegisterPropertyDestroyer(DestroyRootGroupProperty);
+            IObservableModelProxy* selectedGroup = m_pModelProxy->GetLink("SelectedGroup");
+            m_SelectedGroup = selectedGroup != null ? new global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)selectedGroup) : null;
+            RegisterPropertyDestroyer(DestroySelectedGroupProperty);
+        }
+
+        public global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel RootGroup
+        {
+            get { return m_RootGroup; }
+        }
+
+        public global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel SelectedGroup
+        {
+            get { return m_SelectedGroup; }
+        }
     }
 }

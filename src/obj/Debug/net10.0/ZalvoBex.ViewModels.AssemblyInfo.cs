@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("ZalvoBex.ViewModels")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+8b28f49cf5add9aa49fec4eb522f11a98fdde62e")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+3b008b04bff5c3440c32390d95e77b057e2cdac0")]
 [assembly: System.Reflection.AssemblyProductAttribute("ZalvoBex.ViewModels")]
 [assembly: System.Reflection.AssemblyTitleAttribute("ZalvoBex.ViewModels")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
