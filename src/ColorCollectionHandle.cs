@@ -65,12 +65,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
 
   private unsafe void ula()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void ukz()

@@ -51,12 +51,7 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
 
     private unsafe void voa()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void vnz()

@@ -82,12 +82,7 @@ public sealed partial class EntityReferenceHandle : IDisposable
 
     private unsafe void OnDisposing()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void OnFinalizing()

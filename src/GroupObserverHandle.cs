@@ -60,12 +60,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 
 	private unsafe void uvs()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void uvr()

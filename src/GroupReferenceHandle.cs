@@ -43,12 +43,7 @@ public sealed partial class GroupReferenceHandle : IDisposable
 
 	private unsafe void uvm()
 	{
-		if (pPtr != null)
-		{
-			Module1.ResetModelBlock(pPtr);
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
 	private void uvl()

@@ -67,12 +67,7 @@ public sealed partial class GroupWrappingHandle : IDisposable
 
 	private unsafe void uvq()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void uvp()

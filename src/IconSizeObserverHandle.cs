@@ -41,12 +41,7 @@ public sealed partial class IconSizeObserverHandle : IDisposable
 
   private unsafe void uoe()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void uod()

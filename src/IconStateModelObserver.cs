@@ -39,12 +39,7 @@ public sealed partial class IconStateModelObserver : System.IDisposable
 
     private unsafe void vol()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void vok()

@@ -57,12 +57,7 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
 
     private unsafe void voj()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void voi()

@@ -56,12 +56,7 @@ public sealed partial class ItemCollectionObserverHandle : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()

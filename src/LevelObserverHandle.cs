@@ -61,12 +61,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 
 	private unsafe void uwc()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void uwb()

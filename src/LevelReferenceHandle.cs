@@ -35,12 +35,7 @@ public sealed partial class LevelReferenceHandle : IDisposable
 
 	private unsafe void uvw()
 	{
-		if (pPtr != null)
-		{
-			Module1.ResetModelBlock(pPtr);
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
 	private void uvv()

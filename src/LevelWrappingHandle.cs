@@ -69,12 +69,7 @@ public sealed partial class LevelWrappingHandle : IDisposable
 
 	private unsafe void uwa()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void uvz()

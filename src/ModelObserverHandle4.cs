@@ -49,12 +49,7 @@ public sealed partial class ModelObserverHandle4 : IDisposable
 
   private unsafe void ukp()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void uko()

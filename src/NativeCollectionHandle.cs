@@ -48,12 +48,7 @@ public sealed partial class NativeCollectionHandle : IDisposable
 
     private unsafe void ReleaseAll()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void ReleaseNative()

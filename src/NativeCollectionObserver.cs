@@ -79,12 +79,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
 
     private unsafe void OnDisposing()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void OnFinalizing()

@@ -44,12 +44,7 @@ public sealed partial class NativeHandle : IDisposable
 
     private unsafe void DestroyManaged()
     {
-        if (pPtr != null)
-        {
-            Module1.ResetModelBlock(pPtr);
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, null);
     }
 
     private void FinalizeNative()

@@ -55,12 +55,7 @@ public sealed partial class NativeLevelTreeItemHandle : IDisposable
 
 	private unsafe void DestroyNative()
 	{
-		if (pPtr != null)
-		{
-			Module1.ResetModelBlock(pPtr);
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
 	private void FinalizeNative()

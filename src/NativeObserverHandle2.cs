@@ -54,12 +54,7 @@ public sealed partial class NativeObserverHandle2 : IDisposable
 
 	private unsafe void DestroyNative()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeNative()

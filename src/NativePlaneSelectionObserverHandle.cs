@@ -42,12 +42,7 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
 
   private unsafe void DestroyPointer()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void FinalizePointer()

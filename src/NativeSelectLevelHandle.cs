@@ -70,12 +70,7 @@ public sealed partial class NativeSelectLevelHandle : IDisposable
 
 	private unsafe void DestroyNative()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeNative()

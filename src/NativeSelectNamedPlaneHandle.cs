@@ -60,12 +60,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
 
   private unsafe void DestroyPointer()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void FinalizePointer()

@@ -60,12 +60,7 @@ public sealed partial class NativeStateHandle : IDisposable
 
     private unsafe void OnDisposing()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void OnFinalizing()

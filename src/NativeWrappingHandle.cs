@@ -73,12 +73,7 @@ public sealed partial class NativeWrappingHandle : IDisposable
 
   private unsafe void uky()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void ukx()

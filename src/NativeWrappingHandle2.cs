@@ -98,12 +98,7 @@ public sealed partial class NativeWrappingHandle2 : IDisposable
 
     private unsafe void OnDisposing()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void OnFinalizing()

@@ -52,12 +52,7 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
 
     private unsafe void ReleaseOnDispose()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void ReleaseOnFinalize()
@@ -103,12 +98,7 @@ public sealed partial class MiscellaneousObserverHandle : global::System.IDispos
 
     private unsafe void ReleaseOnDispose()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void ReleaseOnFinalize()

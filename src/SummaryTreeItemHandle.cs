@@ -46,12 +46,7 @@ public sealed partial class SummaryTreeItemHandle : IDisposable
 
 	private unsafe void uuy()
 	{
-		if (pPtr != null)
-		{
-			Module1.ResetModelBlock(pPtr);
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
 	private void uux()

@@ -61,12 +61,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetNativeHandle : IDisposabl
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()
@@ -112,12 +107,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetObserver : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()

@@ -65,12 +65,7 @@ public sealed partial class TreeItemHandle : IDisposable
 
   private unsafe void unf()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void une()

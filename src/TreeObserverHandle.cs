@@ -50,12 +50,7 @@ public sealed partial class TreeObserverHandle : IDisposable
 
   private unsafe void unh()
   {
-    if (pPtr != null)
-    {
-      reset();
-      Module1.delete(pPtr, 16ul);
-      pPtr = null;
-    }
+    Module1.ReleaseBlock(ref pPtr, reset);
   }
 
   private void ung()

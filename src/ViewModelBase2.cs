@@ -68,12 +68,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
 
     private unsafe void ReleaseHandle()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeHandle()
@@ -126,12 +121,7 @@ public sealed partial class ModelObserverHandle3 : IDisposable
 
     private unsafe void ReleaseHandle()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeHandle()

@@ -62,12 +62,7 @@ public sealed partial class AxisCombinationHandle : IDisposable
 
     private unsafe void ReleaseHandle()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeHandle()
@@ -120,12 +115,7 @@ public sealed partial class AxisCombinationObserverHandle : IDisposable
 
     private unsafe void ReleaseHandle()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeHandle()

@@ -216,3 +216,20 @@ public static unsafe partial class Module1
     public static TEnum HeldValue<TEnum>(void* spValue) where TEnum : struct, Enum =>
         (TEnum)Enum.ToObject(typeof(TEnum), ToValue<int>((*(IObservableModelProxy**)spValue)->GetValue("Value")));
 }
+
+public static unsafe partial class Module1
+{
+    /// <summary>
+    /// A handle's release routine: resets the block through the handle's own reset, frees it, and
+    /// drops it. Nothing happens when the block is already gone.
+    /// </summary>
+    public static void ReleaseBlock<TBlock>(ref TBlock* block, Action reset) where TBlock : unmanaged
+    {
+        if (block != null)
+        {
+            reset?.Invoke();
+            delete(block, 16ul);
+            block = null;
+        }
+    }
+}

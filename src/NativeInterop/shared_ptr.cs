@@ -92,12 +92,7 @@ public sealed partial class NativeStructHandle : IDisposable
 
 	private unsafe void utg()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void utf()

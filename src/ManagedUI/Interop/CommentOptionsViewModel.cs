@@ -69,12 +69,7 @@ public sealed partial class ToolpathCommentNativeHandle : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()
@@ -120,12 +115,7 @@ public sealed partial class ToolpathCommentObserver : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()

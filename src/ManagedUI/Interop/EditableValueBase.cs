@@ -398,12 +398,7 @@ public sealed partial class TreeItemHandle2 : System.IDisposable
 
    private unsafe void DestroyNative()
    {
-       if (pPtr != null)
-       {
-           Module1.ResetModelBlock(pPtr);
-           Module1.delete(pPtr, 16ul);
-           pPtr = null;
-       }
+       Module1.ReleaseBlock(ref pPtr, null);
    }
 
    private void FinalizeNative()

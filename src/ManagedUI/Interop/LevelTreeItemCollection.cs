@@ -225,12 +225,7 @@ public sealed partial class WrappingHandle : System.IDisposable
 
    private unsafe void DestroyNative()
    {
-       if (pPtr != null)
-       {
-           reset();
-           Module1.delete(pPtr, 16ul);
-           pPtr = null;
-       }
+       Module1.ReleaseBlock(ref pPtr, reset);
    }
 
    private void FinalizeNative()
@@ -300,12 +295,7 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
 
    private unsafe void DestroyNative()
    {
-       if (pPtr != null)
-       {
-           reset();
-           Module1.delete(pPtr, 16ul);
-           pPtr = null;
-       }
+       Module1.ReleaseBlock(ref pPtr, reset);
    }
 
    private void FinalizeNative()

@@ -54,12 +54,7 @@ public sealed partial class NativeModelHandle : IDisposable {
 
     private unsafe void DisposeNative()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeNative()
@@ -94,12 +89,7 @@ public sealed partial class ModelObserverHandle5 : IDisposable {
 
     private unsafe void DisposeNative()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeNative()
@@ -313,12 +303,7 @@ public sealed partial class ChainWrappingHandle : IDisposable {
 
     private unsafe void DisposeNative()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeNative()
@@ -369,12 +354,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
 
     private unsafe void DisposeNative()
     {
-        if (pPtr != null)
-        {
-            reset();
-            Module1.delete(pPtr, 16ul);
-            pPtr = null;
-        }
+        Module1.ReleaseBlock(ref pPtr, reset);
     }
 
     private void FinalizeNative()

@@ -64,12 +64,7 @@ public sealed partial class ToolpathPlaneSelectionNativeHandle : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()
@@ -118,12 +113,7 @@ public sealed partial class ToolpathPlaneSelectionObserver : IDisposable
 
 	private unsafe void DestroyHandle()
 	{
-		if (pPtr != null)
-		{
-			reset();
-			Module1.delete(pPtr, 16ul);
-			pPtr = null;
-		}
+		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
 	private void FinalizeHandle()

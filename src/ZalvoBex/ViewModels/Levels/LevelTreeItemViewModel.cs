@@ -743,82 +743,82 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		}
 	}
 
-    public unsafe LevelTreeItemViewModel(Cnc.Levels.Observable.ILevelTreeItem* model)
-        : base((Cnc.Common.Observable.ITreeItem*)model)
-    {
-        m_spNativeModel = new NativeLevelTreeItemHandle(model);
-        CreateTreeItemCollection(ref m_Children, (Cnc.Common.Observable.ITreeItemCollection*)m_pModelProxy->GetModel("Children"), proxy => new EntitySummaryTreeItemViewModel((Cnc.Levels.Observable.IEntitySummaryTreeItem*)proxy));
-        RegisterPropertyDestroyer(DestroyChildrenProperty);
-        m_LevelNumber = new EditableIntViewModel(m_pModelProxy->GetModel("LevelNumber"));
-        RegisterPropertyDestroyer(DestroyLevelNumberProperty);
-        m_IsActiveLevel = new EditableBoolViewModel(m_pModelProxy->GetModel("IsActiveLevel"));
-        RegisterPropertyDestroyer(DestroyIsActiveLevelProperty);
-        m_IsLevelVisible = new EditableBoolViewModel(m_pModelProxy->GetModel("IsLevelVisible"));
-        RegisterPropertyDestroyer(DestroyIsLevelVisibleProperty);
-        m_EntityCount = new EditableIntViewModel(m_pModelProxy->GetModel("EntityCount"));
-        RegisterPropertyDestroyer(DestroyEntityCountProperty);
-        m_RenameCommand = HostCommand.Create(m_pModelProxy, "Rename");
-        RegisterPropertyDestroyer(DestroyRenameCommandProperty);
-        m_RenumberCommand = HostCommand.Create(m_pModelProxy, "Renumber");
-        RegisterPropertyDestroyer(DestroyRenumberCommandProperty);
-        m_MakeActiveCommand = HostCommand.Create(m_pModelProxy, "MakeActive");
-        RegisterPropertyDestroyer(DestroyMakeActiveCommandProperty);
-        m_ToggleVisibilityCommand = HostCommand.Create(m_pModelProxy, "ToggleVisibility");
-        RegisterPropertyDestroyer(DestroyToggleVisibilityCommandProperty);
-        m_GroupSelectedLevelsCommand = HostCommand.Create(m_pModelProxy, "GroupSelectedLevels");
-        RegisterPropertyDestroyer(DestroyGroupSelectedLevelsCommandProperty);
-        m_UngroupSelectedLevelsCommand = HostCommand.Create(m_pModelProxy, "UngroupSelectedLevels");
-        RegisterPropertyDestroyer(DestroyUngroupSelectedLevelsCommandProperty);
-        m_SelectAllEntitiesCommand = HostCommand.Create(m_pModelProxy, "SelectAllEntities");
-        RegisterPropertyDestroyer(DestroySelectAllEntitiesCommandProperty);
-        m_UnselectAllEntitiesCommand = HostCommand.Create(m_pModelProxy, "UnselectAllEntities");
-        RegisterPropertyDestroyer(DestroyUnselectAllEntitiesCommandProperty);
-        m_CutEntitiesCommand = HostCommand.Create(m_pModelProxy, "CutEntities");
-        RegisterPropertyDestroyer(DestroyCutEntitiesCommandProperty);
-        m_CopyEntitiesCommand = HostCommand.Create(m_pModelProxy, "CopyEntities");
-        RegisterPropertyDestroyer(DestroyCopyEntitiesCommandProperty);
-        m_PasteEntitiesCommand = HostCommand.Create(m_pModelProxy, "PasteEntities");
-        RegisterPropertyDestroyer(DestroyPasteEntitiesCommandProperty);
-        m_DeleteSelectedLevelCommand = HostCommand.Create(m_pModelProxy, "DeleteSelectedLevel");
-        RegisterPropertyDestroyer(DestroyDeleteSelectedLevelCommandProperty);
-        m_CopySelectedEntitiesCommand = HostCommand.Create(m_pModelProxy, "CopySelectedEntities");
-        RegisterPropertyDestroyer(DestroyCopySelectedEntitiesCommandProperty);
-        m_MoveSelectedEntitiesCommand = HostCommand.Create(m_pModelProxy, "MoveSelectedEntities");
-        RegisterPropertyDestroyer(DestroyMoveSelectedEntitiesCommandProperty);
-        m_RefreshLevelsListCommand = HostCommand.Create(m_pModelProxy, "RefreshLevelsList");
-        RegisterPropertyDestroyer(DestroyRefreshLevelsListCommandProperty);
-        m_ClearSelectedEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearSelectedEmptyLevels");
-        RegisterPropertyDestroyer(DestroyClearSelectedEmptyLevelsCommandProperty);
-        m_ClearUnnamedEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearUnnamedEmptyLevels");
-        RegisterPropertyDestroyer(DestroyClearUnnamedEmptyLevelsCommandProperty);
-        m_ClearAllEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearAllEmptyLevels");
-        RegisterPropertyDestroyer(DestroyClearAllEmptyLevelsCommandProperty);
-        m_ImportNamedLevelsCommand = HostCommand.Create(m_pModelProxy, "ImportNamedLevels");
-        RegisterPropertyDestroyer(DestroyImportNamedLevelsCommandProperty);
-        m_ExportNamedLevelsCommand = HostCommand.Create(m_pModelProxy, "ExportNamedLevels");
-        RegisterPropertyDestroyer(DestroyExportNamedLevelsCommandProperty);
-        m_ToggleExpansionCommand = HostCommand.Create(m_pModelProxy, "ToggleExpansion");
-        RegisterPropertyDestroyer(DestroyToggleExpansionCommandProperty);
-    }
+	public unsafe LevelTreeItemViewModel(Cnc.Levels.Observable.ILevelTreeItem* model)
+		: base((Cnc.Common.Observable.ITreeItem*)model)
+	{
+		m_spNativeModel = new NativeLevelTreeItemHandle(model);
+		CreateTreeItemCollection(ref m_Children, (Cnc.Common.Observable.ITreeItemCollection*)m_pModelProxy->GetModel("Children"), proxy => new EntitySummaryTreeItemViewModel((Cnc.Levels.Observable.IEntitySummaryTreeItem*)proxy));
+		RegisterPropertyDestroyer(DestroyChildrenProperty);
+		m_LevelNumber = new EditableIntViewModel(m_pModelProxy->GetModel("LevelNumber"));
+		RegisterPropertyDestroyer(DestroyLevelNumberProperty);
+		m_IsActiveLevel = new EditableBoolViewModel(m_pModelProxy->GetModel("IsActiveLevel"));
+		RegisterPropertyDestroyer(DestroyIsActiveLevelProperty);
+		m_IsLevelVisible = new EditableBoolViewModel(m_pModelProxy->GetModel("IsLevelVisible"));
+		RegisterPropertyDestroyer(DestroyIsLevelVisibleProperty);
+		m_EntityCount = new EditableIntViewModel(m_pModelProxy->GetModel("EntityCount"));
+		RegisterPropertyDestroyer(DestroyEntityCountProperty);
+		m_RenameCommand = HostCommand.Create(m_pModelProxy, "Rename");
+		RegisterPropertyDestroyer(DestroyRenameCommandProperty);
+		m_RenumberCommand = HostCommand.Create(m_pModelProxy, "Renumber");
+		RegisterPropertyDestroyer(DestroyRenumberCommandProperty);
+		m_MakeActiveCommand = HostCommand.Create(m_pModelProxy, "MakeActive");
+		RegisterPropertyDestroyer(DestroyMakeActiveCommandProperty);
+		m_ToggleVisibilityCommand = HostCommand.Create(m_pModelProxy, "ToggleVisibility");
+		RegisterPropertyDestroyer(DestroyToggleVisibilityCommandProperty);
+		m_GroupSelectedLevelsCommand = HostCommand.Create(m_pModelProxy, "GroupSelectedLevels");
+		RegisterPropertyDestroyer(DestroyGroupSelectedLevelsCommandProperty);
+		m_UngroupSelectedLevelsCommand = HostCommand.Create(m_pModelProxy, "UngroupSelectedLevels");
+		RegisterPropertyDestroyer(DestroyUngroupSelectedLevelsCommandProperty);
+		m_SelectAllEntitiesCommand = HostCommand.Create(m_pModelProxy, "SelectAllEntities");
+		RegisterPropertyDestroyer(DestroySelectAllEntitiesCommandProperty);
+		m_UnselectAllEntitiesCommand = HostCommand.Create(m_pModelProxy, "UnselectAllEntities");
+		RegisterPropertyDestroyer(DestroyUnselectAllEntitiesCommandProperty);
+		m_CutEntitiesCommand = HostCommand.Create(m_pModelProxy, "CutEntities");
+		RegisterPropertyDestroyer(DestroyCutEntitiesCommandProperty);
+		m_CopyEntitiesCommand = HostCommand.Create(m_pModelProxy, "CopyEntities");
+		RegisterPropertyDestroyer(DestroyCopyEntitiesCommandProperty);
+		m_PasteEntitiesCommand = HostCommand.Create(m_pModelProxy, "PasteEntities");
+		RegisterPropertyDestroyer(DestroyPasteEntitiesCommandProperty);
+		m_DeleteSelectedLevelCommand = HostCommand.Create(m_pModelProxy, "DeleteSelectedLevel");
+		RegisterPropertyDestroyer(DestroyDeleteSelectedLevelCommandProperty);
+		m_CopySelectedEntitiesCommand = HostCommand.Create(m_pModelProxy, "CopySelectedEntities");
+		RegisterPropertyDestroyer(DestroyCopySelectedEntitiesCommandProperty);
+		m_MoveSelectedEntitiesCommand = HostCommand.Create(m_pModelProxy, "MoveSelectedEntities");
+		RegisterPropertyDestroyer(DestroyMoveSelectedEntitiesCommandProperty);
+		m_RefreshLevelsListCommand = HostCommand.Create(m_pModelProxy, "RefreshLevelsList");
+		RegisterPropertyDestroyer(DestroyRefreshLevelsListCommandProperty);
+		m_ClearSelectedEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearSelectedEmptyLevels");
+		RegisterPropertyDestroyer(DestroyClearSelectedEmptyLevelsCommandProperty);
+		m_ClearUnnamedEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearUnnamedEmptyLevels");
+		RegisterPropertyDestroyer(DestroyClearUnnamedEmptyLevelsCommandProperty);
+		m_ClearAllEmptyLevelsCommand = HostCommand.Create(m_pModelProxy, "ClearAllEmptyLevels");
+		RegisterPropertyDestroyer(DestroyClearAllEmptyLevelsCommandProperty);
+		m_ImportNamedLevelsCommand = HostCommand.Create(m_pModelProxy, "ImportNamedLevels");
+		RegisterPropertyDestroyer(DestroyImportNamedLevelsCommandProperty);
+		m_ExportNamedLevelsCommand = HostCommand.Create(m_pModelProxy, "ExportNamedLevels");
+		RegisterPropertyDestroyer(DestroyExportNamedLevelsCommandProperty);
+		m_ToggleExpansionCommand = HostCommand.Create(m_pModelProxy, "ToggleExpansion");
+		RegisterPropertyDestroyer(DestroyToggleExpansionCommandProperty);
+	}
 
-    public EditableIntViewModel LevelNumber
-    {
-        get { return m_LevelNumber; }
-    }
+	public EditableIntViewModel LevelNumber
+	{
+		get { return m_LevelNumber; }
+	}
 
-    public EditableBoolViewModel IsActiveLevel
-    {
-        get { return m_IsActiveLevel; }
-    }
+	public EditableBoolViewModel IsActiveLevel
+	{
+		get { return m_IsActiveLevel; }
+	}
 
-    public EditableBoolViewModel IsLevelVisible
-    {
-        get { return m_IsLevelVisible; }
-    }
+	public EditableBoolViewModel IsLevelVisible
+	{
+		get { return m_IsLevelVisible; }
+	}
 
-    public EditableIntViewModel EntityCount
-    {
-        get { return m_EntityCount; }
-    }
+	public EditableIntViewModel EntityCount
+	{
+		get { return m_EntityCount; }
+	}
 }
 }
