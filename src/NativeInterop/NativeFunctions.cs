@@ -3,7 +3,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-public static unsafe partial class Module1
+public static unsafe class Module1
 {
     /// <summary>Allocates a 16-byte holder, stores p in its first word, and frees it again if that throws.</summary>
     public static TBlock* NewBlock<TBlock>(void* p) where TBlock : unmanaged
@@ -103,6 +103,28 @@ public static unsafe partial class Module1
         }
     }
 
+    /// <summary>A host value as T; a value never set is default(T).</summary>
+    public static T ToValue<T>(object value) => value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
+
+    /// <summary>The "Value" of the item model held in the first word of spValue, as the enum TEnum.</summary>
+    public static TEnum HeldValue<TEnum>(void* spValue) where TEnum : struct, Enum =>
+        (TEnum)Enum.ToObject(typeof(TEnum), ToValue<int>((*(IObservableModelProxy**)spValue)->GetValue("Value")));
+
+    /// <summary>
+    /// A handle's release routine: resets the block through the handle's own reset, frees it, and
+    /// drops it. Nothing happens when the block is already gone.
+    /// </summary>
+    public static void ReleaseBlock<TBlock>(ref TBlock* block, Action reset) where TBlock : unmanaged
+    {
+        if (block != null)
+        {
+            reset?.Invoke();
+            delete(block, 16ul);
+            block = null;
+        }
+    }
+
+    // The functions that the handles and view models call by name.
     public static void* @new(ulong size) => NativeMemory.AllocZeroed((nuint)size);
     public static void delete(void* p, ulong size) => NativeMemory.Free(p);
     public static NativeInterop.OpaqueBlock118* ConstructChainWrapper(NativeInterop.OpaqueBlock118* block, NativeInterop.NativeChainBuffer* t) => Store(block, t);
@@ -116,63 +138,63 @@ public static unsafe partial class Module1
     public static void mpr(NativeInterop.NativeChainBufferData* block) => DestroyBuffer(block);
     public static void nac(NativeInterop.NativeColorBufferData* block) => DestroyBuffer(block);
     public static void nrw(global::ox* block) => DestroyBuffer(block);
-    public static void DetachCollectionObserver(ManagedUI.Interop.LevelCollectionObserver* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void moj(ManagedUI.Interop.ElementPointerB* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void mzf(NativeInterop.NativeColorCollection* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void nra(global::ou* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void nxz(global::qm* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void nyi(global::qs* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void pol(void* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void pot(global::adi* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void ppo(ManagedUI.Interop.DebugLevelValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void ppv(ManagedUI.Interop.IconStateValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void sgu(ManagedUI.Interop.NativeCollectionEntry* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void ResetChainObserver(NativeInterop.OpaqueBlock68* block) => Module1.ResetObserverBlock(block);
-    public static void ResetChainWrapper(NativeInterop.OpaqueBlock118* block) => Module1.ResetWrappingBlock(block);
-    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock61* block) => Module1.ResetObserverBlock(block);
-    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock58* block) => Module1.ResetObserverBlock(block);
-    public static void ResetEntityReference(NativeInterop.OpaqueBlock25* block) => Module1.ResetModelBlock(block);
-    public static void ResetModelObserver(NativeInterop.OpaqueBlock102* block) => Module1.ResetObserverBlock(block);
-    public static void ResetNativeModel(NativeInterop.OpaqueBlock15* block) => Module1.ResetModelBlock(block);
-    public static void ResetState(NativeInterop.OpaqueBlock106* block) => Module1.ResetObserverBlock(block);
-    public static void ResetValueObserver(NativeInterop.OpaqueBlock76* block) => Module1.ResetObserverBlock(block);
-    public static void ResetWrapping(NativeInterop.OpaqueBlock124* block) => Module1.ResetWrappingBlock(block);
-    public static void ResetWrapping(NativeInterop.OpaqueBlock120* block) => Module1.ResetWrappingBlock(block);
-    public static void naa(void* block) => Module1.ResetObserverBlock(block);
-    public static void nak(void* block) => Module1.ResetWrappingBlock(block);
-    public static void nam(void* block) => Module1.ResetObserverBlock(block);
-    public static void nap(void* block) => Module1.ResetModelBlock(block);
-    public static void nhk(void* block) => Module1.ResetObserverBlock(block);
-    public static void nhm(void* block) => Module1.ResetObserverBlock(block);
-    public static void nij(void* block) => Module1.ResetModelBlock(block);
-    public static void nil(void* block) => Module1.ResetModelBlock(block);
-    public static void nse(NativeInterop.OpaqueBlock121* block) => Module1.ResetWrappingBlock(block);
-    public static void nsg(NativeInterop.OpaqueBlock72* block) => Module1.ResetObserverBlock(block);
-    public static void nzj(NativeInterop.OpaqueBlock122* block) => Module1.ResetWrappingBlock(block);
-    public static void nzl(NativeInterop.OpaqueBlock59* block) => Module1.ResetObserverBlock(block);
-    public static void nzw(NativeInterop.OpaqueBlock123* block) => Module1.ResetWrappingBlock(block);
-    public static void nzy(NativeInterop.OpaqueBlock60* block) => Module1.ResetObserverBlock(block);
-    public static void prw(NativeInterop.OpaqueBlock95* block) => Module1.ResetObserverBlock(block);
-    public static void psb(NativeInterop.OpaqueBlock82* block) => Module1.ResetObserverBlock(block);
-    public static void psg(NativeInterop.OpaqueBlock96* block) => Module1.ResetObserverBlock(block);
-    public static void psl(NativeInterop.OpaqueBlock83* block) => Module1.ResetObserverBlock(block);
-    public static void ptf(NativeInterop.OpaqueBlock80* block) => Module1.ResetObserverBlock(block);
-    public static void ptk(NativeInterop.OpaqueBlock94* block) => Module1.ResetObserverBlock(block);
-    public static void ptp(NativeInterop.OpaqueBlock81* block) => Module1.ResetObserverBlock(block);
-    public static void ptv(NativeInterop.OpaqueBlock05* block) => Module1.ResetModelBlock(block);
-    public static void pub(NativeInterop.OpaqueBlock07* block) => Module1.ResetModelBlock(block);
-    public static void pud(NativeInterop.OpaqueBlock06* block) => Module1.ResetModelBlock(block);
-    public static void shp(NativeInterop.OpaqueBlock115* block) => Module1.ResetObserverBlock(block);
-    public static void shu(NativeInterop.OpaqueBlock84* block) => Module1.ResetObserverBlock(block);
-    public static void shz(NativeInterop.OpaqueBlock55* block) => Module1.ResetModelBlock(block);
-    public static void sod(NativeInterop.OpaqueBlock99* block) => Module1.ResetObserverBlock(block);
-    public static void sos(NativeInterop.OpaqueBlock12* block) => Module1.ResetModelBlock(block);
+    public static void DetachCollectionObserver(ManagedUI.Interop.LevelCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void moj(ManagedUI.Interop.ElementPointerB* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void mzf(NativeInterop.NativeColorCollection* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nra(global::ou* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nxz(global::qm* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void nyi(global::qs* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void pol(void* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void pot(global::adi* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ppo(ManagedUI.Interop.DebugLevelValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ppv(ManagedUI.Interop.IconStateValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void sgu(ManagedUI.Interop.NativeCollectionEntry* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void ResetChainObserver(NativeInterop.OpaqueBlock68* block) => ResetObserverBlock(block);
+    public static void ResetChainWrapper(NativeInterop.OpaqueBlock118* block) => ResetWrappingBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock61* block) => ResetObserverBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.OpaqueBlock58* block) => ResetObserverBlock(block);
+    public static void ResetEntityReference(NativeInterop.OpaqueBlock25* block) => ResetModelBlock(block);
+    public static void ResetModelObserver(NativeInterop.OpaqueBlock102* block) => ResetObserverBlock(block);
+    public static void ResetNativeModel(NativeInterop.OpaqueBlock15* block) => ResetModelBlock(block);
+    public static void ResetState(NativeInterop.OpaqueBlock106* block) => ResetObserverBlock(block);
+    public static void ResetValueObserver(NativeInterop.OpaqueBlock76* block) => ResetObserverBlock(block);
+    public static void ResetWrapping(NativeInterop.OpaqueBlock124* block) => ResetWrappingBlock(block);
+    public static void ResetWrapping(NativeInterop.OpaqueBlock120* block) => ResetWrappingBlock(block);
+    public static void naa(void* block) => ResetObserverBlock(block);
+    public static void nak(void* block) => ResetWrappingBlock(block);
+    public static void nam(void* block) => ResetObserverBlock(block);
+    public static void nap(void* block) => ResetModelBlock(block);
+    public static void nhk(void* block) => ResetObserverBlock(block);
+    public static void nhm(void* block) => ResetObserverBlock(block);
+    public static void nij(void* block) => ResetModelBlock(block);
+    public static void nil(void* block) => ResetModelBlock(block);
+    public static void nse(NativeInterop.OpaqueBlock121* block) => ResetWrappingBlock(block);
+    public static void nsg(NativeInterop.OpaqueBlock72* block) => ResetObserverBlock(block);
+    public static void nzj(NativeInterop.OpaqueBlock122* block) => ResetWrappingBlock(block);
+    public static void nzl(NativeInterop.OpaqueBlock59* block) => ResetObserverBlock(block);
+    public static void nzw(NativeInterop.OpaqueBlock123* block) => ResetWrappingBlock(block);
+    public static void nzy(NativeInterop.OpaqueBlock60* block) => ResetObserverBlock(block);
+    public static void prw(NativeInterop.OpaqueBlock95* block) => ResetObserverBlock(block);
+    public static void psb(NativeInterop.OpaqueBlock82* block) => ResetObserverBlock(block);
+    public static void psg(NativeInterop.OpaqueBlock96* block) => ResetObserverBlock(block);
+    public static void psl(NativeInterop.OpaqueBlock83* block) => ResetObserverBlock(block);
+    public static void ptf(NativeInterop.OpaqueBlock80* block) => ResetObserverBlock(block);
+    public static void ptk(NativeInterop.OpaqueBlock94* block) => ResetObserverBlock(block);
+    public static void ptp(NativeInterop.OpaqueBlock81* block) => ResetObserverBlock(block);
+    public static void ptv(NativeInterop.OpaqueBlock05* block) => ResetModelBlock(block);
+    public static void pub(NativeInterop.OpaqueBlock07* block) => ResetModelBlock(block);
+    public static void pud(NativeInterop.OpaqueBlock06* block) => ResetModelBlock(block);
+    public static void shp(NativeInterop.OpaqueBlock115* block) => ResetObserverBlock(block);
+    public static void shu(NativeInterop.OpaqueBlock84* block) => ResetObserverBlock(block);
+    public static void shz(NativeInterop.OpaqueBlock55* block) => ResetModelBlock(block);
+    public static void sod(NativeInterop.OpaqueBlock99* block) => ResetObserverBlock(block);
+    public static void sos(NativeInterop.OpaqueBlock12* block) => ResetModelBlock(block);
 }
 
-public static unsafe partial class NativeModule
+public static unsafe class NativeModule
 {
     public static void DeleteBlock(NativeInterop.NativeBlock* block) => Module1.DestroyBuffer(block);
     public static void DeleteObserver(NativeInterop.OpaqueBlock89* block) => Module1.ResetObserverBlock(block);
@@ -196,7 +218,7 @@ public static unsafe partial class NativeModule
     public static void ResetToolpathToolPlaneWorkOffsetObserver(NativeInterop.OpaqueBlock116* block) => Module1.ResetObserverBlock(block);
 }
 
-public static unsafe partial class NativeMethods
+public static unsafe class NativeMethods
 {
     public static void DestroyCoordinateObserver(ManagedUI.Interop.NativeCollectionItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DestroyWorkOffsetObserver(global::ado* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
@@ -205,31 +227,4 @@ public static unsafe partial class NativeMethods
     public static void ResetDebugLevel(NativeInterop.OpaqueBlock04* block) => Module1.ResetModelBlock(block);
     public static void ResetSelection(NativeInterop.OpaqueBlock93* block) => Module1.ResetObserverBlock(block);
     public static void ResetValues(NativeInterop.OpaqueBlock92* block) => Module1.ResetObserverBlock(block);
-}
-
-public static unsafe partial class Module1
-{
-    /// <summary>A host value as T; a value never set is default(T).</summary>
-    public static T ToValue<T>(object value) => value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
-
-    /// <summary>The "Value" of the item model held in the first word of spValue, as the enum TEnum.</summary>
-    public static TEnum HeldValue<TEnum>(void* spValue) where TEnum : struct, Enum =>
-        (TEnum)Enum.ToObject(typeof(TEnum), ToValue<int>((*(IObservableModelProxy**)spValue)->GetValue("Value")));
-}
-
-public static unsafe partial class Module1
-{
-    /// <summary>
-    /// A handle's release routine: resets the block through the handle's own reset, frees it, and
-    /// drops it. Nothing happens when the block is already gone.
-    /// </summary>
-    public static void ReleaseBlock<TBlock>(ref TBlock* block, Action reset) where TBlock : unmanaged
-    {
-        if (block != null)
-        {
-            reset?.Invoke();
-            delete(block, 16ul);
-            block = null;
-        }
-    }
 }
