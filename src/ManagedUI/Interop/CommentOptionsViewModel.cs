@@ -384,6 +384,7 @@ namespace ZalvoBex.ViewModels.Toolpath
 			RegisterPropertyDestroyer(DestroyOutputCommentProperty);
 			m_Comment = new ManagedUI.Interop.EditableStringViewModel(m_pModelProxy->GetModel("Comment"));
 			RegisterPropertyDestroyer(DestroyCommentProperty);
+			InitLifetimeCustom();
 		}
 
 		public ManagedUI.Interop.EditableBoolViewModel OutputComment

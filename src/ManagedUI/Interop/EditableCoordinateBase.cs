@@ -199,6 +199,7 @@ namespace ManagedUI.Interop
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay>();
             m_spStandardValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
             m_spRecentValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            Create();
         }
 
         private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay> values, System.IntPtr item, bool added)

@@ -208,6 +208,7 @@ namespace ManagedUI.Interop
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.WorkOffsetDisplay>();
             m_spStandardValuesObserver = new ItemObserverHandle((ado*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
             m_spRecentValuesObserver = new ItemObserverHandle((ado*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            Create();
         }
 
         private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.WorkOffsetDisplay> values, System.IntPtr item, bool added)

@@ -283,6 +283,7 @@ namespace ZalvoBex.ViewModels.Toolpath
 			RegisterPropertyDestroyer(DestroySetToPostValuesCommandProperty);
 			m_SetToOperationDefaultsCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "SetToOperationDefaults");
 			RegisterPropertyDestroyer(DestroySetToOperationDefaultsCommandProperty);
+			InitLifetimeCustom();
 		}
 	}
 }

@@ -511,6 +511,7 @@ namespace ZalvoBex.ViewModels.Toolpath
 			RegisterPropertyDestroyer(DestroySelectOriginCommandProperty);
 			m_CopyToCommand = global::ManagedUI.Interop.HostCommand.Create(m_pModelProxy, "CopyTo");
 			RegisterPropertyDestroyer(DestroyCopyToCommandProperty);
+			InitLifetimeCustom();
 		}
 
 		public ManagedUI.Interop.EditableDoubleViewModel OriginX

@@ -116,6 +116,7 @@ namespace ManagedUI.Interop
         {
             m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);
             RegisterPropertyDestroyer(DestroyAssignValueCommandProperty);
+            Create();
         }
     }
 }

@@ -63,6 +63,7 @@ namespace ZalvoBex.ViewModels.Color
     {
       m_Color = new EditableColorViewModel(m_pModelProxy->GetModel("Color"));
       RegisterPropertyDestroyer(DestroyColorProperty);
+      InitializeMembers();
     }
 
     public EditableColorViewModel Color
