@@ -23,7 +23,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   [SpecialName]
   public unsafe NativeColorCollection* op_MemberSelection()
   {
-    NativeColorCollection* collectionPtr = (NativeColorCollection*) *(long*) this.pPtr;
+    NativeColorCollection* collectionPtr = this.pPtr != null ? (NativeColorCollection*) *(long*) this.pPtr : null;
     System.GC.KeepAlive((object) this);
     return collectionPtr;
   }

@@ -20,7 +20,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 
 	public unsafe qm* op_MemberSelection()
 	{
-		qm* result = *(qm**)pPtr;
+		qm* result = pPtr != null ? *(qm**)pPtr : null;
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -17,7 +17,7 @@ public sealed partial class ItemCollectionObserverHandle : IDisposable
 
 	public unsafe NativeInterop.NativeObserver* get()
 	{
-		NativeInterop.NativeObserver* result = *(NativeInterop.NativeObserver**)pPtr;
+		NativeInterop.NativeObserver* result = pPtr != null ? *(NativeInterop.NativeObserver**)pPtr : null;
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -20,7 +20,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 
 	public unsafe qs* op_MemberSelection()
 	{
-		qs* result = *(qs**)pPtr;
+		qs* result = pPtr != null ? *(qs**)pPtr : null;
 		GC.KeepAlive(this);
 		return result;
 	}

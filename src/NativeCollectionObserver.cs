@@ -26,7 +26,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
     /// </summary>
     public unsafe ManagedUI.Interop.CollectionObserverNative* op_MemberSelection()
     {
-        ManagedUI.Interop.CollectionObserverNative* result = *(ManagedUI.Interop.CollectionObserverNative**)this.pPtr;
+        ManagedUI.Interop.CollectionObserverNative* result = this.pPtr != null ? *(ManagedUI.Interop.CollectionObserverNative**)this.pPtr : null;
         GC.KeepAlive(this);
         return result;
     }

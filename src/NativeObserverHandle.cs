@@ -20,7 +20,7 @@ public sealed partial class NativeObserverHandle : IDisposable
 
 	public unsafe ou* op_MemberSelection()
 	{
-		ou* result = *(ou**)pPtr;
+		ou* result = pPtr != null ? *(ou**)pPtr : null;
 		GC.KeepAlive(this);
 		return result;
 	}

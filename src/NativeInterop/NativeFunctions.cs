@@ -33,13 +33,19 @@ public static unsafe class Module1
         return block;
     }
 
-    /// <summary>Drops the held pointer; the host owns its models.</summary>
-    public static void ResetModelBlock(void* block) => *(void**)block = null;
+    /// <summary>Drops the held pointer; the host owns its models. A released block: nothing.</summary>
+    public static void ResetModelBlock(void* block)
+    {
+        if (block != null)
+        {
+            *(void**)block = null;
+        }
+    }
 
-    /// <summary>Detaches the held observer if it is still attached, frees it, and drops it.</summary>
+    /// <summary>Detaches the held observer if it is still attached, frees it, and drops it. A released block: nothing.</summary>
     public static void ResetObserverBlock(void* block)
     {
-        NativeInterop.NativeObserver* observer = *(NativeInterop.NativeObserver**)block;
+        NativeInterop.NativeObserver* observer = block != null ? *(NativeInterop.NativeObserver**)block : null;
         if (observer != null)
         {
             DetachObserver(observer);
@@ -48,10 +54,10 @@ public static unsafe class Module1
         }
     }
 
-    /// <summary>Destroys the held 64-byte wrapping block in place, frees it, and drops it.</summary>
+    /// <summary>Destroys the held 64-byte wrapping block in place, frees it, and drops it. A released block: nothing.</summary>
     public static void ResetWrappingBlock(void* block)
     {
-        void* buffer = *(void**)block;
+        void* buffer = block != null ? *(void**)block : null;
         if (buffer != null)
         {
             DestroyBuffer(buffer);

@@ -67,6 +67,7 @@ namespace ZalvoBex.ViewModels.Tests
             Assert.Equal(new[] { NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Remove }, changes);
 
             ((IDisposable)list).Dispose();
+            ((IDisposable)list).Dispose();
             model->Insert(0, (IObservableModelProxy*)item());
             Assert.Equal(2, changes.Count);
             Assert.Equal(2, items.Count);

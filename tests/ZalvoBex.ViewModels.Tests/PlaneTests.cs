@@ -93,6 +93,7 @@ namespace ZalvoBex.ViewModels.Tests
 
             PlaneTreeItemViewModel kept = planes[0];
             planes.Dispose();
+            planes.Dispose();
             model->Insert(0, Plane("D"));
             Assert.Equal(2, changes.Count);
             Assert.Null(kept.Name);

@@ -252,7 +252,7 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
    [System.Runtime.CompilerServices.SpecialName]
    public unsafe ManagedUI.Interop.LevelCollectionObserver* op_MemberSelection()
    {
-      return *(ManagedUI.Interop.LevelCollectionObserver**)pPtr;
+      return pPtr != null ? *(ManagedUI.Interop.LevelCollectionObserver**)pPtr : null;
    }
 
    public unsafe void reset()

@@ -325,7 +325,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
     [SpecialName]
     public unsafe ManagedUI.Interop.ElementPointerB* op_MemberSelection() {
         ManagedUI.Interop.ElementPointerB* t;
-        t = *(ManagedUI.Interop.ElementPointerB**)pPtr;
+        t = pPtr != null ? *(ManagedUI.Interop.ElementPointerB**)pPtr : null;
         System.GC.KeepAlive(this);
         return t;
     }
