@@ -147,7 +147,15 @@ namespace ZalvoBex.ViewModels.Tests
 
             model->SetModel("SelectedLevel", selected);
             dialog = new SelectLevelModalContentViewModel((ISelectLevel*)model);
-            Assert.Equal("Walls", dialog.TypedContent.SelectedLevel.Name.Value);
+            LevelReferenceViewModel walls = dialog.TypedContent.SelectedLevel;
+            Assert.Equal("Walls", walls.Name.Value);
+            IObservableModelProxy* roof = New<ILevelTreeItem>();
+            Set(roof, "Name", "Roof");
+            model->SetModel("SelectedLevel", roof);
+            Assert.Null(walls.Name);
+            Assert.Equal("Roof", dialog.TypedContent.SelectedLevel.Name.Value);
+            model->SetModel("SelectedLevel", null);
+            Assert.Null(dialog.TypedContent.SelectedLevel);
             dialog.Dispose();
         }
 

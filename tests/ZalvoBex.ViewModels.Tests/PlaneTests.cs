@@ -44,10 +44,21 @@ namespace ZalvoBex.ViewModels.Tests
             Assert.Equal(false, model->GetModel("IsLocked")->GetValue("Value"));
             plane.Dispose();
 
-            model->SetModel("LinkedParent", Plane("Parent"));
+            IObservableModelProxy* parentModel = Plane("Datum base");
+            parentModel->GetModel("LinkedChildren")->Insert(0, model);
+            model->SetModel("LinkedParent", parentModel);
             plane = new PlaneTreeItemViewModel((IPlaneTreeItem*)model);
-            Assert.Equal("Parent", plane.LinkedParent.Name.Value);
+            PlaneTreeItemViewModel parent = plane.LinkedParent;
+            Assert.Equal("Datum base", parent.Name.Value);
+            Assert.Equal(new[] { "Top" }, parent.LinkedChildren.Select(p => p.Name.Value));
+            model->SetModel("LinkedParent", Plane("Other"));
+            Assert.Null(parent.Name);
+            Assert.Equal("Other", plane.LinkedParent.Name.Value);
+            model->SetModel("LinkedParent", null);
+            Assert.Null(plane.LinkedParent);
             plane.Dispose();
+            model->SetModel("LinkedParent", parentModel);
+            Assert.Null(plane.LinkedParent);
         }
 
         [Fact]

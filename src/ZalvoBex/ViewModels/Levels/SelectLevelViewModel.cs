@@ -78,8 +78,6 @@ namespace ZalvoBex.ViewModels.Levels
 		{
 			m_RootGroup = new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
 			RegisterPropertyDestroyer(DestroyRootGroupProperty);
-			IObservableModelProxy* selectedLevel = m_pModelProxy->GetLink("SelectedLevel");
-			m_SelectedLevel = selectedLevel != null ? new LevelReferenceViewModel((Cnc.Common.Observable.ITreeItem*)selectedLevel) : null;
 			RegisterPropertyDestroyer(DestroySelectedLevelProperty);
 		}
 
@@ -88,9 +86,15 @@ namespace ZalvoBex.ViewModels.Levels
 			get { return m_RootGroup; }
 		}
 
-		public LevelReferenceViewModel SelectedLevel
+		public unsafe LevelReferenceViewModel SelectedLevel
 		{
-			get { return m_SelectedLevel; }
+			get { return HostLink.Get(ref m_SelectedLevel, m_pModelProxy, "SelectedLevel", m_InPropertyDestroyer, p => new LevelReferenceViewModel((Cnc.Common.Observable.ITreeItem*)p)); }
+		}
+
+		public override void RaisePropertyChanged(string propertyName)
+		{
+			HostLink.Changed(ref m_SelectedLevel, propertyName, "SelectedLevel", m_InPropertyDestroyer);
+			base.RaisePropertyChanged(propertyName);
 		}
 	}
 }

@@ -1533,8 +1533,6 @@ namespace ZalvoBex.ViewModels.Planes
             RegisterPropertyDestroyer(DestroyCommentProperty);
             m_Color = new ManagedUI.Interop.EditableColorViewModel(m_pModelProxy->GetModel("Color"));
             RegisterPropertyDestroyer(DestroyColorProperty);
-            IObservableModelProxy* linkedParent = m_pModelProxy->GetLink("LinkedParent");
-            m_LinkedParent = linkedParent != null ? new PlaneTreeItemViewModel((Cnc.Planes.Observable.IPlaneTreeItem*)linkedParent) : null;
             RegisterPropertyDestroyer(DestroyLinkedParentProperty);
             CreatePlaneTreeItemCollection(ref m_LinkedChildren, (Cnc.Planes.Observable.IPlaneTreeItemCollection*)m_pModelProxy->GetModel("LinkedChildren"));
             DisplayWorkOffsets = (PlaneTreeItemViewModel.WorkOffsetDisplay[])Enum.GetValues(typeof(PlaneTreeItemViewModel.WorkOffsetDisplay));
@@ -1740,9 +1738,19 @@ namespace ZalvoBex.ViewModels.Planes
             get { return m_Color; }
         }
 
-        public PlaneTreeItemViewModel LinkedParent
+        /// <summary>
+        /// Built when first read: a linked parent lists this plane among its LinkedChildren, so
+        /// building it with the plane would never end.
+        /// </summary>
+        public unsafe PlaneTreeItemViewModel LinkedParent
         {
-            get { return m_LinkedParent; }
+            get { return HostLink.Get(ref m_LinkedParent, m_pModelProxy, "LinkedParent", m_InPropertyDestroyer, p => new PlaneTreeItemViewModel((Cnc.Planes.Observable.IPlaneTreeItem*)p)); }
+        }
+
+        public override void RaisePropertyChanged(string propertyName)
+        {
+            HostLink.Changed(ref m_LinkedParent, propertyName, "LinkedParent", m_InPropertyDestroyer);
+            base.RaisePropertyChanged(propertyName);
         }
     }
 }

@@ -79,8 +79,6 @@ namespace ZalvoBex.ViewModels.Planes
     {
       m_RootGroup = new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
       RegisterPropertyDestroyer(DestroyRootGroupProperty);
-      IObservableModelProxy* selectedPlane = m_pModelProxy->GetLink("SelectedPlane");
-      m_SelectedPlane = selectedPlane != null ? new PlaneReferenceViewModel((Cnc.Common.Observable.ITreeItem*)selectedPlane) : null;
       RegisterPropertyDestroyer(DestroySelectedPlaneProperty);
     }
 
@@ -89,9 +87,15 @@ namespace ZalvoBex.ViewModels.Planes
       get { return m_RootGroup; }
     }
 
-    public PlaneReferenceViewModel SelectedPlane
+    public unsafe PlaneReferenceViewModel SelectedPlane
     {
-      get { return m_SelectedPlane; }
+      get { return HostLink.Get(ref m_SelectedPlane, m_pModelProxy, "SelectedPlane", m_InPropertyDestroyer, p => new PlaneReferenceViewModel((Cnc.Common.Observable.ITreeItem*)p)); }
+    }
+
+    public override void RaisePropertyChanged(string propertyName)
+    {
+      HostLink.Changed(ref m_SelectedPlane, propertyName, "SelectedPlane", m_InPropertyDestroyer);
+      base.RaisePropertyChanged(propertyName);
     }
   }
 }

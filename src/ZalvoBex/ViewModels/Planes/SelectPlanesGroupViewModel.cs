@@ -98,8 +98,6 @@ namespace ZalvoBex.ViewModels.Planes
         {
             m_RootGroup = new global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)m_pModelProxy->GetModel("RootGroup"));
             RegisterPropertyDestroyer(DestroyRootGroupProperty);
-            IObservableModelProxy* selectedGroup = m_pModelProxy->GetLink("SelectedGroup");
-            m_SelectedGroup = selectedGroup != null ? new global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)selectedGroup) : null;
             RegisterPropertyDestroyer(DestroySelectedGroupProperty);
         }
 
@@ -108,9 +106,15 @@ namespace ZalvoBex.ViewModels.Planes
             get { return m_RootGroup; }
         }
 
-        public global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel SelectedGroup
+        public unsafe global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel SelectedGroup
         {
-            get { return m_SelectedGroup; }
+            get { return global::ManagedUI.Interop.HostLink.Get(ref m_SelectedGroup, m_pModelProxy, "SelectedGroup", m_InPropertyDestroyer, p => new global::ZalvoBex.ViewModels.Levels.GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)p)); }
+        }
+
+        public override void RaisePropertyChanged(global::System.String propertyName)
+        {
+            global::ManagedUI.Interop.HostLink.Changed(ref m_SelectedGroup, propertyName, "SelectedGroup", m_InPropertyDestroyer);
+            base.RaisePropertyChanged(propertyName);
         }
     }
 }
