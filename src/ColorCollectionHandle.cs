@@ -23,7 +23,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   [SpecialName]
   public unsafe NativeColorCollection* op_MemberSelection()
   {
-    NativeColorCollection* collectionPtr = this.pPtr != null ? (NativeColorCollection*) *(long*) this.pPtr : null;
+    NativeColorCollection* collectionPtr = (NativeColorCollection*) Module1.Held((void*) this.pPtr);
     System.GC.KeepAlive((object) this);
     return collectionPtr;
   }

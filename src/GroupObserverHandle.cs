@@ -20,7 +20,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 
 	public unsafe qm* op_MemberSelection()
 	{
-		qm* result = pPtr != null ? *(qm**)pPtr : null;
+		qm* result = (qm*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}

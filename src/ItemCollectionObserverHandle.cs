@@ -17,7 +17,7 @@ public sealed partial class ItemCollectionObserverHandle : IDisposable
 
 	public unsafe NativeInterop.NativeObserver* get()
 	{
-		NativeInterop.NativeObserver* result = pPtr != null ? *(NativeInterop.NativeObserver**)pPtr : null;
+		NativeInterop.NativeObserver* result = (NativeInterop.NativeObserver*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -20,7 +20,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 
 	public unsafe qs* op_MemberSelection()
 	{
-		qs* result = pPtr != null ? *(qs**)pPtr : null;
+		qs* result = (qs*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -26,7 +26,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
     /// </summary>
     public unsafe ManagedUI.Interop.CollectionObserverNative* op_MemberSelection()
     {
-        ManagedUI.Interop.CollectionObserverNative* result = this.pPtr != null ? *(ManagedUI.Interop.CollectionObserverNative**)this.pPtr : null;
+        ManagedUI.Interop.CollectionObserverNative* result = (ManagedUI.Interop.CollectionObserverNative*)Module1.Held(this.pPtr);
         GC.KeepAlive(this);
         return result;
     }

@@ -20,7 +20,7 @@ public sealed partial class NativeObserverHandle : IDisposable
 
 	public unsafe ou* op_MemberSelection()
 	{
-		ou* result = pPtr != null ? *(ou**)pPtr : null;
+		ou* result = (ou*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}

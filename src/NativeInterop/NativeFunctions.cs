@@ -33,6 +33,9 @@ public static unsafe class Module1
         return block;
     }
 
+    /// <summary>The pointer that the block holds in its first word; a released (null) block holds none.</summary>
+    public static void* Held(void* block) => block != null ? *(void**)block : null;
+
     /// <summary>Drops the held pointer; the host owns its models. A released block: nothing.</summary>
     public static void ResetModelBlock(void* block)
     {
@@ -45,7 +48,7 @@ public static unsafe class Module1
     /// <summary>Detaches the held observer if it is still attached, frees it, and drops it. A released block: nothing.</summary>
     public static void ResetObserverBlock(void* block)
     {
-        NativeInterop.NativeObserver* observer = block != null ? *(NativeInterop.NativeObserver**)block : null;
+        NativeInterop.NativeObserver* observer = (NativeInterop.NativeObserver*)Held(block);
         if (observer != null)
         {
             DetachObserver(observer);
@@ -57,7 +60,7 @@ public static unsafe class Module1
     /// <summary>Destroys the held 64-byte wrapping block in place, frees it, and drops it. A released block: nothing.</summary>
     public static void ResetWrappingBlock(void* block)
     {
-        void* buffer = block != null ? *(void**)block : null;
+        void* buffer = Held(block);
         if (buffer != null)
         {
             DestroyBuffer(buffer);

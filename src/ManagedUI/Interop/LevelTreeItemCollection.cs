@@ -252,7 +252,7 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
    [System.Runtime.CompilerServices.SpecialName]
    public unsafe ManagedUI.Interop.LevelCollectionObserver* op_MemberSelection()
    {
-      return pPtr != null ? *(ManagedUI.Interop.LevelCollectionObserver**)pPtr : null;
+      return (ManagedUI.Interop.LevelCollectionObserver*)Module1.Held(pPtr);
    }
 
    public unsafe void reset()

@@ -325,7 +325,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
     [SpecialName]
     public unsafe ManagedUI.Interop.ElementPointerB* op_MemberSelection() {
         ManagedUI.Interop.ElementPointerB* t;
-        t = pPtr != null ? *(ManagedUI.Interop.ElementPointerB**)pPtr : null;
+        t = (ManagedUI.Interop.ElementPointerB*)Module1.Held(pPtr);
         System.GC.KeepAlive(this);
         return t;
     }
