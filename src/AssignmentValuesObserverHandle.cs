@@ -15,13 +15,13 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 	[SpecialName]
 	public unsafe adi* op_MemberSelection()
 	{
-		adi* result = *(adi**)pPtr;
+		adi* result = (adi*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
 
 	/// <summary>
-	/// Releases the native block. op_MemberSelection must not be called after this.
+	/// Releases the native block; op_MemberSelection then gives null.
 	/// </summary>
 	public unsafe void reset()
 	{

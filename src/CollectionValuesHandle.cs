@@ -15,7 +15,7 @@ public sealed partial class CollectionValuesHandle : IDisposable
     public unsafe ManagedUI.Interop.NativeCollectionEntry* op_MemberSelection() {
         // Reads the entry pointer stored at the start of the block. The result is not valid after
         // reset.
-        var result = *(( ManagedUI.Interop.NativeCollectionEntry** )pPtr); 
+        var result = (ManagedUI.Interop.NativeCollectionEntry*)Module1.Held(pPtr); 
         GC.KeepAlive(this); 
         return result;
     }

@@ -7,7 +7,7 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
     {
         // The first word of the native block holds the node pointer; it is read each time, so the
         // result reflects the latest reset.
-        ManagedUI.Interop.DebugLevelValueNode* result = *((ManagedUI.Interop.DebugLevelValueNode**)(this.pPtr));
+        ManagedUI.Interop.DebugLevelValueNode* result = (ManagedUI.Interop.DebugLevelValueNode*)global::Module1.Held(this.pPtr);
         System.GC.KeepAlive(this);
         return result;
     }

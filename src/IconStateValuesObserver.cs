@@ -6,7 +6,7 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
     public unsafe ManagedUI.Interop.IconStateValueNode* op_MemberSelection()
     {
         // Reads the node pointer stored in the first word of the native block.
-        ManagedUI.Interop.IconStateValueNode* result = *((ManagedUI.Interop.IconStateValueNode**)(this.pPtr));
+        ManagedUI.Interop.IconStateValueNode* result = (ManagedUI.Interop.IconStateValueNode*)global::Module1.Held(this.pPtr);
         System.GC.KeepAlive(this);
         return result;
     }

@@ -15,13 +15,13 @@ public sealed partial class ItemObserverHandle : IDisposable
 	[SpecialName]
 	public unsafe ado* op_MemberSelection()
 	{
-		ado* result = *(ado**)pPtr;
+		ado* result = (ado*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
 
 	/// <summary>
-	/// Releases the native block. op_MemberSelection must not be called after this.
+	/// Releases the native block; op_MemberSelection then gives null.
 	/// </summary>
 	public unsafe void reset()
 	{

@@ -13,7 +13,7 @@ public sealed partial class NativeCollectionHandle : IDisposable
     public unsafe NativeCollectionItem* op_MemberSelection()
     {
         // Reads the first pointer-sized field of the native block as the collection item.
-        return *(NativeCollectionItem**)pPtr;
+        return (NativeCollectionItem*)Module1.Held(pPtr);
     }
 
     public unsafe void reset()

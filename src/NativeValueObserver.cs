@@ -18,7 +18,7 @@ public sealed partial class NativeValueObserver : IDisposable
     /// </summary>
     public unsafe ManagedUI.Interop.ValueObserverNative* op_MemberSelection()
     {
-        ManagedUI.Interop.ValueObserverNative* result = *(ManagedUI.Interop.ValueObserverNative**)this.pPtr;
+        ManagedUI.Interop.ValueObserverNative* result = (ManagedUI.Interop.ValueObserverNative*)Module1.Held(this.pPtr);
         GC.KeepAlive(this);
         return result;
     }

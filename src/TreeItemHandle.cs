@@ -23,7 +23,7 @@ public sealed partial class TreeItemHandle : IDisposable
   [SpecialName]
   public unsafe ITreeItem* op_MemberSelection()
   {
-    ITreeItem* treeItemPtr = (ITreeItem*) *(long*) this.pPtr;
+    ITreeItem* treeItemPtr = (ITreeItem*) Module1.Held(this.pPtr);
     GC.KeepAlive((object) this);
     return treeItemPtr;
   }

@@ -102,6 +102,7 @@ namespace ZalvoBex.ViewModels.Tests
             Assert.Equal(new[] { "EnterKey(" + member + ")", "Delete" }, model->Executed);
 
             editor.Dispose();
+            editor.Dispose();
             standard->Insert(0, Item(5));
             recent->RemoveAt(0);
             Assert.Equal(new[] { number }, Ints(editor.StandardValues));
