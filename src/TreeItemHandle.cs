@@ -18,7 +18,7 @@ public sealed partial class TreeItemHandle : IDisposable
   }
 
   /// <summary>
-  /// Same read as GetReference, for pointer-member style access.
+  /// Same read as GetReference, for pointer-member style access, but a released block gives null.
   /// </summary>
   [SpecialName]
   public unsafe ITreeItem* op_MemberSelection()
