@@ -25,7 +25,7 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.psb(pPtr);
+		Module1.ResetValuesObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 

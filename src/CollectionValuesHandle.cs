@@ -21,7 +21,7 @@ public sealed partial class CollectionValuesHandle : IDisposable
     }
     
     public unsafe void reset() {
-        Module1.shu(pPtr); 
+        Module1.ResetValuesObserver(pPtr); 
         GC.KeepAlive(this); 
     }
     

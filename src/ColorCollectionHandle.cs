@@ -31,7 +31,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   public unsafe void reset()
   {
     // Releases the observed collection; later reads return whatever the reset leaves in the block.
-    Module1.nam((void*) this.pPtr);
+    Module1.ResetColorCollection((void*) this.pPtr);
     System.GC.KeepAlive((object) this);
   }
 
@@ -43,11 +43,11 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   {
     if (disposing)
     {
-      this.ula();
+      this.DestroyPointer();
     }
     else
     {
-      this.ukz();
+      this.FinalizePointer();
     }
   }
 
@@ -63,13 +63,13 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
     pPtr = Module1.NewBlock<OpaqueBlock69>(p);
   }
 
-  private unsafe void ula()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void ukz()
+  private void FinalizePointer()
   {
-    ula();
+    DestroyPointer();
   }
 }

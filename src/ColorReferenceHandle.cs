@@ -30,7 +30,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the referenced object while leaving the handle itself allocated.
-    Module1.nap((void*) this.pPtr);
+    Module1.ResetColorReference((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -43,11 +43,11 @@ public sealed partial class ColorReferenceHandle : IDisposable
   {
     if (disposing)
     {
-      this.ukn();
+      this.DestroyPointer();
     }
     else
     {
-      this.ukm();
+      this.FinalizePointer();
     }
   }
 
@@ -63,13 +63,13 @@ public sealed partial class ColorReferenceHandle : IDisposable
     pPtr = Module1.NewBlock<OpaqueBlock162>(p);
   }
 
-  private unsafe void ukn()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void ukm()
+  private void FinalizePointer()
   {
-    ukn();
+    DestroyPointer();
   }
 }

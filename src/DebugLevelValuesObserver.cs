@@ -18,7 +18,7 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
     /// </summary>
     public unsafe void reset()
     {
-        global::Module1.ptf(this.pPtr);
+        global::Module1.ResetValuesObserver(this.pPtr);
         System.GC.KeepAlive(this);
     }
     
@@ -29,11 +29,11 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
         // touch other managed objects.
         if ((A_0 != false))
         {
-            this.voa();
+            this.DestroyPointer();
         }
         else
         {
-            this.vnz();
+            this.FinalizePointer();
         }
     }
     
@@ -49,13 +49,13 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
         pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock80>(p);
     }
 
-    private unsafe void voa()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void vnz()
+    private void FinalizePointer()
     {
-        voa();
+        DestroyPointer();
     }
 }

@@ -31,7 +31,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nzl(pPtr);
+		Module1.ResetCollectionObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -40,10 +40,10 @@ public sealed partial class GroupObserverHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uvs();
+			DestroyPointer();
 			return;
 		}
-		uvr();
+		FinalizePointer();
 	}
 
 	public void Dispose()
@@ -58,13 +58,13 @@ public sealed partial class GroupObserverHandle : IDisposable
 		pPtr = Module1.NewBlock<OpaqueBlock59>(p);
 	}
 
-	private unsafe void uvs()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void uvr()
+	private void FinalizePointer()
 	{
-		uvs();
+		DestroyPointer();
 	}
 }

@@ -23,10 +23,10 @@ public sealed partial class GroupReferenceHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uvm();
+			DestroyPointer();
 			return;
 		}
-		uvl();
+		FinalizePointer();
 	}
 
 	public void Dispose()
@@ -41,13 +41,13 @@ public sealed partial class GroupReferenceHandle : IDisposable
 		pPtr = Module1.NewBlock<qi>(p);
 	}
 
-	private unsafe void uvm()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
-	private void uvl()
+	private void FinalizePointer()
 	{
-		uvm();
+		DestroyPointer();
 	}
 }

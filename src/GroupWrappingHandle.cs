@@ -18,7 +18,7 @@ public sealed partial class GroupWrappingHandle : IDisposable
 		OpaqueBlock122* created;
 		try
 		{
-			created = (block != null) ? Module1.obu(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
 			constructed = true;
 		}
 		finally
@@ -43,7 +43,7 @@ public sealed partial class GroupWrappingHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nzj(pPtr);
+		Module1.ResetWrapping(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -52,10 +52,10 @@ public sealed partial class GroupWrappingHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uvq();
+			DestroyPointer();
 			return;
 		}
-		uvp();
+		FinalizePointer();
 	}
 
 	public void Dispose()
@@ -65,13 +65,13 @@ public sealed partial class GroupWrappingHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	private unsafe void uvq()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void uvp()
+	private void FinalizePointer()
 	{
-		uvq();
+		DestroyPointer();
 	}
 }

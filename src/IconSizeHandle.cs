@@ -31,7 +31,7 @@ public sealed partial class IconSizeHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the icon size object; the handle stays allocated.
-    Module1.nij((void*) this.pPtr);
+    Module1.ResetIconSize((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -42,9 +42,9 @@ public sealed partial class IconSizeHandle : IDisposable
   protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     if (disposing)
-      this.uoc();
+      this.DestroyPointer();
     else
-      this.uob();
+      this.FinalizePointer();
   }
 
   public void Dispose()
@@ -59,13 +59,13 @@ public sealed partial class IconSizeHandle : IDisposable
     pPtr = Module1.NewBlock<NativeIconSizeBuffer>(p);
   }
 
-  private unsafe void uoc()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void uob()
+  private void FinalizePointer()
   {
-    uoc();
+    DestroyPointer();
   }
 }

@@ -11,7 +11,7 @@ public sealed partial class IconSizeObserverHandle : IDisposable
   public unsafe void reset()
   {
     // Detaches the icon size observer; the handle stays allocated until Dispose.
-    Module1.nhm((void*) this.pPtr);
+    Module1.ResetIconSizeObserver((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -22,9 +22,9 @@ public sealed partial class IconSizeObserverHandle : IDisposable
   protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
   {
     if (disposing)
-      this.uoe();
+      this.DestroyPointer();
     else
-      this.uod();
+      this.FinalizePointer();
   }
 
   public void Dispose()
@@ -39,13 +39,13 @@ public sealed partial class IconSizeObserverHandle : IDisposable
     pPtr = Module1.NewBlock<OpaqueBlock85>(p);
   }
 
-  private unsafe void uoe()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void uod()
+  private void FinalizePointer()
   {
-    uoe();
+    DestroyPointer();
   }
 }

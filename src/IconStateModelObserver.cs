@@ -7,7 +7,7 @@ public sealed partial class IconStateModelObserver : System.IDisposable
     /// </summary>
     public unsafe void reset()
     {
-        global::Module1.ptk(this.pPtr);
+        global::Module1.ResetModelObserver(this.pPtr);
         System.GC.KeepAlive(this);
     }
     
@@ -17,11 +17,11 @@ public sealed partial class IconStateModelObserver : System.IDisposable
         // Only explicit disposal takes the full release path; the finalizer uses the other one.
         if ((A_0 != false))
         {
-            this.vol();
+            this.DestroyPointer();
         }
         else
         {
-            this.vok();
+            this.FinalizePointer();
         }
     }
     
@@ -37,13 +37,13 @@ public sealed partial class IconStateModelObserver : System.IDisposable
         pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock94>(p);
     }
 
-    private unsafe void vol()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void vok()
+    private void FinalizePointer()
     {
-        vol();
+        DestroyPointer();
     }
 }

@@ -25,7 +25,7 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
     /// </summary>
     public unsafe void reset()
     {
-        global::Module1.ptv(this.pPtr);
+        global::Module1.ResetNativeModel(this.pPtr);
         System.GC.KeepAlive(this);
     }
     
@@ -35,11 +35,11 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
         // Disposing and finalizing take separate native release paths.
         if ((A_0 != false))
         {
-            this.voj();
+            this.DestroyPointer();
         }
         else
         {
-            this.voi();
+            this.FinalizePointer();
         }
     }
     
@@ -55,13 +55,13 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
         pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock05>(p);
     }
 
-    private unsafe void voj()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void voi()
+    private void FinalizePointer()
     {
-        voj();
+        DestroyPointer();
     }
 }

@@ -16,7 +16,7 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
     /// </summary>
     public unsafe void reset()
     {
-        global::Module1.ptp(this.pPtr);
+        global::Module1.ResetValuesObserver(this.pPtr);
         System.GC.KeepAlive(this);
     }
     
@@ -26,11 +26,11 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
         // The disposing and finalizing paths release differently.
         if ((A_0 != false))
         {
-            this.vor();
+            this.DestroyPointer();
         }
         else
         {
-            this.voq();
+            this.FinalizePointer();
         }
     }
     
@@ -46,13 +46,13 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
         pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock81>(p);
     }
 
-    private unsafe void vor()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void voq()
+    private void FinalizePointer()
     {
-        vor();
+        DestroyPointer();
     }
 }

@@ -25,7 +25,7 @@ public sealed partial class ItemObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.psl(pPtr);
+		Module1.ResetValuesObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 

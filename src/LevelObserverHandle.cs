@@ -30,7 +30,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nzy(pPtr);
+		Module1.ResetCollectionObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -39,11 +39,11 @@ public sealed partial class LevelObserverHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uwc();
+			DestroyPointer();
 		}
 		else
 		{
-			uwb();
+			FinalizePointer();
 		}
 	}
 
@@ -59,13 +59,13 @@ public sealed partial class LevelObserverHandle : IDisposable
 		pPtr = Module1.NewBlock<OpaqueBlock60>(p);
 	}
 
-	private unsafe void uwc()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void uwb()
+	private void FinalizePointer()
 	{
-		uwc();
+		DestroyPointer();
 	}
 }

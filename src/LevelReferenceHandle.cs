@@ -15,10 +15,10 @@ public sealed partial class LevelReferenceHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uvw();
+			DestroyPointer();
 			return;
 		}
-		uvv();
+		FinalizePointer();
 	}
 
 	public void Dispose()
@@ -33,13 +33,13 @@ public sealed partial class LevelReferenceHandle : IDisposable
 		pPtr = Module1.NewBlock<qo>(p);
 	}
 
-	private unsafe void uvw()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
-	private void uvv()
+	private void FinalizePointer()
 	{
-		uvw();
+		DestroyPointer();
 	}
 }

@@ -18,7 +18,7 @@ public sealed partial class LevelWrappingHandle : IDisposable
 		OpaqueBlock123* created;
 		try
 		{
-			created = (block != null) ? Module1.obt(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
 			constructed = true;
 		}
 		finally
@@ -43,7 +43,7 @@ public sealed partial class LevelWrappingHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nzw(pPtr);
+		Module1.ResetWrapping(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -52,11 +52,11 @@ public sealed partial class LevelWrappingHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uwa();
+			DestroyPointer();
 		}
 		else
 		{
-			uvz();
+			FinalizePointer();
 		}
 	}
 
@@ -67,13 +67,13 @@ public sealed partial class LevelWrappingHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	private unsafe void uwa()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void uvz()
+	private void FinalizePointer()
 	{
-		uwa();
+		DestroyPointer();
 	}
 }

@@ -15,7 +15,7 @@ public sealed partial class ModelObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.prw(pPtr);
+		Module1.ResetModelObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 

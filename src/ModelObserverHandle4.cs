@@ -14,7 +14,7 @@ public sealed partial class ModelObserverHandle4 : IDisposable
   public unsafe void reset()
   {
     // Detaches the model observer; the handle stays allocated until Dispose is called.
-    Module1.naa((void*) this.pPtr);
+    Module1.ResetNativeViewModelObserver((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -27,11 +27,11 @@ public sealed partial class ModelObserverHandle4 : IDisposable
   {
     if (disposing)
     {
-      this.ukp();
+      this.DestroyPointer();
     }
     else
     {
-      this.uko();
+      this.FinalizePointer();
     }
   }
 
@@ -47,13 +47,13 @@ public sealed partial class ModelObserverHandle4 : IDisposable
     pPtr = Module1.NewBlock<OpaqueBlock103>(p);
   }
 
-  private unsafe void ukp()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void uko()
+  private void FinalizePointer()
   {
-    ukp();
+    DestroyPointer();
   }
 }

@@ -30,7 +30,7 @@ public sealed partial class NativeObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nsg(pPtr);
+		Module1.ResetCollectionObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -39,11 +39,11 @@ public sealed partial class NativeObserverHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uti();
+			DestroyPointer();
 		}
 		else
 		{
-			uth();
+			FinalizePointer();
 		}
 	}
 
@@ -59,13 +59,13 @@ public sealed partial class NativeObserverHandle : IDisposable
 		pPtr = Module1.NewBlock<OpaqueBlock72>(p);
 	}
 
-	private unsafe void uti()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void uth()
+	private void FinalizePointer()
 	{
-		uti();
+		DestroyPointer();
 	}
 }

@@ -20,7 +20,7 @@ public sealed partial class NativeWrappingHandle : IDisposable
     {
       // A failed allocation yields a null wrapping instead of a call on a null block.
       if (block != null)
-        wrapping = Module1.nbt(block, buffer);
+        wrapping = Module1.ConstructColorWrapper(block, buffer);
       else
         wrapping = (OpaqueBlock119*) null;
       constructed = true;
@@ -44,7 +44,7 @@ public sealed partial class NativeWrappingHandle : IDisposable
 
   public unsafe void reset()
   {
-    Module1.nak((void*) this.pPtr);
+    Module1.ResetColorWrapper((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -56,11 +56,11 @@ public sealed partial class NativeWrappingHandle : IDisposable
   {
     if (disposing)
     {
-      this.uky();
+      this.DestroyPointer();
     }
     else
     {
-      this.ukx();
+      this.FinalizePointer();
     }
   }
 
@@ -71,13 +71,13 @@ public sealed partial class NativeWrappingHandle : IDisposable
     GC.KeepAlive((object) this);
   }
 
-  private unsafe void uky()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void ukx()
+  private void FinalizePointer()
   {
-    uky();
+    DestroyPointer();
   }
 }

@@ -36,7 +36,7 @@ public sealed partial class PlaneAssignmentHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.pud(pPtr);
+		Module1.ResetNativeModel(pPtr);
 		GC.KeepAlive(this);
 	}
 

@@ -26,10 +26,10 @@ public sealed partial class SummaryTreeItemHandle : IDisposable
 	{
 		if (disposing)
 		{
-			uuy();
+			DestroyPointer();
 			return;
 		}
-		uux();
+		FinalizePointer();
 	}
 
 	public void Dispose()
@@ -44,13 +44,13 @@ public sealed partial class SummaryTreeItemHandle : IDisposable
 		pPtr = Module1.NewBlock<pt>(p);
 	}
 
-	private unsafe void uuy()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, null);
 	}
 
-	private void uux()
+	private void FinalizePointer()
 	{
-		uuy();
+		DestroyPointer();
 	}
 }

@@ -31,7 +31,7 @@ public sealed partial class TreeItemHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the tree item while leaving the handle allocated.
-    Module1.nil((void*) this.pPtr);
+    Module1.ResetTreeItem((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -43,11 +43,11 @@ public sealed partial class TreeItemHandle : IDisposable
   {
     if (disposing)
     {
-      this.unf();
+      this.DestroyPointer();
     }
     else
     {
-      this.une();
+      this.FinalizePointer();
     }
   }
 
@@ -63,13 +63,13 @@ public sealed partial class TreeItemHandle : IDisposable
     pPtr = Module1.NewBlock<NativeTreeItemBuffer>(p);
   }
 
-  private unsafe void unf()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void une()
+  private void FinalizePointer()
   {
-    unf();
+    DestroyPointer();
   }
 }

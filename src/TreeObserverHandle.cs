@@ -16,7 +16,7 @@ public sealed partial class TreeObserverHandle : IDisposable
   public unsafe void reset()
   {
     // Detaches the tree observer; the handle stays allocated until Dispose.
-    Module1.nhk((void*) this.pPtr);
+    Module1.ResetTreeObserver((void*) this.pPtr);
     GC.KeepAlive((object) this);
   }
 
@@ -28,11 +28,11 @@ public sealed partial class TreeObserverHandle : IDisposable
   {
     if (disposing)
     {
-      this.unh();
+      this.DestroyPointer();
     }
     else
     {
-      this.ung();
+      this.FinalizePointer();
     }
   }
 
@@ -48,13 +48,13 @@ public sealed partial class TreeObserverHandle : IDisposable
     pPtr = Module1.NewBlock<OpaqueBlock86>(p);
   }
 
-  private unsafe void unh()
+  private unsafe void DestroyPointer()
   {
     Module1.ReleaseBlock(ref pPtr, reset);
   }
 
-  private void ung()
+  private void FinalizePointer()
   {
-    unh();
+    DestroyPointer();
   }
 }

@@ -30,7 +30,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
     /// Releases the held native object, leaving the block allocated.
     /// </summary>
     public unsafe void reset() {
-        Module1.shz(pPtr); 
+        Module1.ResetNativeModel(pPtr); 
         GC.KeepAlive(this); 
     }
     
@@ -86,7 +86,7 @@ public sealed partial class ModelObserverHandle3 : IDisposable
     
     public unsafe void reset() {
         // Ends the observer registration held in the block.
-        Module1.shp(pPtr); 
+        Module1.ResetEditableValueObserver(pPtr); 
         GC.KeepAlive(this); 
     }
     

@@ -27,7 +27,7 @@ public sealed partial class AxisCombinationHandle : IDisposable
     
     public unsafe void reset() {
         // Drops the held reference while keeping the block.
-        Module1.sos(pPtr); 
+        Module1.ResetNativeModel(pPtr); 
         GC.KeepAlive(this); 
     }
     
@@ -79,7 +79,7 @@ public sealed partial class AxisCombinationObserverHandle : IDisposable
     private  unsafe OpaqueBlock99* pPtr  ;
     
     public unsafe void reset() {
-        Module1.sod(pPtr); 
+        Module1.ResetModelObserver(pPtr); 
         GC.KeepAlive(this); 
     }
     

@@ -35,7 +35,7 @@ public sealed partial class WorkOffsetDisplayHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.pub(pPtr);
+		Module1.ResetNativeModel(pPtr);
 		GC.KeepAlive(this);
 	}
 

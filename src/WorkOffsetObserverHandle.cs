@@ -16,7 +16,7 @@ public sealed partial class WorkOffsetObserverHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.psg(pPtr);
+		Module1.ResetModelObserver(pPtr);
 		GC.KeepAlive(this);
 	}
 

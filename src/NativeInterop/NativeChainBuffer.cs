@@ -19,7 +19,7 @@ namespace NativeInterop
     [SpecialName]
     public static unsafe void ReleaseBlock(NativeChainBuffer* block)
     {
-      Module1.mpr((NativeChainBufferData*) block);
+      Module1.DestroyChainBuffer((NativeChainBufferData*) block);
     }
   }
 }

@@ -20,7 +20,7 @@ namespace NativeInterop
     public static unsafe void ReleaseBlock(NativeColorBuffer* block)
     {
       // Releases the native block in place; the struct memory itself is not freed here.
-      Module1.nac((NativeColorBufferData*) block);
+      Module1.DestroyColorBuffer((NativeColorBufferData*) block);
     }
   }
 }

@@ -21,7 +21,7 @@ namespace NativeInterop
 		/// </summary>
 		public static unsafe void DestroyNativeBlock(NativeBlock2* block)
 		{
-			Module1.nrw((ox*)block);
+			Module1.DestroyEntityBuffer((ox*)block);
 		}
 	}
 }
@@ -41,7 +41,7 @@ public sealed partial class NativeStructHandle : IDisposable
 		OpaqueBlock121* created;
 		try
 		{
-			created = (block != null) ? Module1.ntj(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
 			constructed = true;
 		}
 		finally
@@ -66,7 +66,7 @@ public sealed partial class NativeStructHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		Module1.nse(pPtr);
+		Module1.ResetWrapping(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -75,11 +75,11 @@ public sealed partial class NativeStructHandle : IDisposable
 	{
 		if (disposing)
 		{
-			utg();
+			DestroyPointer();
 		}
 		else
 		{
-			utf();
+			FinalizePointer();
 		}
 	}
 
@@ -90,13 +90,13 @@ public sealed partial class NativeStructHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	private unsafe void utg()
+	private unsafe void DestroyPointer()
 	{
 		Module1.ReleaseBlock(ref pPtr, reset);
 	}
 
-	private void utf()
+	private void FinalizePointer()
 	{
-		utg();
+		DestroyPointer();
 	}
 }

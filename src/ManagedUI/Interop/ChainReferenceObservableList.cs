@@ -28,7 +28,7 @@ namespace ManagedUI.Interop
       this.m_ProxyWrapping = (ProxyWrapping) null;
       // Detaches the native collection observer before the handle is reset; this happens while
       // op_MemberSelection still returns a live pointer.
-      Module1.moj(this.m_spCollectionObserver.op_MemberSelection());
+      Module1.DetachCollectionObserver(this.m_spCollectionObserver.op_MemberSelection());
       this.m_spCollectionObserver.reset();
       // Each item view model owns native pointers of its own, so it is disposed here; null entries
       // are skipped.

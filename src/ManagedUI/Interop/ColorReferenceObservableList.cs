@@ -27,7 +27,7 @@ namespace ManagedUI.Interop
       this.m_ProxyWrapping = (ProxyWrapping) null;
       // The observer must be detached while its pointer is still valid, before the reset just
       // below.
-      Module1.mzf(this.m_spCollectionObserver.op_MemberSelection());
+      Module1.DetachCollectionObserver(this.m_spCollectionObserver.op_MemberSelection());
       this.m_spCollectionObserver.reset();
       // Each item's native pointers are released through its own Dispose.
       foreach (ColorReferenceViewModel referenceViewModel in this.ObservableItems)

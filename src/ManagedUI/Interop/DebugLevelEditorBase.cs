@@ -21,9 +21,9 @@ namespace ManagedUI.Interop
         {
             // Each observer's node is handed to native cleanup before its slot is reset, so
             // cleanup still sees a live pointer; standard values go first, then recent.
-            global::Module1.ppo(this.m_spStandardValuesObserver.op_MemberSelection());
+            global::Module1.DetachValuesObserver(this.m_spStandardValuesObserver.op_MemberSelection());
             this.m_spStandardValuesObserver.reset();
-            global::Module1.ppo(this.m_spRecentValuesObserver.op_MemberSelection());
+            global::Module1.DetachValuesObserver(this.m_spRecentValuesObserver.op_MemberSelection());
             this.m_spRecentValuesObserver.reset();
             // Marks the editor as disposed once the value observers are gone.
             if ((this.m_IsDisposed == false))

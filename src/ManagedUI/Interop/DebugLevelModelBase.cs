@@ -128,7 +128,7 @@ namespace ManagedUI.Interop
                 // throws, in the order own cleanup, observer, then model handle.
                 try
                 {
-                    this.vnx();
+                    this.DestroyViewModel();
                 }
                 finally
                 {
@@ -168,7 +168,7 @@ namespace ManagedUI.Interop
             m_spModelObserver = new global::NativeSelectionHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
-        private void vnx()
+        private void DestroyViewModel()
         {
             if (!m_IsDisposed)
             {

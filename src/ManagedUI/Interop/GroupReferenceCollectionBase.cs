@@ -40,7 +40,7 @@ namespace ManagedUI.Interop
 		{
 			m_spWrapping.reset();
 			m_ProxyWrapping = null;
-			Module1.nxz(m_spCollectionObserver.op_MemberSelection());
+			Module1.DetachCollectionObserver(m_spCollectionObserver.op_MemberSelection());
 			m_spCollectionObserver.reset();
 			// Null items are skipped; each group frees its own native model.
 			foreach (GroupReferenceViewModel item in ObservableItems)

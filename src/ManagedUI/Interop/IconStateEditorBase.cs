@@ -21,9 +21,9 @@ namespace ManagedUI.Interop
         {
             // The node goes to native cleanup before its slot is reset, so the pointer is still
             // valid; standard values first, then recent.
-            global::Module1.ppv(this.m_spStandardValuesObserver.op_MemberSelection());
+            global::Module1.DetachValuesObserver(this.m_spStandardValuesObserver.op_MemberSelection());
             this.m_spStandardValuesObserver.reset();
-            global::Module1.ppv(this.m_spRecentValuesObserver.op_MemberSelection());
+            global::Module1.DetachValuesObserver(this.m_spRecentValuesObserver.op_MemberSelection());
             this.m_spRecentValuesObserver.reset();
             if ((this.m_IsDisposed == false))
             {

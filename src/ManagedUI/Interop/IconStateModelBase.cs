@@ -119,7 +119,7 @@ namespace ManagedUI.Interop
             {
                 try
                 {
-                    this.voo();
+                    this.DestroyViewModel();
                 }
                 finally
                 {
@@ -158,7 +158,7 @@ namespace ManagedUI.Interop
             m_spModelObserver = new global::IconStateModelObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
-        private void voo()
+        private void DestroyViewModel()
         {
             if (!m_IsDisposed)
             {

@@ -123,7 +123,7 @@ namespace ManagedUI.Interop
       {
         try
         {
-          this.uks();
+          this.DestroyViewModel();
         }
         finally
         {
@@ -154,7 +154,7 @@ namespace ManagedUI.Interop
         InitializeMembers();
     }
 
-    private void uks()
+    private void DestroyViewModel()
     {
         if (!m_IsDisposed)
         {

@@ -45,7 +45,7 @@ namespace ManagedUI.Interop
 
 		private Action m_PropertyDestroyer;
 
-		private void utb()
+		private void InitializeMembers()
 		{
 		}
 
@@ -141,7 +141,7 @@ namespace ManagedUI.Interop
 			{
 				try
 				{
-					uta();
+					DestroyViewModel();
 				}
 				finally
 				{
@@ -173,10 +173,10 @@ namespace ManagedUI.Interop
 			m_spNativeModel = new EntityReferenceHandle(model);
 			m_pModelProxy = (IObservableModelProxy*)model;
 			m_spModelObserver = new NativeStateHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
-			utb();
+			InitializeMembers();
 		}
 
-		private void uta()
+		private void DestroyViewModel()
 		{
 			if (!m_IsDisposed)
 			{

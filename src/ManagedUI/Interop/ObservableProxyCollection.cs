@@ -40,7 +40,7 @@ namespace ManagedUI.Interop
 		{
 			m_spWrapping.reset();
 			m_ProxyWrapping = null;
-			Module1.nra(m_spCollectionObserver.op_MemberSelection());
+			Module1.DetachCollectionObserver(m_spCollectionObserver.op_MemberSelection());
 			m_spCollectionObserver.reset();
 			// Null items are skipped; each live item frees its own native model.
 			foreach (EntityReferenceViewModel item in ObservableItems)

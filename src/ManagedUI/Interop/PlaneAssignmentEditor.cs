@@ -52,9 +52,9 @@ namespace ManagedUI.Interop
 		/// </summary>
 		private unsafe void OnDispose()
 		{
-			Module1.pot(m_spStandardValuesObserver.op_MemberSelection());
+			Module1.DetachValuesObserver(m_spStandardValuesObserver.op_MemberSelection());
 			m_spStandardValuesObserver.reset();
-			Module1.pot(m_spRecentValuesObserver.op_MemberSelection());
+			Module1.DetachValuesObserver(m_spRecentValuesObserver.op_MemberSelection());
 			m_spRecentValuesObserver.reset();
 			if (!m_IsDisposed)
 			{

@@ -33,7 +33,7 @@ namespace ManagedUI.Interop
 		{
 			m_spWrapping.reset();
 			m_ProxyWrapping = null;
-			global::Module1.pol(m_spCollectionObserver.op_MemberSelection());
+			global::Module1.DetachCollectionObserver(m_spCollectionObserver.op_MemberSelection());
 			m_spCollectionObserver.reset();
 			// Items can be null, so each one is checked before it is disposed. Disposing the items
 			// here means the collection owns them.

@@ -131,7 +131,7 @@ namespace ManagedUI.Interop
       {
         try
         {
-          this.unl();
+          this.DestroyViewModel();
         }
         finally
         {
@@ -184,7 +184,7 @@ namespace ManagedUI.Interop
         InitializeMembers();
     }
 
-    private void unl()
+    private void DestroyViewModel()
     {
         if (!m_IsDisposed)
         {

@@ -55,9 +55,9 @@ namespace ManagedUI.Interop {
         /// Reset first and the entry read would no longer be valid.
         /// </summary>
         private unsafe void ReleaseObservers() {
-            global::Module1.sgu(m_spStandardValuesObserver.op_MemberSelection()); 
+            global::Module1.DetachValuesObserver(m_spStandardValuesObserver.op_MemberSelection()); 
             m_spStandardValuesObserver.reset(); 
-            global::Module1.sgu(m_spRecentValuesObserver.op_MemberSelection()); 
+            global::Module1.DetachValuesObserver(m_spRecentValuesObserver.op_MemberSelection()); 
             m_spRecentValuesObserver.reset(); 
             if (!m_IsDisposed) {
                 m_IsDisposed = true;
