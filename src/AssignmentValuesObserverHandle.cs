@@ -8,14 +8,14 @@ using NativeInterop;
 public sealed partial class AssignmentValuesObserverHandle : IDisposable
 {
 	/// <summary>
-	/// Block whose first field holds an adi pointer. op_MemberSelection dereferences it.
+	/// Block whose first field holds an PlaneAssignmentValueNode pointer. op_MemberSelection dereferences it.
 	/// </summary>
 	private unsafe NativeInterop.OpaqueBlock82* pPtr;
 
 	[SpecialName]
-	public unsafe adi* op_MemberSelection()
+	public unsafe PlaneAssignmentValueNode* op_MemberSelection()
 	{
-		adi* result = (adi*)Module1.Held(pPtr);
+		PlaneAssignmentValueNode* result = (PlaneAssignmentValueNode*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
@@ -47,7 +47,7 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe AssignmentValuesObserverHandle(adi* p)
+	public unsafe AssignmentValuesObserverHandle(PlaneAssignmentValueNode* p)
 	{
 		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock82>(p);
 	}

@@ -11,16 +11,16 @@ public sealed partial class GroupObserverHandle : IDisposable
 	/// <summary>
 	/// GetValue and op_MemberSelection return the same stored pointer.
 	/// </summary>
-	public unsafe qm* GetValue()
+	public unsafe GroupCollectionObserver* GetValue()
 	{
-		qm* result = *(qm**)pPtr;
+		GroupCollectionObserver* result = *(GroupCollectionObserver**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}
 
-	public unsafe qm* op_MemberSelection()
+	public unsafe GroupCollectionObserver* op_MemberSelection()
 	{
-		qm* result = (qm*)Module1.Held(pPtr);
+		GroupCollectionObserver* result = (GroupCollectionObserver*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
@@ -53,7 +53,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe GroupObserverHandle(qm* p)
+	public unsafe GroupObserverHandle(GroupCollectionObserver* p)
 	{
 		pPtr = Module1.NewBlock<OpaqueBlock59>(p);
 	}

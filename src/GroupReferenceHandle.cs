@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class GroupReferenceHandle : IDisposable
 {
-	private unsafe qi* pPtr;
+	private unsafe GroupReferenceBlock* pPtr;
 
 	/// <summary>
 	/// Reads the group pointer from the owned block; it is invalid after Dispose.
@@ -38,7 +38,7 @@ public sealed partial class GroupReferenceHandle : IDisposable
 
 	public unsafe GroupReferenceHandle(IGroupReference* p)
 	{
-		pPtr = Module1.NewBlock<qi>(p);
+		pPtr = Module1.NewBlock<GroupReferenceBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

@@ -11,7 +11,7 @@ public sealed partial class GroupWrappingHandle : IDisposable
 	/// Allocates a 16-byte block and builds the wrapper in it. If the build throws, the block is
 	/// freed so nothing leaks. A null allocation leaves pPtr null.
 	/// </summary>
-	public unsafe GroupWrappingHandle(qk* t)
+	public unsafe GroupWrappingHandle(NativeGroupReferenceBuffer* t)
 	{
 		OpaqueBlock122* block = (OpaqueBlock122*)Module1.@new(16ul);
 		bool constructed = false;
@@ -31,9 +31,9 @@ public sealed partial class GroupWrappingHandle : IDisposable
 		pPtr = created;
 	}
 
-	public unsafe qk* GetValue()
+	public unsafe NativeGroupReferenceBuffer* GetValue()
 	{
-		qk* result = *(qk**)pPtr;
+		NativeGroupReferenceBuffer* result = *(NativeGroupReferenceBuffer**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}

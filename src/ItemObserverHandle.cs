@@ -8,14 +8,14 @@ using System.Runtime.ExceptionServices;
 public sealed partial class ItemObserverHandle : IDisposable
 {
 	/// <summary>
-	/// Block whose first field holds an ado pointer.
+	/// Block whose first field holds an WorkOffsetValueNode pointer.
 	/// </summary>
 	private unsafe NativeInterop.OpaqueBlock83* pPtr;
 
 	[SpecialName]
-	public unsafe ado* op_MemberSelection()
+	public unsafe WorkOffsetValueNode* op_MemberSelection()
 	{
-		ado* result = (ado*)Module1.Held(pPtr);
+		WorkOffsetValueNode* result = (WorkOffsetValueNode*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
@@ -47,7 +47,7 @@ public sealed partial class ItemObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe ItemObserverHandle(ado* p)
+	public unsafe ItemObserverHandle(WorkOffsetValueNode* p)
 	{
 		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock83>(p);
 	}

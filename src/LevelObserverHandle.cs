@@ -11,16 +11,16 @@ public sealed partial class LevelObserverHandle : IDisposable
 	/// <summary>
 	/// GetValue and op_MemberSelection return the same stored pointer.
 	/// </summary>
-	public unsafe qs* GetValue()
+	public unsafe LevelReferenceCollectionObserver* GetValue()
 	{
-		qs* result = *(qs**)pPtr;
+		LevelReferenceCollectionObserver* result = *(LevelReferenceCollectionObserver**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}
 
-	public unsafe qs* op_MemberSelection()
+	public unsafe LevelReferenceCollectionObserver* op_MemberSelection()
 	{
-		qs* result = (qs*)Module1.Held(pPtr);
+		LevelReferenceCollectionObserver* result = (LevelReferenceCollectionObserver*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
@@ -54,7 +54,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe LevelObserverHandle(qs* p)
+	public unsafe LevelObserverHandle(LevelReferenceCollectionObserver* p)
 	{
 		pPtr = Module1.NewBlock<OpaqueBlock60>(p);
 	}

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class LevelReferenceHandle : IDisposable
 {
-	private unsafe qo* pPtr;
+	private unsafe LevelReferenceBlock* pPtr;
 
 	/// <summary>
 	/// disposing true and false take separate release paths.
@@ -30,7 +30,7 @@ public sealed partial class LevelReferenceHandle : IDisposable
 
 	public unsafe LevelReferenceHandle(Cnc.Common.Observable.ITreeItem* p)
 	{
-		pPtr = Module1.NewBlock<qo>(p);
+		pPtr = Module1.NewBlock<LevelReferenceBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

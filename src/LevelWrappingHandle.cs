@@ -11,7 +11,7 @@ public sealed partial class LevelWrappingHandle : IDisposable
 	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
 	/// allocation leaves pPtr null.
 	/// </summary>
-	public unsafe LevelWrappingHandle(qq* t)
+	public unsafe LevelWrappingHandle(NativeLevelReferenceBuffer* t)
 	{
 		OpaqueBlock123* block = (OpaqueBlock123*)Module1.@new(16ul);
 		bool constructed = false;
@@ -31,9 +31,9 @@ public sealed partial class LevelWrappingHandle : IDisposable
 		pPtr = created;
 	}
 
-	public unsafe qq* GetValue()
+	public unsafe NativeLevelReferenceBuffer* GetValue()
 	{
-		qq* result = *(qq**)pPtr;
+		NativeLevelReferenceBuffer* result = *(NativeLevelReferenceBuffer**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -11,16 +11,16 @@ public sealed partial class NativeObserverHandle : IDisposable
 	/// <summary>
 	/// The pointer read here is tested against null to decide whether change events are raised.
 	/// </summary>
-	public unsafe ou* GetValue()
+	public unsafe EntityCollectionObserver* GetValue()
 	{
-		ou* result = *(ou**)pPtr;
+		EntityCollectionObserver* result = *(EntityCollectionObserver**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}
 
-	public unsafe ou* op_MemberSelection()
+	public unsafe EntityCollectionObserver* op_MemberSelection()
 	{
-		ou* result = (ou*)Module1.Held(pPtr);
+		EntityCollectionObserver* result = (EntityCollectionObserver*)Module1.Held(pPtr);
 		GC.KeepAlive(this);
 		return result;
 	}
@@ -54,7 +54,7 @@ public sealed partial class NativeObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe NativeObserverHandle(ou* p)
+	public unsafe NativeObserverHandle(EntityCollectionObserver* p)
 	{
 		pPtr = Module1.NewBlock<OpaqueBlock72>(p);
 	}

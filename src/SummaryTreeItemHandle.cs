@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class SummaryTreeItemHandle : IDisposable
 {
-	private unsafe pt* pPtr;
+	private unsafe SummaryTreeItemBlock* pPtr;
 
 	/// <summary>
 	/// Reads the item pointer stored in the owned block; it is invalid once Dispose has run.
@@ -41,7 +41,7 @@ public sealed partial class SummaryTreeItemHandle : IDisposable
 
 	public unsafe SummaryTreeItemHandle(IEntitySummaryTreeItem* p)
 	{
-		pPtr = Module1.NewBlock<pt>(p);
+		pPtr = Module1.NewBlock<SummaryTreeItemBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

@@ -140,24 +140,24 @@ public static unsafe class Module1
     public static NativeInterop.OpaqueBlock120* ConstructWrapping(NativeInterop.OpaqueBlock120* block, NativeInterop.NativeBlock* native) => Store(block, native);
     public static NativeInterop.OpaqueBlock124* ConstructWrapping(NativeInterop.OpaqueBlock124* block, NativeInterop.NativeBlock64* target) => Store(block, target);
     public static NativeInterop.OpaqueBlock119* ConstructColorWrapper(NativeInterop.OpaqueBlock119* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
-    public static NativeInterop.OpaqueBlock121* ConstructWrapping(NativeInterop.OpaqueBlock121* block, NativeInterop.NativeBlock2* t) => Store(block, t);
-    public static NativeInterop.OpaqueBlock122* ConstructWrapping(NativeInterop.OpaqueBlock122* block, global::qk* t) => Store(block, t);
-    public static NativeInterop.OpaqueBlock123* ConstructWrapping(NativeInterop.OpaqueBlock123* block, global::qq* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock121* ConstructWrapping(NativeInterop.OpaqueBlock121* block, NativeInterop.NativeEntityBuffer* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock122* ConstructWrapping(NativeInterop.OpaqueBlock122* block, global::NativeGroupReferenceBuffer* t) => Store(block, t);
+    public static NativeInterop.OpaqueBlock123* ConstructWrapping(NativeInterop.OpaqueBlock123* block, global::NativeLevelReferenceBuffer* t) => Store(block, t);
     public static void DestroyHeader(NativeInterop.NativeHeader* block) => DestroyBuffer(block);
     public static void DestroyChainBuffer(NativeInterop.NativeChainBufferData* block) => DestroyBuffer(block);
     public static void DestroyColorBuffer(NativeInterop.NativeColorBufferData* block) => DestroyBuffer(block);
-    public static void DestroyEntityBuffer(global::ox* block) => DestroyBuffer(block);
+    public static void DestroyEntityBuffer(global::NativeEntityBufferData* block) => DestroyBuffer(block);
     public static void DetachCollectionObserver(ManagedUI.Interop.LevelCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(ManagedUI.Interop.ElementPointerB* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(NativeInterop.NativeColorCollection* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(global::ou* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(global::qm* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(global::qs* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(global::EntityCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(global::GroupCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(global::LevelReferenceCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(void* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachValuesObserver(global::adi* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(global::PlaneAssignmentValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(ManagedUI.Interop.DebugLevelValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(ManagedUI.Interop.IconStateValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(ManagedUI.Interop.NativeCollectionEntry* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
@@ -230,7 +230,7 @@ public static unsafe class NativeModule
 public static unsafe class NativeMethods
 {
     public static void DestroyCoordinateObserver(ManagedUI.Interop.NativeCollectionItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DestroyWorkOffsetObserver(global::ado* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DestroyWorkOffsetObserver(global::WorkOffsetValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void ResetCollection(NativeInterop.OpaqueBlock79* block) => Module1.ResetObserverBlock(block);
     public static void ResetCoordinateDisplay(NativeInterop.OpaqueBlock03* block) => Module1.ResetModelBlock(block);
     public static void ResetDebugLevel(NativeInterop.OpaqueBlock04* block) => Module1.ResetModelBlock(block);

@@ -111,21 +111,21 @@ namespace ManagedUI.Interop
     public struct NativeColorReferenceCollection { }
     public struct NativeTreeCollection { }
     public struct NativePlaneTreeItemCollection { }
-    public struct NativeCollectionHandle2 { }
+    public struct NativeLevelTreeItemCollection { }
 }
 
-// Native class names as the native side gives them: holders (pt, qi, qo), views of an observer or of a host list, 64-byte blocks.
-[StructLayout(LayoutKind.Sequential, Size = 16)] public struct pt { }
-[StructLayout(LayoutKind.Sequential, Size = 16)] public struct qi { }
-[StructLayout(LayoutKind.Sequential, Size = 16)] public struct qo { }
-public struct adi { }
-public struct ado { }
-public struct ou { }
-public struct qk { }
-public struct qm { }
-public struct qq { }
-public struct qs { }
-public struct ov { }
-public struct qn { }
-public struct ox { }
+// Holders, views of an observer or of a host list, and 64-byte blocks that the code names outside a namespace.
+[StructLayout(LayoutKind.Sequential, Size = 16)] public struct SummaryTreeItemBlock { }
+[StructLayout(LayoutKind.Sequential, Size = 16)] public struct GroupReferenceBlock { }
+[StructLayout(LayoutKind.Sequential, Size = 16)] public struct LevelReferenceBlock { }
+public struct PlaneAssignmentValueNode { }
+public struct WorkOffsetValueNode { }
+public struct EntityCollectionObserver { }
+public struct NativeGroupReferenceBuffer { }
+public struct GroupCollectionObserver { }
+public struct NativeLevelReferenceBuffer { }
+public struct LevelReferenceCollectionObserver { }
+public struct NativeEntityReferenceCollection { }
+public struct NativeGroupReferenceCollection { }
+public struct NativeEntityBufferData { }
 public struct NativeGroupTreeItemState { }

@@ -12,16 +12,16 @@ namespace NativeInterop
 	[StructLayout(LayoutKind.Sequential, Size = 64)]
 	[UnsafeValueType]
 	[NativeCppClass]
-	public struct NativeBlock2
+	public struct NativeEntityBuffer
 	{
 		private long m_Storage;
 
 		/// <summary>
 		/// Runs the native destructor on the block in place; it does not free the memory.
 		/// </summary>
-		public static unsafe void DestroyNativeBlock(NativeBlock2* block)
+		public static unsafe void DestroyNativeBlock(NativeEntityBuffer* block)
 		{
-			Module1.DestroyEntityBuffer((ox*)block);
+			Module1.DestroyEntityBuffer((NativeEntityBufferData*)block);
 		}
 	}
 }
@@ -34,7 +34,7 @@ public sealed partial class NativeStructHandle : IDisposable
 	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
 	/// allocation leaves pPtr null.
 	/// </summary>
-	public unsafe NativeStructHandle(NativeBlock2* t)
+	public unsafe NativeStructHandle(NativeEntityBuffer* t)
 	{
 		OpaqueBlock121* block = (OpaqueBlock121*)Module1.@new(16ul);
 		bool constructed = false;
@@ -54,9 +54,9 @@ public sealed partial class NativeStructHandle : IDisposable
 		pPtr = created;
 	}
 
-	public unsafe NativeBlock2* GetValue()
+	public unsafe NativeEntityBuffer* GetValue()
 	{
-		NativeBlock2* result = *(NativeBlock2**)pPtr;
+		NativeEntityBuffer* result = *(NativeEntityBuffer**)pPtr;
 		GC.KeepAlive(this);
 		return result;
 	}

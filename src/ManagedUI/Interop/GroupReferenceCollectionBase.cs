@@ -105,16 +105,16 @@ namespace ManagedUI.Interop
 			GC.KeepAlive(this);
 		}
 
-		public unsafe GroupReferenceCollectionBase(qn* collection, ProxyWrapping wrapping, int unused)
+		public unsafe GroupReferenceCollectionBase(NativeGroupReferenceCollection* collection, ProxyWrapping wrapping, int unused)
 			: base(new ObservableCollection<GroupReferenceViewModel>())
 		{
 			m_ProxyWrapping = wrapping;
-			m_spWrapping = new GroupWrappingHandle(Module1.NewWrapping<qk>(wrapping));
-			m_spCollectionObserver = new GroupObserverHandle((qm*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			m_spWrapping = new GroupWrappingHandle(Module1.NewWrapping<NativeGroupReferenceBuffer>(wrapping));
+			m_spCollectionObserver = new GroupObserverHandle((GroupCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}
 
-		public unsafe GroupReferenceCollectionBase(qn* collection)
+		public unsafe GroupReferenceCollectionBase(NativeGroupReferenceCollection* collection)
 			: this(collection, proxy => new GroupReferenceViewModel((Cnc.Levels.Observable.IGroupReference*)proxy), 0)
 		{
 		}

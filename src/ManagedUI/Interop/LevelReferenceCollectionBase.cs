@@ -108,8 +108,8 @@ namespace ManagedUI.Interop
 			: base(new ObservableCollection<LevelReferenceViewModel>())
 		{
 			m_ProxyWrapping = wrapping;
-			m_spWrapping = new LevelWrappingHandle(Module1.NewWrapping<qq>(wrapping));
-			m_spCollectionObserver = new LevelObserverHandle((qs*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			m_spWrapping = new LevelWrappingHandle(Module1.NewWrapping<NativeLevelReferenceBuffer>(wrapping));
+			m_spCollectionObserver = new LevelObserverHandle((LevelReferenceCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}
 

@@ -129,7 +129,7 @@ namespace ManagedUI.Interop
    private readonly CollectionObserverHandle m_spCollectionObserver;
    #endregion
 
-      public unsafe LevelTreeItemCollection(NativeCollectionHandle2* collection, ProxyWrapping wrapping, int unused)
+      public unsafe LevelTreeItemCollection(NativeLevelTreeItemCollection* collection, ProxyWrapping wrapping, int unused)
         : base(new ObservableCollection<LevelTreeItemViewModel>())
       {
         m_ProxyWrapping = wrapping;
@@ -138,7 +138,7 @@ namespace ManagedUI.Interop
         ProxyList.Fill(collection, ObservableItems, Wrap);
       }
 
-      public unsafe LevelTreeItemCollection(NativeCollectionHandle2* collection)
+      public unsafe LevelTreeItemCollection(NativeLevelTreeItemCollection* collection)
         : this(collection, proxy => new LevelTreeItemViewModel((Cnc.Levels.Observable.ILevelTreeItem*)proxy), 0)
       {
       }

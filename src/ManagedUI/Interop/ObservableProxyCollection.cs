@@ -105,16 +105,16 @@ namespace ManagedUI.Interop
 			GC.KeepAlive(this);
 		}
 
-		public unsafe ObservableProxyCollection(ov* collection, ProxyWrapping wrapping, int unused)
+		public unsafe ObservableProxyCollection(NativeEntityReferenceCollection* collection, ProxyWrapping wrapping, int unused)
 			: base(new ObservableCollection<EntityReferenceViewModel>())
 		{
 			m_ProxyWrapping = wrapping;
-			m_spWrapping = new NativeStructHandle(Module1.NewWrapping<NativeInterop.NativeBlock2>(wrapping));
-			m_spCollectionObserver = new NativeObserverHandle((ou*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			m_spWrapping = new NativeStructHandle(Module1.NewWrapping<NativeInterop.NativeEntityBuffer>(wrapping));
+			m_spCollectionObserver = new NativeObserverHandle((EntityCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}
 
-		public unsafe ObservableProxyCollection(ov* collection)
+		public unsafe ObservableProxyCollection(NativeEntityReferenceCollection* collection)
 			: this(collection, proxy => new EntityReferenceViewModel((IEntityReference*)proxy), 0)
 		{
 		}

@@ -260,8 +260,8 @@ namespace ManagedUI.Interop
 			Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
 			StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment>();
 			RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment>();
-			m_spStandardValuesObserver = new AssignmentValuesObserverHandle((adi*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
-			m_spRecentValuesObserver = new AssignmentValuesObserverHandle((adi*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+			m_spStandardValuesObserver = new AssignmentValuesObserverHandle((PlaneAssignmentValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+			m_spRecentValuesObserver = new AssignmentValuesObserverHandle((PlaneAssignmentValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
 		}
 
 		private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.PlaneAssignment> values, System.IntPtr item, bool added)

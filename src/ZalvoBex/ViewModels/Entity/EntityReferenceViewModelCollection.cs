@@ -11,7 +11,7 @@ namespace ZalvoBex.ViewModels.Entity
 		/// Uses a caller-supplied wrapping delegate to build each item from its native proxy.
 		/// </summary>
 		public unsafe EntityReferenceViewModelCollection(IEntityReferenceCollection* input, ObservableProxyCollection.ProxyWrapping wrapping)
-			: base((ov*)input, wrapping, 0)
+			: base((NativeEntityReferenceCollection*)input, wrapping, 0)
 		{
 		}
 
@@ -19,7 +19,7 @@ namespace ZalvoBex.ViewModels.Entity
 		/// Uses the base class's default item construction.
 		/// </summary>
 		public unsafe EntityReferenceViewModelCollection(IEntityReferenceCollection* input)
-			: base((ov*)input)
+			: base((NativeEntityReferenceCollection*)input)
 		{
 		}
 	}

@@ -12,12 +12,12 @@ namespace ZalvoBex.ViewModels.Levels
 		/// Uses a caller-supplied wrapping delegate to build each group view model.
 		/// </summary>
 		public unsafe GroupReferenceViewModelCollection(IGroupReferenceCollection* input, GroupReferenceCollectionBase.ProxyWrapping wrapping)
-			: base((qn*)input, wrapping, 0)
+			: base((NativeGroupReferenceCollection*)input, wrapping, 0)
 		{
 		}
 
 		public unsafe GroupReferenceViewModelCollection(IGroupReferenceCollection* input)
-			: base((qn*)input)
+			: base((NativeGroupReferenceCollection*)input)
 		{
 		}
 	}

@@ -13,12 +13,12 @@ public class LevelTreeItemViewModelCollection : LevelTreeItemCollection
 	/// Passes zero as the third base argument along with the caller's wrapping choice.
 	/// </summary>
 	public unsafe LevelTreeItemViewModelCollection(ILevelTreeItemCollection* input, ProxyWrapping wrapping)
-		: base((NativeCollectionHandle2*)input, wrapping, 0)
+		: base((NativeLevelTreeItemCollection*)input, wrapping, 0)
 	{
 	}
 
 	public unsafe LevelTreeItemViewModelCollection(ILevelTreeItemCollection* input)
-		: base((NativeCollectionHandle2*)input)
+		: base((NativeLevelTreeItemCollection*)input)
 	{
 	}
 }
