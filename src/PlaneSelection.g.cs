@@ -61,7 +61,7 @@ public sealed partial class PlanesGroupHandle : global::System.IDisposable
     }
 }
  
-public sealed partial class ModelObserverHandle2 : global::System.IDisposable
+public sealed partial class PlanesGroupObserverHandle : global::System.IDisposable
 {
     public unsafe void reset()
     {
@@ -91,7 +91,7 @@ public sealed partial class ModelObserverHandle2 : global::System.IDisposable
         global::System.GC.KeepAlive(this);
     }
 
-    public unsafe ModelObserverHandle2(NativeInterop.NativeObserver* p)
+    public unsafe PlanesGroupObserverHandle(NativeInterop.NativeObserver* p)
     {
         pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock98>(p);
     }

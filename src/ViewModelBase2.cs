@@ -77,7 +77,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
     }
 }
 
-public sealed partial class ModelObserverHandle3 : IDisposable
+public sealed partial class EditableValueObserverHandle : IDisposable
 {
     /// <summary>
     /// Opaque native storage for an observer registration.
@@ -110,11 +110,11 @@ public sealed partial class ModelObserverHandle3 : IDisposable
         GC.KeepAlive(this);
     }
     
-    ~ModelObserverHandle3() {
+    ~EditableValueObserverHandle() {
         Dispose(false);
     }
 
-    public unsafe ModelObserverHandle3(NativeInterop.NativeObserver* p)
+    public unsafe EditableValueObserverHandle(NativeInterop.NativeObserver* p)
     {
         pPtr = Module1.NewBlock<OpaqueBlock115>(p);
     }

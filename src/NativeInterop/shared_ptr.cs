@@ -26,7 +26,7 @@ namespace NativeInterop
 	}
 }
 
-public sealed partial class NativeStructHandle : IDisposable
+public sealed partial class EntityWrappingHandle : IDisposable
 {
 	private unsafe OpaqueBlock121* pPtr;
 
@@ -34,7 +34,7 @@ public sealed partial class NativeStructHandle : IDisposable
 	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
 	/// allocation leaves pPtr null.
 	/// </summary>
-	public unsafe NativeStructHandle(NativeEntityBuffer* t)
+	public unsafe EntityWrappingHandle(NativeEntityBuffer* t)
 	{
 		OpaqueBlock121* block = (OpaqueBlock121*)Module1.@new(16ul);
 		bool constructed = false;

@@ -33,7 +33,7 @@ namespace ZalvoBex.ViewModels.Tests
         {
             Func<int> wrapping = () => 7;
             NativeBlock* buffer = Module1.NewWrapping<NativeBlock>(wrapping);
-            var handle = new NativeWrappingHandle2(buffer);
+            var handle = new TreeItemWrappingHandle(buffer);
 
             Assert.True(handle.GetWrapped() == buffer);
             Assert.Same(wrapping, GCHandle.FromIntPtr(*(IntPtr*)buffer).Target);

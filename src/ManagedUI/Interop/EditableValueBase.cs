@@ -333,7 +333,7 @@ namespace ManagedUI.Interop
    }
 }
 
-public sealed partial class TreeItemHandle2 : System.IDisposable
+public sealed partial class GroupTreeItemHandle : System.IDisposable
 {
    #region Fields
    /// <summary>
@@ -375,7 +375,7 @@ public sealed partial class TreeItemHandle2 : System.IDisposable
 
          }
 
-         ~TreeItemHandle2()
+         ~GroupTreeItemHandle()
          {
             Dispose(false);
          }
@@ -391,7 +391,7 @@ public sealed partial class TreeItemHandle2 : System.IDisposable
    }
    #endregion
 
-   public unsafe TreeItemHandle2(Cnc.Levels.Observable.IGroupTreeItem* p)
+   public unsafe GroupTreeItemHandle(Cnc.Levels.Observable.IGroupTreeItem* p)
    {
        pPtr = Module1.NewBlock<NativeInterop.TreeItemBlock>(p);
    }

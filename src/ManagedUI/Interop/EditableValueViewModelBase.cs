@@ -37,7 +37,7 @@ namespace ManagedUI.Interop {
         /// </summary>
         protected   bool m_InPropertyDestroyer  ; 
         
-        private   readonly ModelObserverHandle3 m_spModelObserver ; 
+        private   readonly EditableValueObserverHandle m_spModelObserver ; 
         
         private   bool m_IsDisposed ; 
         
@@ -172,7 +172,7 @@ namespace ManagedUI.Interop {
         {
             m_spNativeModel = new EditableOffsetMethodHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;
-            m_spModelObserver = new ModelObserverHandle3(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            m_spModelObserver = new EditableValueObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
         private void ReleaseModel()

@@ -62,7 +62,7 @@ public sealed partial class NativeModelHandle : IDisposable {
         DisposeNative();
     }
 }
-public sealed partial class ModelObserverHandle5 : IDisposable {
+public sealed partial class ChainReferenceObserverHandle : IDisposable {
     private unsafe OpaqueBlock102* pPtr;
     public unsafe void reset() {
         Module1.ResetModelObserver(pPtr);
@@ -82,7 +82,7 @@ public sealed partial class ModelObserverHandle5 : IDisposable {
         System.GC.KeepAlive(this);
     }
 
-    public unsafe ModelObserverHandle5(NativeInterop.NativeObserver* p)
+    public unsafe ChainReferenceObserverHandle(NativeInterop.NativeObserver* p)
     {
         pPtr = Module1.NewBlock<OpaqueBlock102>(p);
     }
@@ -99,7 +99,7 @@ public sealed partial class ModelObserverHandle5 : IDisposable {
 }
 namespace ManagedUI.Interop {
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    public partial class ViewModelBase2 : IViewModelBase, IDisposable {
+    public partial class ChainReferenceViewModelBase : IViewModelBase, IDisposable {
         public static string IsInvalidPropertyName;
         public static string ErrorSeverity;
         public static string WarningSeverity;
@@ -109,7 +109,7 @@ namespace ManagedUI.Interop {
         protected readonly NativeModelHandle m_spNativeModel;
         protected unsafe IObservableModelProxy* m_pModelProxy;
         protected bool m_InPropertyDestroyer;
-        private readonly ModelObserverHandle5 m_spModelObserver;
+        private readonly ChainReferenceObserverHandle m_spModelObserver;
         private bool m_IsDisposed;
         private System.Action m_PropertyDestroyer;
         private void FinalizeViewModel() {
@@ -198,11 +198,11 @@ namespace ManagedUI.Interop {
             System.GC.KeepAlive(this);
         }
 
-        protected unsafe ViewModelBase2(IChainReference* model)
+        protected unsafe ChainReferenceViewModelBase(IChainReference* model)
         {
             m_spNativeModel = new NativeModelHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;
-            m_spModelObserver = new ModelObserverHandle5(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            m_spModelObserver = new ChainReferenceObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
         private void DestroyViewModel()
@@ -216,7 +216,7 @@ namespace ManagedUI.Interop {
     }
 }
 namespace ZalvoBex.ViewModels.Chaining {
-    public partial class ChainReferenceViewModel : ManagedUI.Interop.ViewModelBase2 {
+    public partial class ChainReferenceViewModel : ManagedUI.Interop.ChainReferenceViewModelBase {
         private bool m_IsDisposed;
         private void ReleaseChainReference() {
             if (!m_IsDisposed) {

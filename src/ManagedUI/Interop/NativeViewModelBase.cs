@@ -19,7 +19,7 @@ namespace ManagedUI.Interop
     protected readonly ColorReferenceHandle m_spNativeModel;
     protected unsafe IObservableModelProxy* m_pModelProxy;
     protected bool m_InPropertyDestroyer;
-    private readonly ModelObserverHandle4 m_spModelObserver;
+    private readonly NativeViewModelObserverHandle m_spModelObserver;
     private bool m_IsDisposed;
     private Action m_PropertyDestroyer;
 
@@ -150,7 +150,7 @@ namespace ManagedUI.Interop
     {
         m_spNativeModel = new ColorReferenceHandle(model);
         m_pModelProxy = (IObservableModelProxy*)model;
-        m_spModelObserver = new ModelObserverHandle4(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+        m_spModelObserver = new NativeViewModelObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         InitializeMembers();
     }
 

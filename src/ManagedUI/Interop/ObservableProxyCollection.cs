@@ -15,7 +15,7 @@ namespace ManagedUI.Interop
 
 		private ProxyWrapping m_ProxyWrapping;
 
-		private readonly NativeStructHandle m_spWrapping;
+		private readonly EntityWrappingHandle m_spWrapping;
 
 		private readonly NativeObserverHandle m_spCollectionObserver;
 
@@ -109,7 +109,7 @@ namespace ManagedUI.Interop
 			: base(new ObservableCollection<EntityReferenceViewModel>())
 		{
 			m_ProxyWrapping = wrapping;
-			m_spWrapping = new NativeStructHandle(Module1.NewWrapping<NativeInterop.NativeEntityBuffer>(wrapping));
+			m_spWrapping = new EntityWrappingHandle(Module1.NewWrapping<NativeInterop.NativeEntityBuffer>(wrapping));
 			m_spCollectionObserver = new NativeObserverHandle((EntityCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}

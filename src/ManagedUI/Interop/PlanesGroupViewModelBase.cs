@@ -130,7 +130,7 @@ namespace ManagedUI.Interop
             global::System.GC.KeepAlive(this);
         }
  
-        readonly global::ModelObserverHandle2 m_spModelObserver;
+        readonly global::PlanesGroupObserverHandle m_spModelObserver;
  
         bool m_IsDisposed;
  
@@ -186,7 +186,7 @@ namespace ManagedUI.Interop
         {
             m_spNativeModel = new global::PlanesGroupHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;
-            m_spModelObserver = new global::ModelObserverHandle2(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            m_spModelObserver = new global::PlanesGroupObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
         private void Destruct()

@@ -22,7 +22,7 @@ namespace ManagedUI.Interop
 
         public unsafe delegate TreeItemViewModel ProxyWrapping(IObservableModelProxy* proxy);
 
-        private readonly NativeWrappingHandle2 m_spWrapping;
+        private readonly TreeItemWrappingHandle m_spWrapping;
 
         private readonly NativeCollectionObserver m_spCollectionObserver;
 
@@ -128,7 +128,7 @@ namespace ManagedUI.Interop
             : base(new ObservableCollection<TreeItemViewModel>())
         {
             m_ProxyWrapping = wrapping;
-            m_spWrapping = new NativeWrappingHandle2(Module1.NewWrapping<NativeInterop.NativeBlock>(wrapping));
+            m_spWrapping = new TreeItemWrappingHandle(Module1.NewWrapping<NativeInterop.NativeBlock>(wrapping));
             m_spCollectionObserver = new NativeCollectionObserver((CollectionObserverNative*)ProxyList.Follow(collection, ObservableItems, Wrap));
             ProxyList.Fill(collection, ObservableItems, Wrap);
         }

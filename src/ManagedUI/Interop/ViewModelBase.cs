@@ -33,7 +33,7 @@ namespace ManagedUI.Interop
 		/// </summary>
 		protected bool m_InPropertyDestroyer;
 
-		private readonly global::NativeObserverHandle2 m_spModelObserver;
+		private readonly global::ViewModelObserverHandle m_spModelObserver;
 
 		private bool m_IsDisposed;
 
@@ -167,7 +167,7 @@ namespace ManagedUI.Interop
 		{
 			m_spNativeModel = new global::NativeSelectLevelHandle(model);
 			m_pModelProxy = (IObservableModelProxy*)model;
-			m_spModelObserver = new global::NativeObserverHandle2(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			m_spModelObserver = new global::ViewModelObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
 		}
 
 		private void ReleaseViewModel()

@@ -356,7 +356,7 @@ namespace ManagedUI.Interop {
 }
 
 namespace ZalvoBex.ViewModels.Toolpath {
-    public class ToolpathToolPlaneWorkOffsetViewModel : NativeModelViewModel2
+    public class ToolpathToolPlaneWorkOffsetViewModel : ToolpathToolPlaneWorkOffsetViewModelBase
     {
         private  bool m_IsDisposed ; 
         

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace ZalvoBex.ViewModels.Entity
 {
-	public class EntityReferenceViewModel : NativeViewModelBase2
+	public class EntityReferenceViewModel : EntityReferenceViewModelBase
 	{
 		private bool m_IsDisposed;
 

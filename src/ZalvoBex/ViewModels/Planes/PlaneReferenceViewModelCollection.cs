@@ -20,7 +20,7 @@ namespace ZalvoBex.ViewModels.Planes
 
 		private ProxyWrapping m_ProxyWrapping;
 
-		private readonly NativeWrappingHandle2 m_spWrapping;
+		private readonly TreeItemWrappingHandle m_spWrapping;
 
 		private readonly NativeCollectionObserver m_spCollectionObserver;
 
@@ -28,7 +28,7 @@ namespace ZalvoBex.ViewModels.Planes
 			: base(new ObservableCollection<PlaneReferenceViewModel>())
 		{
 			m_ProxyWrapping = wrapping;
-			m_spWrapping = new NativeWrappingHandle2(Module1.NewWrapping<NativeInterop.NativeBlock>(wrapping));
+			m_spWrapping = new TreeItemWrappingHandle(Module1.NewWrapping<NativeInterop.NativeBlock>(wrapping));
 			m_spCollectionObserver = new NativeCollectionObserver((CollectionObserverNative*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}

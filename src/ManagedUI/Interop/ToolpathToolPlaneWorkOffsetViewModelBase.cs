@@ -9,7 +9,7 @@ using NativeInterop;
 
 namespace ManagedUI.Interop {
     [TypeConverter(typeof(ExpandableObjectConverter))] 
-    public partial class   NativeModelViewModel2 : IViewModelBase, IDisposable 
+    public partial class   ToolpathToolPlaneWorkOffsetViewModelBase : IViewModelBase, IDisposable 
     {
         /// <summary>
         /// Name of the property that reports whether this view model is invalid, for change and
@@ -172,11 +172,11 @@ namespace ManagedUI.Interop {
             GC.KeepAlive(this); 
         }
         
-        ~NativeModelViewModel2() {
+        ~ToolpathToolPlaneWorkOffsetViewModelBase() {
             Dispose(false);
         }
 
-        protected unsafe NativeModelViewModel2(IToolpathToolPlaneWorkOffset* model)
+        protected unsafe ToolpathToolPlaneWorkOffsetViewModelBase(IToolpathToolPlaneWorkOffset* model)
         {
             m_spNativeModel = new ToolpathToolPlaneWorkOffsetNativeHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;

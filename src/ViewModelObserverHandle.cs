@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using NativeInterop;
 
-public sealed partial class NativeObserverHandle2 : IDisposable
+public sealed partial class ViewModelObserverHandle : IDisposable
 {
 	private unsafe OpaqueBlock89* pPtr;
 
@@ -16,7 +16,7 @@ public sealed partial class NativeObserverHandle2 : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	~NativeObserverHandle2()
+	~ViewModelObserverHandle()
 	{
 		Dispose(false);
 	}
@@ -47,7 +47,7 @@ public sealed partial class NativeObserverHandle2 : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe NativeObserverHandle2(NativeInterop.NativeObserver* p)
+	public unsafe ViewModelObserverHandle(NativeInterop.NativeObserver* p)
 	{
 		pPtr = Module1.NewBlock<OpaqueBlock89>(p);
 	}

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 #pragma warning disable 1591
 
-public sealed partial class NativeWrappingHandle2 : IDisposable
+public sealed partial class TreeItemWrappingHandle : IDisposable
 {
     #region ------------- Fields -------------
 
@@ -12,7 +12,7 @@ public sealed partial class NativeWrappingHandle2 : IDisposable
 
     #region ---- Constructors ----
 
-    public unsafe NativeWrappingHandle2(NativeInterop.NativeBlock* native)
+    public unsafe TreeItemWrappingHandle(NativeInterop.NativeBlock* native)
     {
         // Allocates 16 bytes of native memory, which is freed again if construction throws before
         // completing.

@@ -10,7 +10,7 @@ using System.Windows;
 namespace ManagedUI.Interop
 {
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public partial class NativeViewModelBase2 : IViewModelBase, IDisposable
+	public partial class EntityReferenceViewModelBase : IViewModelBase, IDisposable
 	{
 		/// <summary>
 		/// Handler list behind PropertyChanged; add and remove swap it under the instance lock.
@@ -168,7 +168,7 @@ namespace ManagedUI.Interop
 			GC.KeepAlive(this);
 		}
 
-		protected unsafe NativeViewModelBase2(IEntityReference* model)
+		protected unsafe EntityReferenceViewModelBase(IEntityReference* model)
 		{
 			m_spNativeModel = new EntityReferenceHandle(model);
 			m_pModelProxy = (IObservableModelProxy*)model;

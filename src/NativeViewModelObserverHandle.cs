@@ -7,7 +7,7 @@ using ZalvoBex.ViewModels.Color;
 using NativeInterop;
 using System.Windows;
 
-public sealed partial class ModelObserverHandle4 : IDisposable
+public sealed partial class NativeViewModelObserverHandle : IDisposable
 {
   private unsafe OpaqueBlock103* pPtr;
 
@@ -42,7 +42,7 @@ public sealed partial class ModelObserverHandle4 : IDisposable
     GC.KeepAlive((object) this);
   }
 
-  public unsafe ModelObserverHandle4(NativeInterop.NativeObserver* p)
+  public unsafe NativeViewModelObserverHandle(NativeInterop.NativeObserver* p)
   {
     pPtr = Module1.NewBlock<OpaqueBlock103>(p);
   }
