@@ -10,7 +10,7 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 	/// <summary>
 	/// Block whose first field holds an PlaneAssignmentValueNode pointer. op_MemberSelection dereferences it.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock82* pPtr;
+	private unsafe NativeInterop.AssignmentValuesObserverBlock* pPtr;
 
 	[SpecialName]
 	public unsafe PlaneAssignmentValueNode* op_MemberSelection()
@@ -49,7 +49,7 @@ public sealed partial class AssignmentValuesObserverHandle : IDisposable
 
 	public unsafe AssignmentValuesObserverHandle(PlaneAssignmentValueNode* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock82>(p);
+		pPtr = Module1.NewBlock<NativeInterop.AssignmentValuesObserverBlock>(p);
 	}
 
 	private unsafe void OnDispose()

@@ -9,7 +9,7 @@ public sealed partial class CollectionValuesHandle : IDisposable
     /// <summary>
     /// Opaque native storage pointing at a collection entry used to observe a value list.
     /// </summary>
-    private  unsafe OpaqueBlock84* pPtr  ;
+    private  unsafe CollectionValuesBlock* pPtr  ;
     
     [System.Runtime.CompilerServices.SpecialName] 
     public unsafe ManagedUI.Interop.NativeCollectionEntry* op_MemberSelection() {
@@ -51,7 +51,7 @@ public sealed partial class CollectionValuesHandle : IDisposable
 
     public unsafe CollectionValuesHandle(ManagedUI.Interop.NativeCollectionEntry* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock84>(p);
+        pPtr = Module1.NewBlock<CollectionValuesBlock>(p);
     }
 
     private unsafe void ReleaseHandle()

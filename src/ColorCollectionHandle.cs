@@ -7,7 +7,7 @@ using NativeInterop;
 
 public sealed partial class ColorCollectionHandle : System.IDisposable
 {
-  private unsafe OpaqueBlock69* pPtr;
+  private unsafe ColorCollectionBlock* pPtr;
 
   public unsafe NativeColorCollection* GetReference()
   {
@@ -60,7 +60,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
 
   public unsafe ColorCollectionHandle(NativeColorCollection* p)
   {
-    pPtr = Module1.NewBlock<OpaqueBlock69>(p);
+    pPtr = Module1.NewBlock<ColorCollectionBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -7,7 +7,7 @@ using NativeInterop;
 
 public sealed partial class ColorReferenceHandle : IDisposable
 {
-  private unsafe OpaqueBlock162* pPtr;
+  private unsafe ColorReferenceBlock* pPtr;
 
   public unsafe IColorReference* GetReference()
   {
@@ -60,7 +60,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
 
   public unsafe ColorReferenceHandle(IColorReference* p)
   {
-    pPtr = Module1.NewBlock<OpaqueBlock162>(p);
+    pPtr = Module1.NewBlock<ColorReferenceBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -1,6 +1,6 @@
 public sealed partial class DebugLevelValuesObserver : System.IDisposable
 {
-    private unsafe NativeInterop.OpaqueBlock80* pPtr;
+    private unsafe NativeInterop.DebugLevelValuesObserverBlock* pPtr;
     
     [System.Runtime.CompilerServices.SpecialName()]
     public unsafe ManagedUI.Interop.DebugLevelValueNode* op_MemberSelection()
@@ -46,7 +46,7 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
 
     public unsafe DebugLevelValuesObserver(ManagedUI.Interop.DebugLevelValueNode* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock80>(p);
+        pPtr = Module1.NewBlock<NativeInterop.DebugLevelValuesObserverBlock>(p);
     }
 
     private unsafe void DestroyPointer()

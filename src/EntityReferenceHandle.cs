@@ -6,7 +6,7 @@ public sealed partial class EntityReferenceHandle : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.OpaqueBlock25* pPtr;
+    private unsafe NativeInterop.EntityReferenceBlock* pPtr;
 
     #endregion
 
@@ -77,7 +77,7 @@ public sealed partial class EntityReferenceHandle : IDisposable
 
     public unsafe EntityReferenceHandle(IEntityReference* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock25>(p);
+        pPtr = Module1.NewBlock<NativeInterop.EntityReferenceBlock>(p);
     }
 
     private unsafe void OnDisposing()

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class GroupObserverHandle : IDisposable
 {
-	private unsafe OpaqueBlock59* pPtr;
+	private unsafe GroupObserverBlock* pPtr;
 
 	/// <summary>
 	/// GetValue and op_MemberSelection return the same stored pointer.
@@ -55,7 +55,7 @@ public sealed partial class GroupObserverHandle : IDisposable
 
 	public unsafe GroupObserverHandle(GroupCollectionObserver* p)
 	{
-		pPtr = Module1.NewBlock<OpaqueBlock59>(p);
+		pPtr = Module1.NewBlock<GroupObserverBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

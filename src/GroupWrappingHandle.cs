@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class GroupWrappingHandle : IDisposable
 {
-	private unsafe OpaqueBlock122* pPtr;
+	private unsafe GroupWrappingBlock* pPtr;
 
 	/// <summary>
 	/// Allocates a 16-byte block and builds the wrapper in it. If the build throws, the block is
@@ -13,9 +13,9 @@ public sealed partial class GroupWrappingHandle : IDisposable
 	/// </summary>
 	public unsafe GroupWrappingHandle(NativeGroupReferenceBuffer* t)
 	{
-		OpaqueBlock122* block = (OpaqueBlock122*)Module1.@new(16ul);
+		GroupWrappingBlock* block = (GroupWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
-		OpaqueBlock122* created;
+		GroupWrappingBlock* created;
 		try
 		{
 			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;

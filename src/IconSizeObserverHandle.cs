@@ -6,7 +6,7 @@ using NativeInterop;
 
 public sealed partial class IconSizeObserverHandle : IDisposable
 {
-  private unsafe OpaqueBlock85* pPtr;
+  private unsafe IconSizeObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -36,7 +36,7 @@ public sealed partial class IconSizeObserverHandle : IDisposable
 
   public unsafe IconSizeObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<OpaqueBlock85>(p);
+    pPtr = Module1.NewBlock<IconSizeObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -1,6 +1,6 @@
 public sealed partial class IconStateModelObserver : System.IDisposable
 {
-    private unsafe NativeInterop.OpaqueBlock94* pPtr;
+    private unsafe NativeInterop.IconStateModelObserverBlock* pPtr;
     
     /// <summary>
     /// Releases the native observer so it no longer gets model callbacks.
@@ -34,7 +34,7 @@ public sealed partial class IconStateModelObserver : System.IDisposable
 
     public unsafe IconStateModelObserver(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock94>(p);
+        pPtr = Module1.NewBlock<NativeInterop.IconStateModelObserverBlock>(p);
     }
 
     private unsafe void DestroyPointer()

@@ -1,6 +1,6 @@
 public sealed partial class IconStateNativeHandle : System.IDisposable
 {
-    private unsafe NativeInterop.OpaqueBlock05* pPtr;
+    private unsafe NativeInterop.IconStateBlock* pPtr;
     
     public unsafe Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* GetModel()
     {
@@ -52,7 +52,7 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
 
     public unsafe IconStateNativeHandle(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock05>(p);
+        pPtr = Module1.NewBlock<NativeInterop.IconStateBlock>(p);
     }
 
     private unsafe void DestroyPointer()

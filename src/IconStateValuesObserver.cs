@@ -1,6 +1,6 @@
 public sealed partial class IconStateValuesObserver : System.IDisposable
 {
-    private unsafe NativeInterop.OpaqueBlock81* pPtr;
+    private unsafe NativeInterop.IconStateValuesObserverBlock* pPtr;
     
     [System.Runtime.CompilerServices.SpecialName()]
     public unsafe ManagedUI.Interop.IconStateValueNode* op_MemberSelection()
@@ -43,7 +43,7 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
 
     public unsafe IconStateValuesObserver(ManagedUI.Interop.IconStateValueNode* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock81>(p);
+        pPtr = Module1.NewBlock<NativeInterop.IconStateValuesObserverBlock>(p);
     }
 
     private unsafe void DestroyPointer()

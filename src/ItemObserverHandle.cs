@@ -10,7 +10,7 @@ public sealed partial class ItemObserverHandle : IDisposable
 	/// <summary>
 	/// Block whose first field holds an WorkOffsetValueNode pointer.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock83* pPtr;
+	private unsafe NativeInterop.ItemObserverBlock* pPtr;
 
 	[SpecialName]
 	public unsafe WorkOffsetValueNode* op_MemberSelection()
@@ -49,7 +49,7 @@ public sealed partial class ItemObserverHandle : IDisposable
 
 	public unsafe ItemObserverHandle(WorkOffsetValueNode* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock83>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ItemObserverBlock>(p);
 	}
 
 	private unsafe void OnDispose()

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class LevelObserverHandle : IDisposable
 {
-	private unsafe OpaqueBlock60* pPtr;
+	private unsafe LevelObserverBlock* pPtr;
 
 	/// <summary>
 	/// GetValue and op_MemberSelection return the same stored pointer.
@@ -56,7 +56,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 
 	public unsafe LevelObserverHandle(LevelReferenceCollectionObserver* p)
 	{
-		pPtr = Module1.NewBlock<OpaqueBlock60>(p);
+		pPtr = Module1.NewBlock<LevelObserverBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

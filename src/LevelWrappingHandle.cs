@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class LevelWrappingHandle : IDisposable
 {
-	private unsafe OpaqueBlock123* pPtr;
+	private unsafe LevelWrappingBlock* pPtr;
 
 	/// <summary>
 	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
@@ -13,9 +13,9 @@ public sealed partial class LevelWrappingHandle : IDisposable
 	/// </summary>
 	public unsafe LevelWrappingHandle(NativeLevelReferenceBuffer* t)
 	{
-		OpaqueBlock123* block = (OpaqueBlock123*)Module1.@new(16ul);
+		LevelWrappingBlock* block = (LevelWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
-		OpaqueBlock123* created;
+		LevelWrappingBlock* created;
 		try
 		{
 			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;

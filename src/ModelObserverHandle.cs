@@ -8,7 +8,7 @@ public sealed partial class ModelObserverHandle : IDisposable
 	/// <summary>
 	/// Native observer block. It is released only through reset.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock95* pPtr;
+	private unsafe NativeInterop.ModelObserverBlock* pPtr;
 
 	/// <summary>
 	/// Detaches the native side of the observer. The caller calls this during teardown.
@@ -39,7 +39,7 @@ public sealed partial class ModelObserverHandle : IDisposable
 
 	public unsafe ModelObserverHandle(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock95>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ModelObserverBlock>(p);
 	}
 
 	private unsafe void OnDispose()

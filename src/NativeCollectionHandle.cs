@@ -8,7 +8,7 @@ using NativeInterop;
 /// </summary>
 public sealed partial class NativeCollectionHandle : IDisposable
 {
-    private unsafe OpaqueBlock79* pPtr;
+    private unsafe NativeCollectionBlock* pPtr;
 
     public unsafe NativeCollectionItem* op_MemberSelection()
     {
@@ -43,7 +43,7 @@ public sealed partial class NativeCollectionHandle : IDisposable
 
     public unsafe NativeCollectionHandle(NativeCollectionItem* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock79>(p);
+        pPtr = Module1.NewBlock<NativeCollectionBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -6,7 +6,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.OpaqueBlock58* pPtr;
+    private unsafe NativeInterop.NativeCollectionObserverBlock* pPtr;
 
     #endregion ------- Fields -------
 
@@ -74,7 +74,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
 
     public unsafe NativeCollectionObserver(ManagedUI.Interop.CollectionObserverNative* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock58>(p);
+        pPtr = Module1.NewBlock<NativeInterop.NativeCollectionObserverBlock>(p);
     }
 
     private unsafe void OnDisposing()

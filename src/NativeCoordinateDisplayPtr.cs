@@ -8,7 +8,7 @@ using NativeInterop;
 /// </summary>
 public sealed partial class NativeCoordinateDisplayPtr : IDisposable
 {
-    private unsafe OpaqueBlock03* pPtr;
+    private unsafe NativeCoordinateDisplayBlock* pPtr;
 
     public unsafe IEditableCoordinateDisplay* GetNativeDisplay()
     {
@@ -49,7 +49,7 @@ public sealed partial class NativeCoordinateDisplayPtr : IDisposable
 
     public unsafe NativeCoordinateDisplayPtr(IEditableCoordinateDisplay* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock03>(p);
+        pPtr = Module1.NewBlock<NativeCoordinateDisplayBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -8,7 +8,7 @@ using NativeInterop;
 /// </summary>
 public sealed partial class NativeDebugLevelPtr : IDisposable
 {
-    private unsafe OpaqueBlock04* pPtr;
+    private unsafe NativeDebugLevelBlock* pPtr;
 
     public unsafe IEditableDebugLevel* GetNativeDebugLevel()
     {
@@ -50,7 +50,7 @@ public sealed partial class NativeDebugLevelPtr : IDisposable
 
     public unsafe NativeDebugLevelPtr(IEditableDebugLevel* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock04>(p);
+        pPtr = Module1.NewBlock<NativeDebugLevelBlock>(p);
     }
 
     private unsafe void ReleaseAll()

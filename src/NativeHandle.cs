@@ -4,7 +4,7 @@ using System;
 
 public sealed partial class NativeHandle : IDisposable
 {
-    private unsafe NativeInterop.OpaqueBlock08* pPtr;
+    private unsafe NativeInterop.PlaneTreeItemBlock* pPtr;
 
     public unsafe Cnc.Planes.Observable.IPlaneTreeItem* op_MemberSelection()
     {
@@ -39,7 +39,7 @@ public sealed partial class NativeHandle : IDisposable
 
     public unsafe NativeHandle(Cnc.Planes.Observable.IPlaneTreeItem* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock08>(p);
+        pPtr = Module1.NewBlock<NativeInterop.PlaneTreeItemBlock>(p);
     }
 
     private unsafe void DestroyManaged()

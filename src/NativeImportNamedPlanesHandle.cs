@@ -8,7 +8,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   /// <summary>
   /// Owning pointer to the native import model block.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock01* pPtr;
+  private unsafe NativeInterop.NativeImportNamedPlanesBlock* pPtr;
 
   public unsafe Cnc.Planes.Observable.IImportNamedPlanes* GetNativePlanes()
   {
@@ -56,7 +56,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
 
   public unsafe NativeImportNamedPlanesHandle(Cnc.Planes.Observable.IImportNamedPlanes* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock01>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativeImportNamedPlanesBlock>(p);
   }
 
   private unsafe void DestroyPointer()

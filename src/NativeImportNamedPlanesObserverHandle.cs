@@ -8,7 +8,7 @@ public sealed partial class NativeImportNamedPlanesObserverHandle : IDisposable
   /// <summary>
   /// Owning pointer to the native observer that forwards model changes.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock91* pPtr;
+  private unsafe NativeInterop.NativeImportNamedPlanesObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -37,7 +37,7 @@ public sealed partial class NativeImportNamedPlanesObserverHandle : IDisposable
 
   public unsafe NativeImportNamedPlanesObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock91>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativeImportNamedPlanesObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class NativeObserverHandle : IDisposable
 {
-	private unsafe OpaqueBlock72* pPtr;
+	private unsafe NativeObserverBlock* pPtr;
 
 	/// <summary>
 	/// The pointer read here is tested against null to decide whether change events are raised.
@@ -56,7 +56,7 @@ public sealed partial class NativeObserverHandle : IDisposable
 
 	public unsafe NativeObserverHandle(EntityCollectionObserver* p)
 	{
-		pPtr = Module1.NewBlock<OpaqueBlock72>(p);
+		pPtr = Module1.NewBlock<NativeObserverBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

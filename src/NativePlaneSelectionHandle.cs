@@ -8,7 +8,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   /// <summary>
   /// Owning pointer to a native plane selection.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock41* pPtr;
+  private unsafe NativeInterop.NativePlaneSelectionBlock* pPtr;
 
   public unsafe IPlaneSelection* GetPlaneSelection()
   {
@@ -53,7 +53,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
 
   public unsafe NativePlaneSelectionHandle(IPlaneSelection* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock41>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativePlaneSelectionBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -8,7 +8,7 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
   /// <summary>
   /// Owning pointer to the native observer of a plane selection.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock110* pPtr;
+  private unsafe NativeInterop.NativePlaneSelectionObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -37,7 +37,7 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
 
   public unsafe NativePlaneSelectionObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock110>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativePlaneSelectionObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -8,7 +8,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   /// <summary>
   /// Owning pointer to the native plane picker model.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock09* pPtr;
+  private unsafe NativeInterop.NativeSelectNamedPlaneBlock* pPtr;
 
   public unsafe Cnc.Planes.Observable.ISelectNamedPlane* GetNativeSelection()
   {
@@ -55,7 +55,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
 
   public unsafe NativeSelectNamedPlaneHandle(Cnc.Planes.Observable.ISelectNamedPlane* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock09>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativeSelectNamedPlaneBlock>(p);
   }
 
   private unsafe void DestroyPointer()

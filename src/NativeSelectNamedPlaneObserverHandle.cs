@@ -8,7 +8,7 @@ public sealed partial class NativeSelectNamedPlaneObserverHandle : IDisposable
   /// <summary>
   /// Owning pointer to the native observer of the picker model.
   /// </summary>
-  private unsafe NativeInterop.OpaqueBlock97* pPtr;
+  private unsafe NativeInterop.NativeSelectNamedPlaneObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -37,7 +37,7 @@ public sealed partial class NativeSelectNamedPlaneObserverHandle : IDisposable
 
   public unsafe NativeSelectNamedPlaneObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock97>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativeSelectNamedPlaneObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -7,7 +7,7 @@ using NativeInterop;
 /// </summary>
 public sealed partial class NativeSelectionHandle : IDisposable
 {
-    private unsafe OpaqueBlock93* pPtr;
+    private unsafe NativeSelectionBlock* pPtr;
 
     public unsafe void reset()
     {
@@ -36,7 +36,7 @@ public sealed partial class NativeSelectionHandle : IDisposable
 
     public unsafe NativeSelectionHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock93>(p);
+        pPtr = Module1.NewBlock<NativeSelectionBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -6,7 +6,7 @@ public sealed partial class NativeStateHandle : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.OpaqueBlock106* pPtr;
+    private unsafe NativeInterop.NativeStateBlock* pPtr;
 
     #endregion
 
@@ -55,7 +55,7 @@ public sealed partial class NativeStateHandle : IDisposable
 
     public unsafe NativeStateHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock106>(p);
+        pPtr = Module1.NewBlock<NativeInterop.NativeStateBlock>(p);
     }
 
     private unsafe void OnDisposing()

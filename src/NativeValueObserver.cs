@@ -6,7 +6,7 @@ public sealed partial class NativeValueObserver : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.OpaqueBlock76* pPtr;
+    private unsafe NativeInterop.NativeValueObserverBlock* pPtr;
 
     #endregion
 
@@ -67,7 +67,7 @@ public sealed partial class NativeValueObserver : IDisposable
 
     public unsafe NativeValueObserver(ManagedUI.Interop.ValueObserverNative* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock76>(p);
+        pPtr = Module1.NewBlock<NativeInterop.NativeValueObserverBlock>(p);
     }
 
     private unsafe void OnDisposing()

@@ -7,7 +7,7 @@ using NativeInterop;
 /// </summary>
 public sealed partial class NativeValuesHandle : IDisposable
 {
-    private unsafe OpaqueBlock92* pPtr;
+    private unsafe NativeValuesBlock* pPtr;
 
     public unsafe void reset()
     {
@@ -36,7 +36,7 @@ public sealed partial class NativeValuesHandle : IDisposable
 
     public unsafe NativeValuesHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock92>(p);
+        pPtr = Module1.NewBlock<NativeValuesBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -9,7 +9,7 @@ using System.Windows;
 
 public sealed partial class NativeViewModelObserverHandle : IDisposable
 {
-  private unsafe OpaqueBlock103* pPtr;
+  private unsafe NativeViewModelObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -44,7 +44,7 @@ public sealed partial class NativeViewModelObserverHandle : IDisposable
 
   public unsafe NativeViewModelObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<OpaqueBlock103>(p);
+    pPtr = Module1.NewBlock<NativeViewModelObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -7,22 +7,22 @@ using NativeInterop;
 
 public sealed partial class NativeWrappingHandle : IDisposable
 {
-  private unsafe OpaqueBlock119* pPtr;
+  private unsafe NativeWrappingBlock* pPtr;
 
   public unsafe NativeWrappingHandle(NativeColorBuffer* buffer)
   {
     // Allocates 16 bytes of native storage; if construction throws, the finally below frees it, so
     // nothing leaks.
-    OpaqueBlock119* block = (OpaqueBlock119*) Module1.@new(16UL);
+    NativeWrappingBlock* block = (NativeWrappingBlock*) Module1.@new(16UL);
     bool constructed = false;
-    OpaqueBlock119* wrapping;
+    NativeWrappingBlock* wrapping;
     try
     {
       // A failed allocation yields a null wrapping instead of a call on a null block.
       if (block != null)
         wrapping = Module1.ConstructColorWrapper(block, buffer);
       else
-        wrapping = (OpaqueBlock119*) null;
+        wrapping = (NativeWrappingBlock*) null;
       constructed = true;
     }
     finally

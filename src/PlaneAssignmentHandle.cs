@@ -10,7 +10,7 @@ public sealed partial class PlaneAssignmentHandle : IDisposable
 	/// Points to a block whose first field holds the assignment interface pointer. Both accessors
 	/// read that field.
 	/// </summary>
-	private unsafe OpaqueBlock06* pPtr;
+	private unsafe PlaneAssignmentBlock* pPtr;
 
 	/// <summary>
 	/// Returns the same pointer as op_MemberSelection. It is not owned by the caller and stops
@@ -60,7 +60,7 @@ public sealed partial class PlaneAssignmentHandle : IDisposable
 
 	public unsafe PlaneAssignmentHandle(IPlaneTreeItem.IEditablePlaneAssignment* p)
 	{
-		pPtr = Module1.NewBlock<OpaqueBlock06>(p);
+		pPtr = Module1.NewBlock<PlaneAssignmentBlock>(p);
 	}
 
 	private unsafe void OnDispose()

@@ -36,7 +36,7 @@ public sealed partial class PlanesGroupHandle : global::System.IDisposable
         }
     }
  
-    unsafe global::NativeInterop.OpaqueBlock10* pPtr;
+    unsafe global::NativeInterop.PlanesGroupBlock* pPtr;
  
     public void Dispose()
     {
@@ -47,7 +47,7 @@ public sealed partial class PlanesGroupHandle : global::System.IDisposable
 
     public unsafe PlanesGroupHandle(global::Cnc.Planes.Observable.ISelectPlanesGroup* p)
     {
-        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock10>(p);
+        pPtr = Module1.NewBlock<global::NativeInterop.PlanesGroupBlock>(p);
     }
 
     private unsafe void ReleaseOnDispose()
@@ -82,7 +82,7 @@ public sealed partial class PlanesGroupObserverHandle : global::System.IDisposab
         }
     }
  
-    unsafe global::NativeInterop.OpaqueBlock98* pPtr;
+    unsafe global::NativeInterop.PlanesGroupObserverBlock* pPtr;
  
     public void Dispose()
     {
@@ -93,7 +93,7 @@ public sealed partial class PlanesGroupObserverHandle : global::System.IDisposab
 
     public unsafe PlanesGroupObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock98>(p);
+        pPtr = Module1.NewBlock<global::NativeInterop.PlanesGroupObserverBlock>(p);
     }
 
     private unsafe void ReleaseOnDispose()

@@ -36,7 +36,7 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
         }
     }
  
-    unsafe global::NativeInterop.OpaqueBlock26* pPtr;
+    unsafe global::NativeInterop.MiscellaneousIntegerBlock* pPtr;
  
     public void Dispose()
     {
@@ -47,7 +47,7 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
 
     public unsafe MiscellaneousIntegerHandle(global::IMiscellaneousInteger* p)
     {
-        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock26>(p);
+        pPtr = Module1.NewBlock<global::NativeInterop.MiscellaneousIntegerBlock>(p);
     }
 
     private unsafe void ReleaseOnDispose()
@@ -82,7 +82,7 @@ public sealed partial class MiscellaneousObserverHandle : global::System.IDispos
         }
     }
  
-    unsafe global::NativeInterop.OpaqueBlock107* pPtr;
+    unsafe global::NativeInterop.MiscellaneousObserverBlock* pPtr;
  
     public void Dispose()
     {
@@ -93,7 +93,7 @@ public sealed partial class MiscellaneousObserverHandle : global::System.IDispos
 
     public unsafe MiscellaneousObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<global::NativeInterop.OpaqueBlock107>(p);
+        pPtr = Module1.NewBlock<global::NativeInterop.MiscellaneousObserverBlock>(p);
     }
 
     private unsafe void ReleaseOnDispose()

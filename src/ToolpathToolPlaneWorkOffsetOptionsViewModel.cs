@@ -8,7 +8,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetNativeHandle : IDisposabl
 	/// <summary>
 	/// The native block's first field holds the IToolpathToolPlaneWorkOffset pointer.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock56* pPtr;
+	private unsafe NativeInterop.ToolpathToolPlaneWorkOffsetBlock* pPtr;
 
 	public unsafe IToolpathToolPlaneWorkOffset* GetNativeModel()
 	{
@@ -56,7 +56,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetNativeHandle : IDisposabl
 
 	public unsafe ToolpathToolPlaneWorkOffsetNativeHandle(IToolpathToolPlaneWorkOffset* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock56>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathToolPlaneWorkOffsetBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()
@@ -72,7 +72,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetNativeHandle : IDisposabl
 
 public sealed partial class ToolpathToolPlaneWorkOffsetObserver : IDisposable
 {
-	private unsafe NativeInterop.OpaqueBlock116* pPtr;
+	private unsafe NativeInterop.ToolpathToolPlaneWorkOffsetObserverBlock* pPtr;
 
 	public unsafe void reset()
 	{
@@ -102,7 +102,7 @@ public sealed partial class ToolpathToolPlaneWorkOffsetObserver : IDisposable
 
 	public unsafe ToolpathToolPlaneWorkOffsetObserver(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock116>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathToolPlaneWorkOffsetObserverBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()

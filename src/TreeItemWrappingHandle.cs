@@ -6,7 +6,7 @@ public sealed partial class TreeItemWrappingHandle : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.OpaqueBlock120* pPtr;
+    private unsafe NativeInterop.TreeItemWrappingBlock* pPtr;
 
     #endregion
 
@@ -16,9 +16,9 @@ public sealed partial class TreeItemWrappingHandle : IDisposable
     {
         // Allocates 16 bytes of native memory, which is freed again if construction throws before
         // completing.
-        NativeInterop.OpaqueBlock120* block = (NativeInterop.OpaqueBlock120*)Module1.@new(16ul);
+        NativeInterop.TreeItemWrappingBlock* block = (NativeInterop.TreeItemWrappingBlock*)Module1.@new(16ul);
         bool constructed = false;
-        NativeInterop.OpaqueBlock120* result;
+        NativeInterop.TreeItemWrappingBlock* result;
         try
         {
             // When allocation returns null, the handle is left holding a null pointer instead of

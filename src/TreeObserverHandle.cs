@@ -11,7 +11,7 @@ using NativeInterop;
 
 public sealed partial class TreeObserverHandle : IDisposable
 {
-  private unsafe OpaqueBlock86* pPtr;
+  private unsafe TreeObserverBlock* pPtr;
 
   public unsafe void reset()
   {
@@ -45,7 +45,7 @@ public sealed partial class TreeObserverHandle : IDisposable
 
   public unsafe TreeObserverHandle(NativeInterop.NativeObserver* p)
   {
-    pPtr = Module1.NewBlock<OpaqueBlock86>(p);
+    pPtr = Module1.NewBlock<TreeObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

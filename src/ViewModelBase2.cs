@@ -9,7 +9,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
     /// <summary>
     /// Opaque native storage whose first field is the interface pointer this handle owns.
     /// </summary>
-    private  unsafe OpaqueBlock55* pPtr  ;
+    private  unsafe EditableOffsetMethodBlock* pPtr  ;
     
     public unsafe IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* GetHandle() {
         // The first pointer-sized field of the block is read as the interface pointer. This is
@@ -63,7 +63,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
 
     public unsafe EditableOffsetMethodHandle(IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock55>(p);
+        pPtr = Module1.NewBlock<EditableOffsetMethodBlock>(p);
     }
 
     private unsafe void ReleaseHandle()
@@ -82,7 +82,7 @@ public sealed partial class EditableValueObserverHandle : IDisposable
     /// <summary>
     /// Opaque native storage for an observer registration.
     /// </summary>
-    private  unsafe OpaqueBlock115* pPtr  ;
+    private  unsafe EditableValueObserverBlock* pPtr  ;
     
     public unsafe void reset() {
         // Ends the observer registration held in the block.
@@ -116,7 +116,7 @@ public sealed partial class EditableValueObserverHandle : IDisposable
 
     public unsafe EditableValueObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock115>(p);
+        pPtr = Module1.NewBlock<EditableValueObserverBlock>(p);
     }
 
     private unsafe void ReleaseHandle()

@@ -9,7 +9,7 @@ public sealed partial class AxisCombinationHandle : IDisposable
     /// <summary>
     /// Opaque native storage whose first field is the axis combination reference.
     /// </summary>
-    private  unsafe OpaqueBlock12* pPtr  ;
+    private  unsafe AxisCombinationBlock* pPtr  ;
     
     public unsafe IAxisCombinationReference* GetHandle() {
         // The stored pointer is read in place and is valid only until reset or disposal.
@@ -57,7 +57,7 @@ public sealed partial class AxisCombinationHandle : IDisposable
 
     public unsafe AxisCombinationHandle(IAxisCombinationReference* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock12>(p);
+        pPtr = Module1.NewBlock<AxisCombinationBlock>(p);
     }
 
     private unsafe void ReleaseHandle()
@@ -76,7 +76,7 @@ public sealed partial class AxisCombinationObserverHandle : IDisposable
     /// <summary>
     /// Opaque native storage for an axis combination observer registration.
     /// </summary>
-    private  unsafe OpaqueBlock99* pPtr  ;
+    private  unsafe AxisCombinationObserverBlock* pPtr  ;
     
     public unsafe void reset() {
         Module1.ResetModelObserver(pPtr); 
@@ -110,7 +110,7 @@ public sealed partial class AxisCombinationObserverHandle : IDisposable
 
     public unsafe AxisCombinationObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock99>(p);
+        pPtr = Module1.NewBlock<AxisCombinationObserverBlock>(p);
     }
 
     private unsafe void ReleaseHandle()

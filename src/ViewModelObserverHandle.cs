@@ -5,7 +5,7 @@ using NativeInterop;
 
 public sealed partial class ViewModelObserverHandle : IDisposable
 {
-	private unsafe OpaqueBlock89* pPtr;
+	private unsafe ViewModelObserverBlock* pPtr;
 
 	/// <summary>
 	/// Deletes the native observer; KeepAlive stops finalization from racing the delete.
@@ -49,7 +49,7 @@ public sealed partial class ViewModelObserverHandle : IDisposable
 
 	public unsafe ViewModelObserverHandle(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<OpaqueBlock89>(p);
+		pPtr = Module1.NewBlock<ViewModelObserverBlock>(p);
 	}
 
 	private unsafe void DestroyNative()

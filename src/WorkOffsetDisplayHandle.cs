@@ -9,7 +9,7 @@ public sealed partial class WorkOffsetDisplayHandle : IDisposable
 	/// <summary>
 	/// Block whose first field holds the work-offset display pointer.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock07* pPtr;
+	private unsafe NativeInterop.WorkOffsetDisplayBlock* pPtr;
 
 	/// <summary>
 	/// Same result as op_MemberSelection. The caller does not own the pointer, and it is invalid
@@ -59,7 +59,7 @@ public sealed partial class WorkOffsetDisplayHandle : IDisposable
 
 	public unsafe WorkOffsetDisplayHandle(IPlaneTreeItem.IEditableWorkOffsetDisplay* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock07>(p);
+		pPtr = Module1.NewBlock<NativeInterop.WorkOffsetDisplayBlock>(p);
 	}
 
 	private unsafe void OnDispose()

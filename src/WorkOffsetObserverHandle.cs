@@ -8,7 +8,7 @@ public sealed partial class WorkOffsetObserverHandle : IDisposable
 	/// <summary>
 	/// Native observer block. It is released only through reset.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock96* pPtr;
+	private unsafe NativeInterop.WorkOffsetObserverBlock* pPtr;
 
 	/// <summary>
 	/// Detaches the native side. The caller calls this during teardown, before the model is
@@ -40,7 +40,7 @@ public sealed partial class WorkOffsetObserverHandle : IDisposable
 
 	public unsafe WorkOffsetObserverHandle(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock96>(p);
+		pPtr = Module1.NewBlock<NativeInterop.WorkOffsetObserverBlock>(p);
 	}
 
 	private unsafe void OnDispose()

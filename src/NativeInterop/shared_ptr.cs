@@ -28,7 +28,7 @@ namespace NativeInterop
 
 public sealed partial class EntityWrappingHandle : IDisposable
 {
-	private unsafe OpaqueBlock121* pPtr;
+	private unsafe EntityWrappingBlock* pPtr;
 
 	/// <summary>
 	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
@@ -36,9 +36,9 @@ public sealed partial class EntityWrappingHandle : IDisposable
 	/// </summary>
 	public unsafe EntityWrappingHandle(NativeEntityBuffer* t)
 	{
-		OpaqueBlock121* block = (OpaqueBlock121*)Module1.@new(16ul);
+		EntityWrappingBlock* block = (EntityWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
-		OpaqueBlock121* created;
+		EntityWrappingBlock* created;
 		try
 		{
 			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;

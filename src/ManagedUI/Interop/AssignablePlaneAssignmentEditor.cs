@@ -83,12 +83,12 @@ namespace ManagedUI.Interop
 			}
 		}
 
-		protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.OpaqueBlock48* spValue)
+		protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.PlaneAssignmentValueBlock* spValue)
 		{
 			collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.PlaneAssignment>(spValue));
 		}
 
-		protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.OpaqueBlock48* spValue)
+		protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, NativeInterop.PlaneAssignmentValueBlock* spValue)
 		{
 			collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.PlaneAssignment>(spValue));
 		}

@@ -10,7 +10,7 @@ public sealed partial class ToolpathCommentNativeHandle : IDisposable
 	/// The native block's first field holds the IToolpathComment pointer, and GetNativeModel reads
 	/// it from there.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock53* pPtr;
+	private unsafe NativeInterop.ToolpathCommentBlock* pPtr;
 
 	public unsafe IToolpathComment* GetNativeModel()
 	{
@@ -64,7 +64,7 @@ public sealed partial class ToolpathCommentNativeHandle : IDisposable
 
 	public unsafe ToolpathCommentNativeHandle(IToolpathComment* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock53>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathCommentBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()
@@ -80,7 +80,7 @@ public sealed partial class ToolpathCommentNativeHandle : IDisposable
 
 public sealed partial class ToolpathCommentObserver : IDisposable
 {
-	private unsafe NativeInterop.OpaqueBlock113* pPtr;
+	private unsafe NativeInterop.ToolpathCommentObserverBlock* pPtr;
 
 	public unsafe void reset()
 	{
@@ -110,7 +110,7 @@ public sealed partial class ToolpathCommentObserver : IDisposable
 
 	public unsafe ToolpathCommentObserver(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock113>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathCommentObserverBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()

@@ -95,12 +95,12 @@ namespace ManagedUI.Interop
         }
         #endregion
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.OpaqueBlock45* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.CoordinateDisplayValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.CoordinateDisplay>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.OpaqueBlock45* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, NativeInterop.CoordinateDisplayValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.CoordinateDisplay>(spValue));
         }

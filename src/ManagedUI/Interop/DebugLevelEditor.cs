@@ -82,12 +82,12 @@ namespace ManagedUI.Interop
             }
         }
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.DebugLevelValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.DebugLevelValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel>(spValue));
         }

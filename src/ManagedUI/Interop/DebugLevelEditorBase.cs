@@ -13,9 +13,9 @@ namespace ManagedUI.Interop
         /// Implementations copy one native value into the given collection; they are the hook by
         /// which observers keep the standard and recent lists in step.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue);
+        protected abstract unsafe void AddCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.DebugLevelValueBlock* spValue);
         
-        protected abstract unsafe void RemoveCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.OpaqueBlock46* spValue);
+        protected abstract unsafe void RemoveCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel> collection, NativeInterop.DebugLevelValueBlock* spValue);
         
         private unsafe void DestroyValueObservers()
         {
@@ -252,11 +252,11 @@ namespace ManagedUI.Interop
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock46*)&item);
+                AddCollectionValue(values, (NativeInterop.DebugLevelValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock46*)&item);
+                RemoveCollectionValue(values, (NativeInterop.DebugLevelValueBlock*)&item);
             }
         }
     }

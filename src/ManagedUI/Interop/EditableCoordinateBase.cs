@@ -134,8 +134,8 @@ namespace ManagedUI.Interop
         /// Derived types map a native value into a collection entry; the pointer is borrowed, not
         /// owned.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, OpaqueBlock45* spValue);
-        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, OpaqueBlock45* spValue);
+        protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, CoordinateDisplayValueBlock* spValue);
+        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.CoordinateDisplay> collection, CoordinateDisplayValueBlock* spValue);
         #endregion
         
         #region Dispose
@@ -206,11 +206,11 @@ namespace ManagedUI.Interop
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock45*)&item);
+                AddCollectionValue(values, (NativeInterop.CoordinateDisplayValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock45*)&item);
+                RemoveCollectionValue(values, (NativeInterop.CoordinateDisplayValueBlock*)&item);
             }
         }
     }

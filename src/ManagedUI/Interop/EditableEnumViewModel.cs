@@ -116,12 +116,12 @@ namespace ManagedUI.Interop
 
         #endregion ------- Fields -------
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.OpaqueBlock42* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.IconSizeValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<TreeItemViewModel.IconSize>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.OpaqueBlock42* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<TreeItemViewModel.IconSize> collection, NativeInterop.IconSizeValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<TreeItemViewModel.IconSize>(spValue));
         }

@@ -279,8 +279,8 @@ namespace ManagedUI.Interop
       /// Implementations receive a native value pointer and add the matching managed value to the
       /// given collection. The pointer must be valid for the length of the call.
       /// </summary>
-      protected abstract unsafe void AddCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue);
-      protected abstract unsafe void RemoveCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue);
+      protected abstract unsafe void AddCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.AggregateIconValueBlock* spValue);
+      protected abstract unsafe void RemoveCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.AggregateIconValueBlock* spValue);
 
       #endregion
 
@@ -323,11 +323,11 @@ namespace ManagedUI.Interop
       {
          if (added)
          {
-            AddCollectionValue(values, (NativeInterop.OpaqueBlock43*)&item);
+            AddCollectionValue(values, (NativeInterop.AggregateIconValueBlock*)&item);
          }
          else
          {
-            RemoveCollectionValue(values, (NativeInterop.OpaqueBlock43*)&item);
+            RemoveCollectionValue(values, (NativeInterop.AggregateIconValueBlock*)&item);
          }
       }
    }

@@ -23,9 +23,9 @@ namespace ManagedUI.Interop
         /// Subclasses decide how a native value reaches the managed collection when the native side
         /// reports an addition.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(ObservableCollection<IconSize> collection, NativeInterop.OpaqueBlock42* spValue);
+        protected abstract unsafe void AddCollectionValue(ObservableCollection<IconSize> collection, NativeInterop.IconSizeValueBlock* spValue);
 
-        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<IconSize> collection, NativeInterop.OpaqueBlock42* spValue);
+        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<IconSize> collection, NativeInterop.IconSizeValueBlock* spValue);
 
         #endregion
 
@@ -308,11 +308,11 @@ namespace ManagedUI.Interop
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock42*)&item);
+                AddCollectionValue(values, (NativeInterop.IconSizeValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock42*)&item);
+                RemoveCollectionValue(values, (NativeInterop.IconSizeValueBlock*)&item);
             }
         }
     }

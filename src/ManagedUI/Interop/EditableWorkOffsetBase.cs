@@ -143,8 +143,8 @@ namespace ManagedUI.Interop
         /// Derived types turn one native value into an entry of the given collection; the pointer
         /// stays owned by the native side.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, OpaqueBlock49* spValue);
-        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, OpaqueBlock49* spValue);
+        protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, WorkOffsetDisplayValueBlock* spValue);
+        protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, WorkOffsetDisplayValueBlock* spValue);
         #endregion
         
         #region Dispose
@@ -215,11 +215,11 @@ namespace ManagedUI.Interop
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock49*)&item);
+                AddCollectionValue(values, (NativeInterop.WorkOffsetDisplayValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock49*)&item);
+                RemoveCollectionValue(values, (NativeInterop.WorkOffsetDisplayValueBlock*)&item);
             }
         }
     }

@@ -115,12 +115,12 @@ namespace ManagedUI.Interop
 
    #endregion
 
-      protected override unsafe void AddCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue)
+      protected override unsafe void AddCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.AggregateIconValueBlock* spValue)
       {
          collection.Add(Module1.HeldValue<GroupTreeItemViewModel.AggregateIcon>(spValue));
       }
 
-      protected override unsafe void RemoveCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.OpaqueBlock43* spValue)
+      protected override unsafe void RemoveCollectionValue(ObservableCollection<GroupTreeItemViewModel.AggregateIcon> collection, NativeInterop.AggregateIconValueBlock* spValue)
       {
          collection.Remove(Module1.HeldValue<GroupTreeItemViewModel.AggregateIcon>(spValue));
       }

@@ -13,9 +13,9 @@ namespace ManagedUI.Interop
         /// Implementations copy one native value into the collection, keeping the standard and
         /// recent lists in step with the native side.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue);
+        protected abstract unsafe void AddCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState> collection, NativeInterop.IconStateValueBlock* spValue);
         
-        protected abstract unsafe void RemoveCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue);
+        protected abstract unsafe void RemoveCollectionValue(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState> collection, NativeInterop.IconStateValueBlock* spValue);
         
         private unsafe void DestroyValueObservers()
         {
@@ -247,11 +247,11 @@ namespace ManagedUI.Interop
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock47*)&item);
+                AddCollectionValue(values, (NativeInterop.IconStateValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock47*)&item);
+                RemoveCollectionValue(values, (NativeInterop.IconStateValueBlock*)&item);
             }
         }
     }

@@ -153,7 +153,7 @@ namespace ManagedUI.Interop
 public sealed partial class WrappingHandle : System.IDisposable
 {
    #region Fields
-   private unsafe NativeInterop.OpaqueBlock124* pPtr;
+   private unsafe NativeInterop.LevelTreeWrappingBlock* pPtr;
    #endregion
 
    #region Constructors
@@ -161,9 +161,9 @@ public sealed partial class WrappingHandle : System.IDisposable
    {
       // Allocates the native block of 16 bytes. The finally block frees it if construction throws,
       // so the memory is not leaked.
-      var block = (NativeInterop.OpaqueBlock124*)Module1.@new(16ul);
+      var block = (NativeInterop.LevelTreeWrappingBlock*)Module1.@new(16ul);
       bool constructed = false;
-      NativeInterop.OpaqueBlock124* result;
+      NativeInterop.LevelTreeWrappingBlock* result;
       try
       {
          // A failed allocation leaves pPtr null instead of throwing. Every later call dereferences
@@ -237,7 +237,7 @@ public sealed partial class WrappingHandle : System.IDisposable
 public sealed partial class CollectionObserverHandle : System.IDisposable
 {
    #region Fields
-   private unsafe NativeInterop.OpaqueBlock61* pPtr;
+   private unsafe NativeInterop.CollectionObserverBlock* pPtr;
    #endregion
 
    #region Methods
@@ -290,7 +290,7 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
 
    public unsafe CollectionObserverHandle(ManagedUI.Interop.LevelCollectionObserver* p)
    {
-       pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock61>(p);
+       pPtr = Module1.NewBlock<NativeInterop.CollectionObserverBlock>(p);
    }
 
    private unsafe void DestroyNative()

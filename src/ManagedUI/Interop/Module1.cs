@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using NativeInterop;
 
 public sealed partial class NativeModelHandle : IDisposable {
-    private unsafe OpaqueBlock15* pPtr;
+    private unsafe NativeModelBlock* pPtr;
     public unsafe IChainReference* GetChainReference() {
         IChainReference* t;
         // The first pointer-sized field of the native block holds the chain reference. A null pPtr
@@ -49,7 +49,7 @@ public sealed partial class NativeModelHandle : IDisposable {
 
     public unsafe NativeModelHandle(IChainReference* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock15>(p);
+        pPtr = Module1.NewBlock<NativeModelBlock>(p);
     }
 
     private unsafe void DisposeNative()
@@ -63,7 +63,7 @@ public sealed partial class NativeModelHandle : IDisposable {
     }
 }
 public sealed partial class ChainReferenceObserverHandle : IDisposable {
-    private unsafe OpaqueBlock102* pPtr;
+    private unsafe ChainReferenceObserverBlock* pPtr;
     public unsafe void reset() {
         Module1.ResetModelObserver(pPtr);
         System.GC.KeepAlive(this);
@@ -84,7 +84,7 @@ public sealed partial class ChainReferenceObserverHandle : IDisposable {
 
     public unsafe ChainReferenceObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock102>(p);
+        pPtr = Module1.NewBlock<ChainReferenceObserverBlock>(p);
     }
 
     private unsafe void DisposeNative()
@@ -254,12 +254,12 @@ namespace ZalvoBex.ViewModels.Chaining {
     }
 }
 public sealed partial class ChainWrappingHandle : IDisposable {
-    private unsafe OpaqueBlock118* pPtr;
+    private unsafe ChainWrappingBlock* pPtr;
     public unsafe ChainWrappingHandle(NativeChainBuffer* t) {
-        OpaqueBlock118* p;
-        OpaqueBlock118* s;
+        ChainWrappingBlock* p;
+        ChainWrappingBlock* s;
         // Allocates raw storage of 16 bytes, then constructs the wrapper in place inside it.
-        p = (OpaqueBlock118*)Module1.@new(16ul);
+        p = (ChainWrappingBlock*)Module1.@new(16ul);
         try {
             if (p != null) {
                 s = Module1.ConstructChainWrapper(p, t);
@@ -312,7 +312,7 @@ public sealed partial class ChainWrappingHandle : IDisposable {
     }
 }
 public sealed partial class ChainObserverHandle : IDisposable {
-    private unsafe OpaqueBlock68* pPtr;
+    private unsafe ChainObserverBlock* pPtr;
     /// <summary>
     /// Reads the pointer held in the first field of the observer block.
     /// </summary>
@@ -349,7 +349,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
 
     public unsafe ChainObserverHandle(ManagedUI.Interop.ElementPointerB* p)
     {
-        pPtr = Module1.NewBlock<OpaqueBlock68>(p);
+        pPtr = Module1.NewBlock<ChainObserverBlock>(p);
     }
 
     private unsafe void DisposeNative()

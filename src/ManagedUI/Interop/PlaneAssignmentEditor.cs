@@ -42,9 +42,9 @@ namespace ManagedUI.Interop
 		/// Subclasses turn the native value into a PlaneAssignment and insert it, because the
 		/// conversion depends on the editor type.
 		/// </summary>
-		protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, OpaqueBlock48* spValue);
+		protected abstract unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, PlaneAssignmentValueBlock* spValue);
 
-		protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, OpaqueBlock48* spValue);
+		protected abstract unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.PlaneAssignment> collection, PlaneAssignmentValueBlock* spValue);
 
 		/// <summary>
 		/// Each observer is detached before its block is reset, so no callback fires on a list that
@@ -268,11 +268,11 @@ namespace ManagedUI.Interop
 		{
 			if (added)
 			{
-				AddCollectionValue(values, (NativeInterop.OpaqueBlock48*)&item);
+				AddCollectionValue(values, (NativeInterop.PlaneAssignmentValueBlock*)&item);
 			}
 			else
 			{
-				RemoveCollectionValue(values, (NativeInterop.OpaqueBlock48*)&item);
+				RemoveCollectionValue(values, (NativeInterop.PlaneAssignmentValueBlock*)&item);
 			}
 		}
 	}

@@ -91,12 +91,12 @@ namespace ManagedUI.Interop
             }
         }
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.IconStateValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.IconState>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.OpaqueBlock47* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.IconState> collection, NativeInterop.IconStateValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.IconState>(spValue));
         }

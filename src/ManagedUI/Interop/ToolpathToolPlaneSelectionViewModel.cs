@@ -9,7 +9,7 @@ public sealed partial class ToolpathPlaneSelectionNativeHandle : IDisposable
 	/// <summary>
 	/// The native block's first field holds the IToolpathPlaneSelection pointer.
 	/// </summary>
-	private unsafe NativeInterop.OpaqueBlock54* pPtr;
+	private unsafe NativeInterop.ToolpathPlaneSelectionBlock* pPtr;
 
 	public unsafe IToolpathPlaneSelection* GetNativeModel()
 	{
@@ -59,7 +59,7 @@ public sealed partial class ToolpathPlaneSelectionNativeHandle : IDisposable
 
 	public unsafe ToolpathPlaneSelectionNativeHandle(IToolpathPlaneSelection* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock54>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathPlaneSelectionBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()
@@ -75,7 +75,7 @@ public sealed partial class ToolpathPlaneSelectionNativeHandle : IDisposable
 
 public sealed partial class ToolpathPlaneSelectionObserver : IDisposable
 {
-	private unsafe NativeInterop.OpaqueBlock114* pPtr;
+	private unsafe NativeInterop.ToolpathPlaneSelectionObserverBlock* pPtr;
 
 	/// <summary>
 	/// KeepAlive below holds this wrapper until the native reset call returns.
@@ -108,7 +108,7 @@ public sealed partial class ToolpathPlaneSelectionObserver : IDisposable
 
 	public unsafe ToolpathPlaneSelectionObserver(NativeInterop.NativeObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.OpaqueBlock114>(p);
+		pPtr = Module1.NewBlock<NativeInterop.ToolpathPlaneSelectionObserverBlock>(p);
 	}
 
 	private unsafe void DestroyHandle()

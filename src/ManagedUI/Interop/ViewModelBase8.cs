@@ -43,12 +43,12 @@ namespace ManagedUI.Interop {
         /// Subclasses turn a native value into an offset method and add it to the given list when
         /// the native collection grows.
         /// </summary>
-        protected abstract unsafe void AddCollectionValue(  ObservableCollection< ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod > collection,  OpaqueBlock50* spValue );
+        protected abstract unsafe void AddCollectionValue(  ObservableCollection< ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod > collection,  OffsetMethodValueBlock* spValue );
         
         /// <summary>
         /// Counterpart of AddCollectionValue for removal.
         /// </summary>
-        protected abstract unsafe void RemoveCollectionValue(  ObservableCollection< ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod > collection,  OpaqueBlock50* spValue );
+        protected abstract unsafe void RemoveCollectionValue(  ObservableCollection< ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod > collection,  OffsetMethodValueBlock* spValue );
 
         /// <summary>
         /// Each observer's native entry is handed to the native module before its block is reset.
@@ -251,11 +251,11 @@ namespace ManagedUI.Interop {
         {
             if (added)
             {
-                AddCollectionValue(values, (NativeInterop.OpaqueBlock50*)&item);
+                AddCollectionValue(values, (NativeInterop.OffsetMethodValueBlock*)&item);
             }
             else
             {
-                RemoveCollectionValue(values, (NativeInterop.OpaqueBlock50*)&item);
+                RemoveCollectionValue(values, (NativeInterop.OffsetMethodValueBlock*)&item);
             }
         }
     }
@@ -336,12 +336,12 @@ namespace ManagedUI.Interop {
             }
         }
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OpaqueBlock50* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OffsetMethodValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OpaqueBlock50* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> collection, NativeInterop.OffsetMethodValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>(spValue));
         }

@@ -101,12 +101,12 @@ namespace ManagedUI.Interop
         }
         #endregion
 
-        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, NativeInterop.OpaqueBlock49* spValue)
+        protected override unsafe void AddCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, NativeInterop.WorkOffsetDisplayValueBlock* spValue)
         {
             collection.Add(Module1.HeldValue<PlaneTreeItemViewModel.WorkOffsetDisplay>(spValue));
         }
 
-        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, NativeInterop.OpaqueBlock49* spValue)
+        protected override unsafe void RemoveCollectionValue(ObservableCollection<PlaneTreeItemViewModel.WorkOffsetDisplay> collection, NativeInterop.WorkOffsetDisplayValueBlock* spValue)
         {
             collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.WorkOffsetDisplay>(spValue));
         }
