@@ -13,7 +13,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   {
     // The first word of the block is the collection pointer; no reference is added.
     NativeColorCollection* collectionPtr = (NativeColorCollection*) *(long*) this.pPtr;
-    System.GC.KeepAlive((object) this);
+    System.GC.KeepAlive(this);
     return collectionPtr;
   }
 
@@ -24,7 +24,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   public unsafe NativeColorCollection* op_MemberSelection()
   {
     NativeColorCollection* collectionPtr = (NativeColorCollection*) Module1.Held((void*) this.pPtr);
-    System.GC.KeepAlive((object) this);
+    System.GC.KeepAlive(this);
     return collectionPtr;
   }
 
@@ -32,7 +32,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   {
     // Releases the observed collection; later reads return whatever the reset leaves in the block.
     Module1.ResetColorCollection((void*) this.pPtr);
-    System.GC.KeepAlive((object) this);
+    System.GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -54,8 +54,8 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    System.GC.SuppressFinalize((object) this);
-    System.GC.KeepAlive((object) this);
+    System.GC.SuppressFinalize(this);
+    System.GC.KeepAlive(this);
   }
 
   public unsafe ColorCollectionHandle(NativeColorCollection* p)

@@ -15,7 +15,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
     // without adding a reference of its own.
     IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
     // Stops the handle from being finalized while the raw pointer is still being read.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return colorReferencePtr;
   }
 
@@ -23,7 +23,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   public unsafe IColorReference* op_MemberSelection()
   {
     IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return colorReferencePtr;
   }
 
@@ -31,7 +31,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   {
     // Releases the referenced object while leaving the handle itself allocated.
     Module1.ResetColorReference((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -54,8 +54,8 @@ public sealed partial class ColorReferenceHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe ColorReferenceHandle(IColorReference* p)

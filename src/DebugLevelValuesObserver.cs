@@ -23,11 +23,11 @@ public sealed partial class DebugLevelValuesObserver : System.IDisposable
     }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
         // Disposing and finalizing take different release paths, since only the disposing path may
         // touch other managed objects.
-        if ((A_0 != false))
+        if (disposing)
         {
             this.DestroyPointer();
         }

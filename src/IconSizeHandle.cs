@@ -13,7 +13,7 @@ public sealed partial class IconSizeHandle : IDisposable
   {
     // The buffer's first word is the icon size pointer; no reference is added.
     ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return editableIconSizePtr;
   }
 
@@ -24,7 +24,7 @@ public sealed partial class IconSizeHandle : IDisposable
   public unsafe ITreeItem.IEditableIconSize* op_MemberSelection()
   {
     ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return editableIconSizePtr;
   }
 
@@ -32,7 +32,7 @@ public sealed partial class IconSizeHandle : IDisposable
   {
     // Releases the icon size object; the handle stays allocated.
     Module1.ResetIconSize((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -50,8 +50,8 @@ public sealed partial class IconSizeHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe IconSizeHandle(ITreeItem.IEditableIconSize* p)

@@ -12,7 +12,7 @@ public sealed partial class IconSizeObserverHandle : IDisposable
   {
     // Detaches the icon size observer; the handle stays allocated until Dispose.
     Module1.ResetIconSizeObserver((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -30,8 +30,8 @@ public sealed partial class IconSizeObserverHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe IconSizeObserverHandle(NativeInterop.NativeObserver* p)

@@ -12,10 +12,10 @@ public sealed partial class IconStateModelObserver : System.IDisposable
     }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
         // Only explicit disposal takes the full release path; the finalizer uses the other one.
-        if ((A_0 != false))
+        if (disposing)
         {
             this.DestroyPointer();
         }

@@ -30,10 +30,10 @@ public sealed partial class IconStateNativeHandle : System.IDisposable
     }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
         // Disposing and finalizing take separate native release paths.
-        if ((A_0 != false))
+        if (disposing)
         {
             this.DestroyPointer();
         }

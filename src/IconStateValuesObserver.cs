@@ -21,10 +21,10 @@ public sealed partial class IconStateValuesObserver : System.IDisposable
     }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
         // The disposing and finalizing paths release differently.
-        if ((A_0 != false))
+        if (disposing)
         {
             this.DestroyPointer();
         }

@@ -24,9 +24,9 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
     }
  
     [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseOnDispose();
         }
@@ -70,9 +70,9 @@ public sealed partial class MiscellaneousObserverHandle : global::System.IDispos
     }
  
     [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseOnDispose();
         }

@@ -15,7 +15,7 @@ public sealed partial class NativeGroupTreeItemHandle : IDisposable
     Cnc.Planes.Observable.IGroupTreeItem* P = (Cnc.Planes.Observable.IGroupTreeItem*) *(long*) this.pPtr;
     // Keeps the handle reachable until the raw pointer is read, so a finalizer cannot free the
     // block mid-read.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -33,8 +33,8 @@ public sealed partial class NativeGroupTreeItemHandle : IDisposable
   {
     this.Dispose(true);
     // After explicit disposal the finalizer must not run again on a freed pointer.
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeGroupTreeItemHandle(Cnc.Planes.Observable.IGroupTreeItem* p)

@@ -16,7 +16,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
     Cnc.Planes.Observable.IImportNamedPlanes* P = (Cnc.Planes.Observable.IImportNamedPlanes*) *(long*) this.pPtr;
     // Holds the handle alive until the raw read completes, so finalization cannot free the block
     // first.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -24,7 +24,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   public unsafe Cnc.Planes.Observable.IImportNamedPlanes* op_MemberSelection()
   {
     Cnc.Planes.Observable.IImportNamedPlanes* P = (Cnc.Planes.Observable.IImportNamedPlanes*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -34,7 +34,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   public unsafe void reset()
   {
     global::NativeModule.ResetImportNamedPlanes(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -50,8 +50,8 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   {
     this.Dispose(true);
     // Stops the finalizer from freeing the pointer a second time.
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeImportNamedPlanesHandle(Cnc.Planes.Observable.IImportNamedPlanes* p)

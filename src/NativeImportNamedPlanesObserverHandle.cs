@@ -14,7 +14,7 @@ public sealed partial class NativeImportNamedPlanesObserverHandle : IDisposable
   {
     // Native reset of the observer; the handle object itself stays usable.
     global::NativeModule.ResetImportNamedPlanesObserver(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -31,8 +31,8 @@ public sealed partial class NativeImportNamedPlanesObserverHandle : IDisposable
   {
     // Prevents the finalizer from running after explicit release.
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeImportNamedPlanesObserverHandle(NativeInterop.NativeObserver* p)

@@ -15,7 +15,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
     // The interface pointer is the first pointer-sized word of the block.
     IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
     // Keeps the handle reachable until the pointer has been read.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -23,7 +23,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   public unsafe IPlaneSelection* op_MemberSelection()
   {
     IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -31,7 +31,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   {
     // Native reset of the selection.
     NativeModule.ResetPlaneSelection(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -47,8 +47,8 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   {
     this.Dispose(true);
     // Prevents a second release from the finalizer.
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativePlaneSelectionHandle(IPlaneSelection* p)

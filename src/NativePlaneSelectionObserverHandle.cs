@@ -14,7 +14,7 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
   {
     // Native reset of the observer only.
     NativeModule.ResetPlaneSelectionObserver(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -31,8 +31,8 @@ public sealed partial class NativePlaneSelectionObserverHandle : IDisposable
   {
     // The finalizer is suppressed after explicit release.
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativePlaneSelectionObserverHandle(NativeInterop.NativeObserver* p)

@@ -15,7 +15,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
     // Reads the interface pointer stored in the first word of the block.
     Cnc.Planes.Observable.ISelectNamedPlane* P = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
     // Keeps the handle alive through the read, so finalization cannot free the block early.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -23,7 +23,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   public unsafe Cnc.Planes.Observable.ISelectNamedPlane* op_MemberSelection()
   {
     Cnc.Planes.Observable.ISelectNamedPlane* P = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return P;
   }
 
@@ -33,7 +33,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   public unsafe void reset()
   {
     global::NativeModule.ResetSelectNamedPlane(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -49,8 +49,8 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   {
     this.Dispose(true);
     // Prevents the finalizer from freeing the pointer again.
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeSelectNamedPlaneHandle(Cnc.Planes.Observable.ISelectNamedPlane* p)

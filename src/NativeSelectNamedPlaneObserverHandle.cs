@@ -14,7 +14,7 @@ public sealed partial class NativeSelectNamedPlaneObserverHandle : IDisposable
   {
     // Native reset of the observer; the handle object stays usable.
     global::NativeModule.ResetSelectNamedPlaneObserver(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -31,8 +31,8 @@ public sealed partial class NativeSelectNamedPlaneObserverHandle : IDisposable
   {
     // The finalizer is skipped once explicit release has run.
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeSelectNamedPlaneObserverHandle(NativeInterop.NativeObserver* p)

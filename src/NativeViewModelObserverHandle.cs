@@ -15,7 +15,7 @@ public sealed partial class NativeViewModelObserverHandle : IDisposable
   {
     // Detaches the model observer; the handle stays allocated until Dispose is called.
     Module1.ResetNativeViewModelObserver((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -38,8 +38,8 @@ public sealed partial class NativeViewModelObserverHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe NativeViewModelObserverHandle(NativeInterop.NativeObserver* p)

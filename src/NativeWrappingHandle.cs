@@ -38,14 +38,14 @@ public sealed partial class NativeWrappingHandle : IDisposable
   {
     // The first word of the block holds the buffer pointer.
     NativeColorBuffer* bufferPtr = (NativeColorBuffer*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return bufferPtr;
   }
 
   public unsafe void reset()
   {
     Module1.ResetColorWrapper((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -67,8 +67,8 @@ public sealed partial class NativeWrappingHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   private unsafe void DestroyPointer()

@@ -13,7 +13,7 @@ public sealed partial class TreeItemHandle : IDisposable
   {
     // The buffer's first word is the ITreeItem pointer.
     ITreeItem* treeItemPtr = (ITreeItem*) *(long*) this.pPtr;
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return treeItemPtr;
   }
 
@@ -24,7 +24,7 @@ public sealed partial class TreeItemHandle : IDisposable
   public unsafe ITreeItem* op_MemberSelection()
   {
     ITreeItem* treeItemPtr = (ITreeItem*) Module1.Held(this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     return treeItemPtr;
   }
 
@@ -32,7 +32,7 @@ public sealed partial class TreeItemHandle : IDisposable
   {
     // Releases the tree item while leaving the handle allocated.
     Module1.ResetTreeItem((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -54,8 +54,8 @@ public sealed partial class TreeItemHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe TreeItemHandle(ITreeItem* p)

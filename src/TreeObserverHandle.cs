@@ -17,7 +17,7 @@ public sealed partial class TreeObserverHandle : IDisposable
   {
     // Detaches the tree observer; the handle stays allocated until Dispose.
     Module1.ResetTreeObserver((void*) this.pPtr);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -39,8 +39,8 @@ public sealed partial class TreeObserverHandle : IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
-    GC.KeepAlive((object) this);
+    GC.SuppressFinalize(this);
+    GC.KeepAlive(this);
   }
 
   public unsafe TreeObserverHandle(NativeInterop.NativeObserver* p)

@@ -98,9 +98,9 @@ namespace ManagedUI.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
       // Keeps this object reachable until SuppressFinalize has returned.
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe delegate ChainReferenceViewModel ProxyWrapping(IObservableModelProxy* proxy);

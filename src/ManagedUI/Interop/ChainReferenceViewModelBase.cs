@@ -30,10 +30,10 @@ public sealed partial class NativeModelHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
         // True means an explicit Dispose call and releases through DisposeNative. False is the
         // finalizer path, which uses FinalizeNative.
-        if (A_0) {
+        if (disposing) {
             DisposeNative();
         } else {
             FinalizeNative();
@@ -69,8 +69,8 @@ public sealed partial class ChainReferenceObserverHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-        if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        if (disposing) {
             DisposeNative();
         } else {
             FinalizeNative();
@@ -129,12 +129,12 @@ namespace ManagedUI.Interop {
             }
         }
         [SpecialName]
-        protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1) {
+        protected virtual void raise_PropertyChanged(object sender, PropertyChangedEventArgs e) {
             // Copying the handler to a local means a concurrent unsubscribe cannot null it between
             // the check and the call.
             PropertyChangedEventHandler handler = m_PropertyChanged;
             if (handler != null) {
-                handler.Invoke(value0, value1);
+                handler.Invoke(sender, e);
             }
         }
         public virtual void RaisePropertyChanged(string propertyName) {
@@ -153,10 +153,10 @@ namespace ManagedUI.Interop {
             }
         }
         [SpecialName]
-        protected virtual void raise_ErrorsChanged(object value0, System.ComponentModel.DataErrorsChangedEventArgs value1) {
+        protected virtual void raise_ErrorsChanged(object sender, System.ComponentModel.DataErrorsChangedEventArgs e) {
             System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> handler = m_ErrorsChanged;
             if (handler != null) {
-                handler.Invoke(value0, value1);
+                handler.Invoke(sender, e);
             }
         }
         public void RaiseErrorsChanged(string propertyName) {
@@ -176,8 +176,8 @@ namespace ManagedUI.Interop {
         /// raised by native code.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-            if (A_0) {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            if (disposing) {
                 try {
                     // Runs first, while the observer and native model are still alive.
                     DestroyViewModel();
@@ -226,8 +226,8 @@ namespace ZalvoBex.ViewModels.Chaining {
         private void FinalizeChainReference() {
         }
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-            if (A_0) {
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            if (disposing) {
                 try {
                     if (!m_IsDisposed) {
                         m_IsDisposed = true;
@@ -288,8 +288,8 @@ public sealed partial class ChainWrappingHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-        if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        if (disposing) {
             DisposeNative();
         } else {
             FinalizeNative();
@@ -334,8 +334,8 @@ public sealed partial class ChainObserverHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-        if (A_0) {
+    protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        if (disposing) {
             DisposeNative();
         } else {
             FinalizeNative();

@@ -95,8 +95,8 @@ namespace ManagedUI.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
 
     public unsafe delegate ColorReferenceViewModel ProxyWrapping(IObservableModelProxy* proxy);

@@ -52,15 +52,15 @@ namespace ManagedUI.Interop
         }
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if ((A_0 != false))
+            if (disposing)
             {
                 // The flag is set before the base dispose runs, and the base dispose still runs in
                 // the finally even if setting the flag fails.
                 try
                 {
-                    if ((this.m_IsDisposed == false))
+                    if (!this.m_IsDisposed)
                     {
                         this.m_IsDisposed = true;
                     }

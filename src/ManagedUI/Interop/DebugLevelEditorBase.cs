@@ -26,7 +26,7 @@ namespace ManagedUI.Interop
             global::Module1.DetachValuesObserver(this.m_spRecentValuesObserver.op_MemberSelection());
             this.m_spRecentValuesObserver.reset();
             // Marks the editor as disposed once the value observers are gone.
-            if ((this.m_IsDisposed == false))
+            if (!this.m_IsDisposed)
             {
                 this.m_IsDisposed = true;
             }
@@ -183,12 +183,12 @@ namespace ManagedUI.Interop
         #endregion
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Value observers are torn down first, while the native model still exists; the base
             // then releases its observer and model, and only after that are the observer wrappers
             // disposed.
-            if ((A_0 != false))
+            if (disposing)
             {
                 try
                 {

@@ -21,14 +21,14 @@ namespace ManagedUI.Interop
         public virtual event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { _propertyChanged = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(_propertyChanged, value))); System.GC.KeepAlive(this); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { _propertyChanged = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(_propertyChanged, value))); System.GC.KeepAlive(this); } }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        protected virtual void raise_PropertyChanged(object value0, System.ComponentModel.PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Copying the delegate to a local first means a handler removed on another thread
             // between the null check and the call cannot turn the field null mid-call.
             System.ComponentModel.PropertyChangedEventHandler temp = _propertyChanged;
             if ((temp != null))
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
         
@@ -52,14 +52,14 @@ namespace ManagedUI.Interop
         public virtual event System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> ErrorsChanged { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { _errorsChanged = ((System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)(System.Delegate.Combine(_errorsChanged, value))); System.GC.KeepAlive(this); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { _errorsChanged = ((System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)(System.Delegate.Remove(_errorsChanged, value))); System.GC.KeepAlive(this); } }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        protected virtual void raise_ErrorsChanged(object value0, System.ComponentModel.DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(object sender, System.ComponentModel.DataErrorsChangedEventArgs e)
         {
             // Same local copy as the property-changed raiser, so a concurrent unsubscribe cannot
             // null the delegate between the check and the call.
             System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> temp = _errorsChanged;
             if ((temp != null))
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
         
@@ -118,11 +118,11 @@ namespace ManagedUI.Interop
         private bool m_IsDisposed;
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Managed members are touched only on an explicit Dispose; on the finalizer path they
             // may already be collected.
-            if ((A_0 != false))
+            if (disposing)
             {
                 // The nested try/finally blocks make each release step run even if an earlier one
                 // throws, in the order own cleanup, observer, then model handle.

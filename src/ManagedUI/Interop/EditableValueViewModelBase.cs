@@ -61,11 +61,11 @@ namespace ManagedUI.Interop {
         }
         
         [SpecialName]
-        protected virtual void raise_PropertyChanged( Object value0,  PropertyChangedEventArgs value1 ) {
+        protected virtual void raise_PropertyChanged( Object sender,  PropertyChangedEventArgs e ) {
             // The local snapshot keeps the call safe if the last handler is removed at the same
             // moment.
             var eventHandler = m_PropertyChangedHandler;
-            if (eventHandler != null)  eventHandler( value0,  value1 ); 
+            if (eventHandler != null)  eventHandler( sender,  e ); 
         }
         
         public virtual void RaisePropertyChanged( System.String propertyName ) {
@@ -90,10 +90,10 @@ namespace ManagedUI.Interop {
         }
         
         [SpecialName]
-        protected virtual void raise_ErrorsChanged( Object value0,  DataErrorsChangedEventArgs value1 ) {
+        protected virtual void raise_ErrorsChanged( Object sender,  DataErrorsChangedEventArgs e ) {
             // Same snapshot pattern as for PropertyChanged.
             var eventHandler = m_ErrorsChangedHandler;
-            if (eventHandler != null)  eventHandler( value0,  value1 ); 
+            if (eventHandler != null)  eventHandler( sender,  e ); 
         }
         
         public void RaiseErrorsChanged( System.String propertyName ) {

@@ -69,14 +69,14 @@ namespace ManagedUI.Interop
 			}
 		}
 
-		protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1)
+		protected virtual void raise_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			// Reads the delegate once so a handler removed on another thread between the null
 			// check and the call cannot make it null.
 			PropertyChangedEventHandler propertyChangedEventHandler = this.m_PropertyChanged;
 			if (propertyChangedEventHandler != null)
 			{
-				propertyChangedEventHandler(value0, value1);
+				propertyChangedEventHandler(sender, e);
 			}
 		}
 
@@ -101,12 +101,12 @@ namespace ManagedUI.Interop
 			}
 		}
 
-		protected virtual void raise_ErrorsChanged(object value0, DataErrorsChangedEventArgs value1)
+		protected virtual void raise_ErrorsChanged(object sender, DataErrorsChangedEventArgs e)
 		{
 			EventHandler<DataErrorsChangedEventArgs> eventHandler = this.m_ErrorsChanged;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace ManagedUI.Interop
             this.m_spStandardValuesObserver.reset();
             global::Module1.DetachValuesObserver(this.m_spRecentValuesObserver.op_MemberSelection());
             this.m_spRecentValuesObserver.reset();
-            if ((this.m_IsDisposed == false))
+            if (!this.m_IsDisposed)
             {
                 this.m_IsDisposed = true;
             }
@@ -180,11 +180,11 @@ namespace ManagedUI.Interop
         #endregion
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Observers are torn down while the native model still exists; then the base releases
             // its observer and model, then the observer wrappers are disposed.
-            if ((A_0 != false))
+            if (disposing)
             {
                 try
                 {

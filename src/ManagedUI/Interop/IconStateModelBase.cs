@@ -21,14 +21,14 @@ namespace ManagedUI.Interop
         public virtual event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { _propertyChanged = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(_propertyChanged, value))); System.GC.KeepAlive(this); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { _propertyChanged = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(_propertyChanged, value))); System.GC.KeepAlive(this); } }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        protected virtual void raise_PropertyChanged(object value0, System.ComponentModel.PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Copying to a local first means a concurrent unsubscribe cannot null the delegate
             // between the check and the call.
             System.ComponentModel.PropertyChangedEventHandler temp = _propertyChanged;
             if ((temp != null))
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
         
@@ -48,14 +48,14 @@ namespace ManagedUI.Interop
         public virtual event System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> ErrorsChanged { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { _errorsChanged = ((System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)(System.Delegate.Combine(_errorsChanged, value))); System.GC.KeepAlive(this); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { _errorsChanged = ((System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs>)(System.Delegate.Remove(_errorsChanged, value))); System.GC.KeepAlive(this); } }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        protected virtual void raise_ErrorsChanged(object value0, System.ComponentModel.DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(object sender, System.ComponentModel.DataErrorsChangedEventArgs e)
         {
             // Same local copy as above, guarding against a handler removed between the check and
             // the invocation.
             System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> temp = _errorsChanged;
             if ((temp != null))
             {
-                temp(value0, value1);
+                temp(sender, e);
             }
         }
         
@@ -111,11 +111,11 @@ namespace ManagedUI.Interop
         private bool m_IsDisposed;
         
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Managed members are used only on an explicit Dispose, since they may be collected
             // during finalization.
-            if ((A_0 != false))
+            if (disposing)
             {
                 try
                 {

@@ -21,14 +21,14 @@ namespace ManagedUI.Interop
         #region Events
         public virtual event PropertyChangedEventHandler PropertyChanged;
 
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             // Copying the delegate first avoids a race in which the last handler unsubscribes
             // between the null check and the call.
             var handler = PropertyChanged;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -39,12 +39,12 @@ namespace ManagedUI.Interop
         }
         public virtual event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
 
-        protected virtual void raise_ErrorsChanged(Object value0, DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(Object sender, DataErrorsChangedEventArgs e)
         {
             var handler = ErrorsChanged;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         /// <summary>

@@ -50,13 +50,13 @@ namespace ManagedUI.Interop
         global::System.ComponentModel.PropertyChangedEventHandler m_PropertyChangedHandler;
  
         [global::System.Runtime.CompilerServices.SpecialName]
-        protected virtual void raise_PropertyChanged(global::System.Object value0, global::System.ComponentModel.PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(global::System.Object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Copies the delegate to a local so an unsubscribe on another thread between the null
             // check and the call cannot cause a null invocation.
             global::System.ComponentModel.PropertyChangedEventHandler s = m_PropertyChangedHandler;
             if (s != null)
-                s(value0, value1);
+                s(sender, e);
         }
  
         /// <summary>
@@ -87,11 +87,11 @@ namespace ManagedUI.Interop
         global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> m_ErrorsChangedHandler;
  
         [global::System.Runtime.CompilerServices.SpecialName]
-        protected virtual void raise_ErrorsChanged(global::System.Object value0, global::System.ComponentModel.DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(global::System.Object sender, global::System.ComponentModel.DataErrorsChangedEventArgs e)
         {
             global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> s = m_ErrorsChangedHandler;
             if (s != null)
-                s(value0, value1);
+                s(sender, e);
         }
  
         public void RaiseErrorsChanged(global::System.String propertyName)
@@ -140,9 +140,9 @@ namespace ManagedUI.Interop
         /// native model are still released if Destruct or the observer's Dispose throws.
         /// </summary>
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

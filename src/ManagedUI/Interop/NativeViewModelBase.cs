@@ -37,12 +37,12 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) this.propertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) this.propertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -59,7 +59,7 @@ namespace ManagedUI.Interop
 
     public virtual void RaisePropertyChanged(string propertyName)
     {
-      this.raise_PropertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+      this.raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
 
     public virtual event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged
@@ -67,12 +67,12 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine((Delegate) this.errorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove((Delegate) this.errorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -88,7 +88,7 @@ namespace ManagedUI.Interop
 
     public void RaiseErrorsChanged(string propertyName)
     {
-      this.raise_ErrorsChanged((object) this, new DataErrorsChangedEventArgs(propertyName));
+      this.raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
     }
 
     [Browsable(false)]
@@ -98,7 +98,7 @@ namespace ManagedUI.Interop
       get
       {
         IColorReference* colorReferencePtr = this.m_spNativeModel.GetReference();
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return colorReferencePtr;
       }
     }
@@ -109,7 +109,7 @@ namespace ManagedUI.Interop
       // so it never runs twice.
       if (this.m_PropertyDestroyer == null || Array.LastIndexOf((Array) this.m_PropertyDestroyer.GetInvocationList(), (object) destroyer) == -1)
         this.m_PropertyDestroyer = (Action) Delegate.Combine((Delegate) this.m_PropertyDestroyer, (Delegate) destroyer);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -142,8 +142,8 @@ namespace ManagedUI.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
 
     protected unsafe NativeViewModelBase(IColorReference* model)

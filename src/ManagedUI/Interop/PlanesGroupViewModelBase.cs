@@ -46,12 +46,12 @@ namespace ManagedUI.Interop
         global::System.ComponentModel.PropertyChangedEventHandler m_PropertyChangedHandler;
  
         [global::System.Runtime.CompilerServices.SpecialName]
-        protected virtual void raise_PropertyChanged(global::System.Object value0, global::System.ComponentModel.PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(global::System.Object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Local copy protects against a handler being removed between the check and the call.
             global::System.ComponentModel.PropertyChangedEventHandler s = m_PropertyChangedHandler;
             if (s != null)
-                s(value0, value1);
+                s(sender, e);
         }
  
         public virtual void RaisePropertyChanged(global::System.String propertyName)
@@ -87,11 +87,11 @@ namespace ManagedUI.Interop
         global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> m_ErrorsChangedHandler;
  
         [global::System.Runtime.CompilerServices.SpecialName]
-        protected virtual void raise_ErrorsChanged(global::System.Object value0, global::System.ComponentModel.DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(global::System.Object sender, global::System.ComponentModel.DataErrorsChangedEventArgs e)
         {
             global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> s = m_ErrorsChangedHandler;
             if (s != null)
-                s(value0, value1);
+                s(sender, e);
         }
  
         /// <summary>
@@ -141,9 +141,9 @@ namespace ManagedUI.Interop
         /// destruct step throws. On the finalizer path nothing is released here.
         /// </summary>
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -39,19 +39,19 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) this.m_PropertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) this.m_PropertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
     [SpecialName]
-    protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1) => this.m_PropertyChangedHandler?.Invoke(value0, value1);
+    protected virtual void raise_PropertyChanged(object sender, PropertyChangedEventArgs e) => this.m_PropertyChangedHandler?.Invoke(sender, e);
 
-    public virtual void RaisePropertyChanged(string propertyName) => this.raise_PropertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+    public virtual void RaisePropertyChanged(string propertyName) => this.raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
 
     public virtual bool HasErrors { [return: MarshalAs(UnmanagedType.U1)] get; }
 
@@ -60,17 +60,17 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine((Delegate) this.m_ErrorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove((Delegate) this.m_ErrorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
     [SpecialName]
-    protected virtual void raise_ErrorsChanged(object value0, DataErrorsChangedEventArgs value1) => this.m_ErrorsChangedHandler?.Invoke(value0, value1);
+    protected virtual void raise_ErrorsChanged(object sender, DataErrorsChangedEventArgs e) => this.m_ErrorsChangedHandler?.Invoke(sender, e);
 
     public bool IsInvalid { [return: MarshalAs(UnmanagedType.U1)] get; }
 
@@ -80,7 +80,7 @@ namespace ManagedUI.Interop
       get
       {
         Cnc.Planes.Observable.ISelectNamedPlane* rawNativeModel = this.m_spNativeModel.GetNativeSelection();
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return rawNativeModel;
       }
     }
@@ -94,7 +94,7 @@ namespace ManagedUI.Interop
       // duplicate.
       if (this.m_PropertyDestroyer == null || Array.LastIndexOf<Delegate>(this.m_PropertyDestroyer.GetInvocationList(), (Delegate) destroyer) == -1)
         this.m_PropertyDestroyer = (Action) Delegate.Combine((Delegate) this.m_PropertyDestroyer, (Delegate) destroyer);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]
@@ -127,11 +127,11 @@ namespace ManagedUI.Interop
     {
       this.Dispose(true);
       // All resources are gone on this path, so the finalizer is suppressed.
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
 
-    public void RaiseErrorsChanged(string propertyName) => this.raise_ErrorsChanged((object) this, new DataErrorsChangedEventArgs(propertyName));
+    public void RaiseErrorsChanged(string propertyName) => this.raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
 
     protected unsafe SelectNamedPlaneViewModelBase(Cnc.Planes.Observable.ISelectNamedPlane* model)
     {

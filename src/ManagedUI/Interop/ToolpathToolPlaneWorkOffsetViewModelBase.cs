@@ -70,11 +70,11 @@ namespace ManagedUI.Interop {
         }
         
         [SpecialName]
-        protected virtual void raise_PropertyChanged( Object value0,  PropertyChangedEventArgs value1 ) {
+        protected virtual void raise_PropertyChanged( Object sender,  PropertyChangedEventArgs e ) {
             // Copy to a local first, so a handler removed on another thread between the null check
             // and the call cannot cause a null call.
             var eventHandler = m_PropertyChangedHandler;
-            if (eventHandler != null)  eventHandler( value0,  value1 ); 
+            if (eventHandler != null)  eventHandler( sender,  e ); 
         }
         
         public virtual void RaisePropertyChanged( System.String propertyName ) {
@@ -95,9 +95,9 @@ namespace ManagedUI.Interop {
         }
         
         [SpecialName]
-        protected virtual void raise_ErrorsChanged( Object value0,  DataErrorsChangedEventArgs value1 ) {
+        protected virtual void raise_ErrorsChanged( Object sender,  DataErrorsChangedEventArgs e ) {
             var eventHandler = m_ErrorsChangedHandler;
-            if (eventHandler != null)  eventHandler( value0,  value1 ); 
+            if (eventHandler != null)  eventHandler( sender,  e ); 
         }
         
         public void RaiseErrorsChanged( System.String propertyName ) {

@@ -36,12 +36,12 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) this.propertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) this.propertyChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -57,7 +57,7 @@ namespace ManagedUI.Interop
 
     public virtual void RaisePropertyChanged(string propertyName)
     {
-      this.raise_PropertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+      this.raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
 
     /// <summary>
@@ -71,12 +71,12 @@ namespace ManagedUI.Interop
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
         this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine((Delegate) this.errorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
         this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove((Delegate) this.errorsChangedHandler, (Delegate) value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -92,7 +92,7 @@ namespace ManagedUI.Interop
 
     public void RaiseErrorsChanged(string propertyName)
     {
-      this.raise_ErrorsChanged((object) this, new DataErrorsChangedEventArgs(propertyName));
+      this.raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
     }
 
     /// <summary>
@@ -107,7 +107,7 @@ namespace ManagedUI.Interop
       get
       {
         ITreeItem* treeItemPtr = this.treeItemHandle.GetReference();
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return treeItemPtr;
       }
     }
@@ -117,7 +117,7 @@ namespace ManagedUI.Interop
       // Adds the destroyer only if it is not already registered, so it never runs twice.
       if (this.m_PropertyDestroyer == null || Array.LastIndexOf((Array) this.m_PropertyDestroyer.GetInvocationList(), (object) destroyer) == -1)
         this.m_PropertyDestroyer = (Action) Delegate.Combine((Delegate) this.m_PropertyDestroyer, (Delegate) destroyer);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -150,8 +150,8 @@ namespace ManagedUI.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>

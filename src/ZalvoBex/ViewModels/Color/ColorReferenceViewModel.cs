@@ -33,7 +33,7 @@ namespace ZalvoBex.ViewModels.Color
       this.RaisePropertyChanged("Color");
       if (color != null)
         color.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -48,7 +48,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("Children");
       if (itemViewModelCollection != null)
         itemViewModelCollection.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public bool ShowHeaderStates
@@ -80,7 +80,7 @@ namespace ZalvoBex.ViewModels.Planes
       // Commands need not implement IDisposable; those that don't are simply dropped.
       if (renameCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [DisplayName("DeleteGroupCommand")]
@@ -94,7 +94,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("DeleteGroupCommand");
       if (deleteGroupCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [DisplayName("DeleteGroupAndPlanesCommand")]
@@ -108,7 +108,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("DeleteGroupAndPlanesCommand");
       if (andPlanesCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [DisplayName("GroupSelectedCommand")]
@@ -122,7 +122,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("GroupSelectedCommand");
       if (groupSelectedCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [DisplayName("UngroupSelectedCommand")]
@@ -136,7 +136,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("UngroupSelectedCommand");
       if (ungroupSelectedCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [DisplayName("ToggleGroupExpansionCommand")]
@@ -150,7 +150,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("ToggleGroupExpansionCommand");
       if (expansionCommand is IDisposable disposable)
         disposable.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -26,7 +26,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("RootGroup");
       if (rootGroup != null)
         rootGroup.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     private void DestroySelectAllProperty()
@@ -37,7 +37,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("SelectAll");
       if (selectAll != null)
         selectAll.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -26,7 +26,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("RootGroup");
       if (rootGroup != null)
         rootGroup.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ namespace ZalvoBex.ViewModels.Planes
       this.RaisePropertyChanged("SelectedPlane");
       if (selectedPlane != null)
         selectedPlane.Dispose();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]

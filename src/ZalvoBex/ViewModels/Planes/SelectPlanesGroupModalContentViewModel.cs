@@ -41,9 +41,9 @@ namespace ZalvoBex.ViewModels.Planes
         }
 
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean A_0)
+        protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
