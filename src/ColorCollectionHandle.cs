@@ -23,7 +23,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   [SpecialName]
   public unsafe NativeColorCollection* op_MemberSelection()
   {
-    NativeColorCollection* collectionPtr = (NativeColorCollection*) Module1.Held((void*) this.pPtr);
+    NativeColorCollection* collectionPtr = (NativeColorCollection*) Module1.Held(this.pPtr);
     System.GC.KeepAlive(this);
     return collectionPtr;
   }
@@ -31,7 +31,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   public unsafe void reset()
   {
     // Releases the observed collection; later reads return whatever the reset leaves in the block.
-    Module1.ResetColorCollection((void*) this.pPtr);
+    Module1.ResetColorCollection(this.pPtr);
     System.GC.KeepAlive(this);
   }
 

@@ -30,7 +30,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the referenced object while leaving the handle itself allocated.
-    Module1.ResetColorReference((void*) this.pPtr);
+    Module1.ResetColorReference(this.pPtr);
     GC.KeepAlive(this);
   }
 

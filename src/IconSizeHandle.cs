@@ -31,7 +31,7 @@ public sealed partial class IconSizeHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the icon size object; the handle stays allocated.
-    Module1.ResetIconSize((void*) this.pPtr);
+    Module1.ResetIconSize(this.pPtr);
     GC.KeepAlive(this);
   }
 

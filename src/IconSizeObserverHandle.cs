@@ -11,7 +11,7 @@ public sealed partial class IconSizeObserverHandle : IDisposable
   public unsafe void reset()
   {
     // Detaches the icon size observer; the handle stays allocated until Dispose.
-    Module1.ResetIconSizeObserver((void*) this.pPtr);
+    Module1.ResetIconSizeObserver(this.pPtr);
     GC.KeepAlive(this);
   }
 

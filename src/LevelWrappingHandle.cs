@@ -25,7 +25,7 @@ public sealed partial class LevelWrappingHandle : IDisposable
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)block, 16ul);
+				Module1.delete(block, 16ul);
 			}
 		}
 		pPtr = created;

@@ -14,7 +14,7 @@ public sealed partial class NativeViewModelObserverHandle : IDisposable
   public unsafe void reset()
   {
     // Detaches the model observer; the handle stays allocated until Dispose is called.
-    Module1.ResetNativeViewModelObserver((void*) this.pPtr);
+    Module1.ResetNativeViewModelObserver(this.pPtr);
     GC.KeepAlive(this);
   }
 

@@ -28,7 +28,7 @@ public sealed partial class NativeWrappingHandle : IDisposable
     finally
     {
       if (!constructed)
-        Module1.delete((void*) block, 16UL);
+        Module1.delete(block, 16UL);
     }
     // pPtr is assigned only after construction has succeeded.
     this.pPtr = wrapping;
@@ -44,7 +44,7 @@ public sealed partial class NativeWrappingHandle : IDisposable
 
   public unsafe void reset()
   {
-    Module1.ResetColorWrapper((void*) this.pPtr);
+    Module1.ResetColorWrapper(this.pPtr);
     GC.KeepAlive(this);
   }
 

@@ -31,7 +31,7 @@ public sealed partial class TreeItemHandle : IDisposable
   public unsafe void reset()
   {
     // Releases the tree item while leaving the handle allocated.
-    Module1.ResetTreeItem((void*) this.pPtr);
+    Module1.ResetTreeItem(this.pPtr);
     GC.KeepAlive(this);
   }
 

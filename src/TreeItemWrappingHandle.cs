@@ -39,7 +39,7 @@ public sealed partial class TreeItemWrappingHandle : IDisposable
         {
             if (!constructed)
             {
-                Module1.delete((void*)block, 16ul);
+                Module1.delete(block, 16ul);
             }
         }
         this.pPtr = result;

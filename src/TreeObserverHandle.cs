@@ -16,7 +16,7 @@ public sealed partial class TreeObserverHandle : IDisposable
   public unsafe void reset()
   {
     // Detaches the tree observer; the handle stays allocated until Dispose.
-    Module1.ResetTreeObserver((void*) this.pPtr);
+    Module1.ResetTreeObserver(this.pPtr);
     GC.KeepAlive(this);
   }
 

@@ -48,7 +48,7 @@ public sealed partial class EntityWrappingHandle : IDisposable
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)block, 16ul);
+				Module1.delete(block, 16ul);
 			}
 		}
 		pPtr = created;

@@ -20,7 +20,7 @@ public static unsafe class Module1
         {
             if (!constructed)
             {
-                delete((void*)block, 16ul);
+                delete(block, 16ul);
             }
         }
         return created;

@@ -177,7 +177,7 @@ public sealed partial class WrappingHandle : System.IDisposable
       finally
       {
          if (!constructed)
-            Module1.delete((void*)block, 16ul);
+            Module1.delete(block, 16ul);
       }
       pPtr = result;
    }
