@@ -8,7 +8,7 @@ using NativeInterop;
 public sealed partial class AssignmentValuesObserverHandle : IDisposable
 {
 	/// <summary>
-	/// Block whose first field holds an PlaneAssignmentValueNode pointer. op_MemberSelection dereferences it.
+	/// Block whose first field holds a PlaneAssignmentValueNode pointer. op_MemberSelection dereferences it.
 	/// </summary>
 	private unsafe NativeInterop.AssignmentValuesObserverBlock* pPtr;
 

@@ -139,7 +139,7 @@ public static unsafe class Module1
     public static NativeInterop.ChainWrappingBlock* ConstructChainWrapper(NativeInterop.ChainWrappingBlock* block, NativeInterop.NativeChainBuffer* t) => Store(block, t);
     public static NativeInterop.TreeItemWrappingBlock* ConstructWrapping(NativeInterop.TreeItemWrappingBlock* block, NativeInterop.NativeBlock* native) => Store(block, native);
     public static NativeInterop.LevelTreeWrappingBlock* ConstructWrapping(NativeInterop.LevelTreeWrappingBlock* block, NativeInterop.NativeBlock64* target) => Store(block, target);
-    public static NativeInterop.NativeWrappingBlock* ConstructColorWrapper(NativeInterop.NativeWrappingBlock* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
+    public static NativeInterop.ColorWrappingBlock* ConstructColorWrapper(NativeInterop.ColorWrappingBlock* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
     public static NativeInterop.EntityWrappingBlock* ConstructWrapping(NativeInterop.EntityWrappingBlock* block, NativeInterop.NativeEntityBuffer* t) => Store(block, t);
     public static NativeInterop.GroupWrappingBlock* ConstructWrapping(NativeInterop.GroupWrappingBlock* block, global::NativeGroupReferenceBuffer* t) => Store(block, t);
     public static NativeInterop.LevelWrappingBlock* ConstructWrapping(NativeInterop.LevelWrappingBlock* block, global::NativeLevelReferenceBuffer* t) => Store(block, t);
@@ -151,7 +151,7 @@ public static unsafe class Module1
     public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(ManagedUI.Interop.ElementPointerB* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(ManagedUI.Interop.ChainCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(NativeInterop.NativeColorCollection* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(global::EntityCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(global::GroupCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
@@ -160,7 +160,7 @@ public static unsafe class Module1
     public static void DetachValuesObserver(global::PlaneAssignmentValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(ManagedUI.Interop.DebugLevelValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(ManagedUI.Interop.IconStateValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachValuesObserver(ManagedUI.Interop.NativeCollectionEntry* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(ManagedUI.Interop.OffsetMethodValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void ResetChainObserver(NativeInterop.ChainObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetChainWrapper(NativeInterop.ChainWrappingBlock* block) => ResetWrappingBlock(block);
     public static void ResetCollectionObserver(NativeInterop.CollectionObserverBlock* block) => ResetObserverBlock(block);
@@ -168,7 +168,7 @@ public static unsafe class Module1
     public static void ResetEntityReference(NativeInterop.EntityReferenceBlock* block) => ResetModelBlock(block);
     public static void ResetModelObserver(NativeInterop.ChainReferenceObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetNativeModel(NativeInterop.NativeModelBlock* block) => ResetModelBlock(block);
-    public static void ResetState(NativeInterop.NativeStateBlock* block) => ResetObserverBlock(block);
+    public static void ResetEntityReferenceObserver(NativeInterop.EntityReferenceObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetValueObserver(NativeInterop.NativeValueObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetWrapping(NativeInterop.LevelTreeWrappingBlock* block) => ResetWrappingBlock(block);
     public static void ResetWrapping(NativeInterop.TreeItemWrappingBlock* block) => ResetWrappingBlock(block);
@@ -181,7 +181,7 @@ public static unsafe class Module1
     public static void ResetIconSize(void* block) => ResetModelBlock(block);
     public static void ResetTreeItem(void* block) => ResetModelBlock(block);
     public static void ResetWrapping(NativeInterop.EntityWrappingBlock* block) => ResetWrappingBlock(block);
-    public static void ResetCollectionObserver(NativeInterop.NativeObserverBlock* block) => ResetObserverBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.EntityCollectionObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetWrapping(NativeInterop.GroupWrappingBlock* block) => ResetWrappingBlock(block);
     public static void ResetCollectionObserver(NativeInterop.GroupObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetWrapping(NativeInterop.LevelWrappingBlock* block) => ResetWrappingBlock(block);
@@ -189,7 +189,7 @@ public static unsafe class Module1
     public static void ResetModelObserver(NativeInterop.ModelObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetValuesObserver(NativeInterop.AssignmentValuesObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetModelObserver(NativeInterop.WorkOffsetObserverBlock* block) => ResetObserverBlock(block);
-    public static void ResetValuesObserver(NativeInterop.ItemObserverBlock* block) => ResetObserverBlock(block);
+    public static void ResetValuesObserver(NativeInterop.WorkOffsetValuesObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetValuesObserver(NativeInterop.DebugLevelValuesObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetModelObserver(NativeInterop.IconStateModelObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetValuesObserver(NativeInterop.IconStateValuesObserverBlock* block) => ResetObserverBlock(block);
@@ -197,7 +197,7 @@ public static unsafe class Module1
     public static void ResetNativeModel(NativeInterop.WorkOffsetDisplayBlock* block) => ResetModelBlock(block);
     public static void ResetNativeModel(NativeInterop.PlaneAssignmentBlock* block) => ResetModelBlock(block);
     public static void ResetEditableValueObserver(NativeInterop.EditableValueObserverBlock* block) => ResetObserverBlock(block);
-    public static void ResetValuesObserver(NativeInterop.CollectionValuesBlock* block) => ResetObserverBlock(block);
+    public static void ResetValuesObserver(NativeInterop.OffsetMethodValuesObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetNativeModel(NativeInterop.EditableOffsetMethodBlock* block) => ResetModelBlock(block);
     public static void ResetModelObserver(NativeInterop.AxisCombinationObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetNativeModel(NativeInterop.AxisCombinationBlock* block) => ResetModelBlock(block);
@@ -229,11 +229,11 @@ public static unsafe class NativeModule
 
 public static unsafe class NativeMethods
 {
-    public static void DestroyCoordinateObserver(ManagedUI.Interop.NativeCollectionItem* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DestroyCoordinateObserver(ManagedUI.Interop.CoordinateValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DestroyWorkOffsetObserver(global::WorkOffsetValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void ResetCollection(NativeInterop.NativeCollectionBlock* block) => Module1.ResetObserverBlock(block);
+    public static void ResetCoordinateValuesObserver(NativeInterop.CoordinateValuesObserverBlock* block) => Module1.ResetObserverBlock(block);
     public static void ResetCoordinateDisplay(NativeInterop.NativeCoordinateDisplayBlock* block) => Module1.ResetModelBlock(block);
     public static void ResetDebugLevel(NativeInterop.NativeDebugLevelBlock* block) => Module1.ResetModelBlock(block);
-    public static void ResetSelection(NativeInterop.NativeSelectionBlock* block) => Module1.ResetObserverBlock(block);
-    public static void ResetValues(NativeInterop.NativeValuesBlock* block) => Module1.ResetObserverBlock(block);
+    public static void ResetDebugLevelObserver(NativeInterop.DebugLevelObserverBlock* block) => Module1.ResetObserverBlock(block);
+    public static void ResetCoordinateDisplayObserver(NativeInterop.CoordinateDisplayObserverBlock* block) => Module1.ResetObserverBlock(block);
 }

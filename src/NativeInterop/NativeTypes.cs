@@ -35,20 +35,20 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ChainObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ColorCollectionBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeObserverBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EntityCollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeValueObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeCollectionBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CoordinateValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct DebugLevelValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconStateValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct AssignmentValuesObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ItemObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CollectionValuesBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct WorkOffsetValuesObserverBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct OffsetMethodValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconSizeObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct TreeObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ViewModelObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeImportNamedPlanesObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeValuesBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeSelectionBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CoordinateDisplayObserverBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct DebugLevelObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconStateModelObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ModelObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct WorkOffsetObserverBlock { }
@@ -57,7 +57,7 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct AxisCombinationObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ChainReferenceObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeViewModelObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeStateBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EntityReferenceObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct MiscellaneousObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativePlaneSelectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ToolpathCommentObserverBlock { }
@@ -65,7 +65,7 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EditableValueObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ToolpathToolPlaneWorkOffsetObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ChainWrappingBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeWrappingBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ColorWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct TreeItemWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EntityWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct GroupWrappingBlock { }
@@ -102,11 +102,11 @@ namespace ManagedUI.Interop
     public struct CollectionObserverNative { }
     public struct DebugLevelValueNode { }
     public struct IconStateValueNode { }
-    public struct NativeCollectionEntry { }
+    public struct OffsetMethodValueNode { }
     public struct ValueObserverNative { }
-    public struct ElementPointerB { }
+    public struct ChainCollectionObserver { }
     public struct LevelCollectionObserver { }
-    public struct NativeCollectionItem { }
+    public struct CoordinateValueNode { }
     public struct NativeChainReferenceCollection { }
     public struct NativeColorReferenceCollection { }
     public struct NativeTreeCollection { }

@@ -110,7 +110,7 @@ namespace ManagedUI.Interop
     {
         m_ProxyWrapping = wrapping;
         m_spWrapping = new ChainWrappingHandle(Module1.NewWrapping<NativeInterop.NativeChainBuffer>(wrapping));
-        m_spCollectionObserver = new ChainObserverHandle((ElementPointerB*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        m_spCollectionObserver = new ChainObserverHandle((ChainCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
         ProxyList.Fill(collection, ObservableItems, Wrap);
     }
 

@@ -316,16 +316,16 @@ public sealed partial class ChainObserverHandle : IDisposable {
     /// <summary>
     /// Reads the pointer held in the first field of the observer block.
     /// </summary>
-    public unsafe ManagedUI.Interop.ElementPointerB* GetModelProxy() {
-        ManagedUI.Interop.ElementPointerB* t;
-        t = *(ManagedUI.Interop.ElementPointerB**)pPtr;
+    public unsafe ManagedUI.Interop.ChainCollectionObserver* GetModelProxy() {
+        ManagedUI.Interop.ChainCollectionObserver* t;
+        t = *(ManagedUI.Interop.ChainCollectionObserver**)pPtr;
         System.GC.KeepAlive(this);
         return t;
     }
     [SpecialName]
-    public unsafe ManagedUI.Interop.ElementPointerB* op_MemberSelection() {
-        ManagedUI.Interop.ElementPointerB* t;
-        t = (ManagedUI.Interop.ElementPointerB*)Module1.Held(pPtr);
+    public unsafe ManagedUI.Interop.ChainCollectionObserver* op_MemberSelection() {
+        ManagedUI.Interop.ChainCollectionObserver* t;
+        t = (ManagedUI.Interop.ChainCollectionObserver*)Module1.Held(pPtr);
         System.GC.KeepAlive(this);
         return t;
     }
@@ -347,7 +347,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
 
-    public unsafe ChainObserverHandle(ManagedUI.Interop.ElementPointerB* p)
+    public unsafe ChainObserverHandle(ManagedUI.Interop.ChainCollectionObserver* p)
     {
         pPtr = Module1.NewBlock<ChainObserverBlock>(p);
     }

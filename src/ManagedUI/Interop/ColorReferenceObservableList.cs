@@ -14,7 +14,7 @@ namespace ManagedUI.Interop
   {
     private bool m_IsDisposed;
     private ProxyWrapping m_ProxyWrapping;
-    private readonly NativeWrappingHandle m_spWrapping;
+    private readonly ColorWrappingHandle m_spWrapping;
     private readonly ColorCollectionHandle m_spCollectionObserver;
 
     /// <summary>
@@ -105,7 +105,7 @@ namespace ManagedUI.Interop
         : base(new ObservableCollection<ColorReferenceViewModel>())
     {
         m_ProxyWrapping = wrapping;
-        m_spWrapping = new NativeWrappingHandle(Module1.NewWrapping<NativeInterop.NativeColorBuffer>(wrapping));
+        m_spWrapping = new ColorWrappingHandle(Module1.NewWrapping<NativeInterop.NativeColorBuffer>(wrapping));
         m_spCollectionObserver = new ColorCollectionHandle((NativeInterop.NativeColorCollection*)ProxyList.Follow(collection, ObservableItems, Wrap));
         ProxyList.Fill(collection, ObservableItems, Wrap);
     }

@@ -113,7 +113,7 @@ namespace ManagedUI.Interop
             System.GC.KeepAlive(this);
         }
         
-        private readonly global::NativeSelectionHandle m_spModelObserver;
+        private readonly global::DebugLevelObserverHandle m_spModelObserver;
         
         private bool m_IsDisposed;
         
@@ -165,7 +165,7 @@ namespace ManagedUI.Interop
         {
             m_spNativeModel = new global::NativeDebugLevelPtr(model);
             m_pModelProxy = (IObservableModelProxy*)model;
-            m_spModelObserver = new global::NativeSelectionHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            m_spModelObserver = new global::DebugLevelObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
         private void DestroyViewModel()

@@ -100,8 +100,8 @@ namespace ManagedUI.Interop
         #endregion        
         #region Memebers
         private bool m_IsDisposed;
-        private readonly NativeCollectionHandle m_spStandardValuesObserver;
-        private readonly NativeCollectionHandle m_spRecentValuesObserver;
+        private readonly CoordinateValuesObserverHandle m_spStandardValuesObserver;
+        private readonly CoordinateValuesObserverHandle m_spRecentValuesObserver;
         #endregion
         #region Interface
         #region Create/Destroy
@@ -197,8 +197,8 @@ namespace ManagedUI.Interop
             Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
             StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay>();
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.CoordinateDisplay>();
-            m_spStandardValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
-            m_spRecentValuesObserver = new NativeCollectionHandle((ManagedUI.Interop.NativeCollectionItem*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            m_spStandardValuesObserver = new CoordinateValuesObserverHandle((ManagedUI.Interop.CoordinateValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new CoordinateValuesObserverHandle((ManagedUI.Interop.CoordinateValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
             Create();
         }
 

@@ -35,9 +35,9 @@ namespace ManagedUI.Interop {
         
         private  ObservableCollection< ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod >  m_RecentValues ; 
         
-        private   readonly CollectionValuesHandle m_spStandardValuesObserver ; 
+        private   readonly OffsetMethodValuesObserverHandle m_spStandardValuesObserver ; 
         
-        private   readonly CollectionValuesHandle m_spRecentValuesObserver ; 
+        private   readonly OffsetMethodValuesObserverHandle m_spRecentValuesObserver ; 
         
         /// <summary>
         /// Subclasses turn a native value into an offset method and add it to the given list when
@@ -243,8 +243,8 @@ namespace ManagedUI.Interop {
             Value = (ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
             StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>();
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod>();
-            m_spStandardValuesObserver = new CollectionValuesHandle((ManagedUI.Interop.NativeCollectionEntry*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
-            m_spRecentValuesObserver = new CollectionValuesHandle((ManagedUI.Interop.NativeCollectionEntry*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            m_spStandardValuesObserver = new OffsetMethodValuesObserverHandle((ManagedUI.Interop.OffsetMethodValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new OffsetMethodValuesObserverHandle((ManagedUI.Interop.OffsetMethodValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
         }
 
         private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod> values, System.IntPtr item, bool added)

@@ -108,8 +108,8 @@ namespace ManagedUI.Interop
         #endregion        
         #region Memebers
         private bool m_IsDisposed;
-        private readonly ItemObserverHandle m_spStandardValuesObserver;
-        private readonly ItemObserverHandle m_spRecentValuesObserver;
+        private readonly WorkOffsetValuesObserverHandle m_spStandardValuesObserver;
+        private readonly WorkOffsetValuesObserverHandle m_spRecentValuesObserver;
         #endregion
         #region Interface
         #region Create/Destroy
@@ -206,8 +206,8 @@ namespace ManagedUI.Interop
             Value = (ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.WorkOffsetDisplay)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
             StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.WorkOffsetDisplay>();
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.WorkOffsetDisplay>();
-            m_spStandardValuesObserver = new ItemObserverHandle((WorkOffsetValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
-            m_spRecentValuesObserver = new ItemObserverHandle((WorkOffsetValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            m_spStandardValuesObserver = new WorkOffsetValuesObserverHandle((WorkOffsetValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new WorkOffsetValuesObserverHandle((WorkOffsetValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
             Create();
         }
 

@@ -39,7 +39,7 @@ namespace ManagedUI.Interop
 		/// <summary>
 		/// Native observer for the model; released in Dispose before m_spNativeModel.
 		/// </summary>
-		private readonly NativeStateHandle m_spModelObserver;
+		private readonly EntityReferenceObserverHandle m_spModelObserver;
 
 		private bool m_IsDisposed;
 
@@ -172,7 +172,7 @@ namespace ManagedUI.Interop
 		{
 			m_spNativeModel = new EntityReferenceHandle(model);
 			m_pModelProxy = (IObservableModelProxy*)model;
-			m_spModelObserver = new NativeStateHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+			m_spModelObserver = new EntityReferenceObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
 			InitializeMembers();
 		}
 

@@ -76,7 +76,7 @@ namespace ManagedUI.Interop
         }
         #endregion
         #region Members
-        readonly private NativeValuesHandle m_spModelObserver;
+        readonly private CoordinateDisplayObserverHandle m_spModelObserver;
         private bool m_IsDisposed;
         #endregion
 
@@ -141,7 +141,7 @@ namespace ManagedUI.Interop
         {
             m_spNativeModel = new NativeCoordinateDisplayPtr(model);
             m_pModelProxy = (IObservableModelProxy*)model;
-            m_spModelObserver = new NativeValuesHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
+            m_spModelObserver = new CoordinateDisplayObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
             Create();
         }
 

@@ -17,7 +17,7 @@ namespace ManagedUI.Interop
 
 		private readonly EntityWrappingHandle m_spWrapping;
 
-		private readonly NativeObserverHandle m_spCollectionObserver;
+		private readonly EntityCollectionObserverHandle m_spCollectionObserver;
 
 		/// <summary>
 		/// Turns a native proxy into the item view model stored in this collection.
@@ -110,7 +110,7 @@ namespace ManagedUI.Interop
 		{
 			m_ProxyWrapping = wrapping;
 			m_spWrapping = new EntityWrappingHandle(Module1.NewWrapping<NativeInterop.NativeEntityBuffer>(wrapping));
-			m_spCollectionObserver = new NativeObserverHandle((EntityCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
+			m_spCollectionObserver = new EntityCollectionObserverHandle((EntityCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
 			ProxyList.Fill(collection, ObservableItems, Wrap);
 		}
 

@@ -176,7 +176,7 @@ namespace ZalvoBex.ViewModels.Planes
         /// Readonly native handle owned by this view model. It is released only in Dispose(true),
         /// after base.Dispose.
         /// </summary>
-        private readonly NativeHandle m_spNativeModel;
+        private readonly PlaneTreeItemHandle m_spNativeModel;
 
         #endregion
 
@@ -1492,7 +1492,7 @@ namespace ZalvoBex.ViewModels.Planes
         public unsafe PlaneTreeItemViewModel(Cnc.Planes.Observable.IPlaneTreeItem* model)
             : base((Cnc.Common.Observable.ITreeItem*)model)
         {
-            m_spNativeModel = new NativeHandle(model);
+            m_spNativeModel = new PlaneTreeItemHandle(model);
             m_ShowLockedIcon = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("ShowLockedIcon"));
             RegisterPropertyDestroyer(DestroyShowLockedIconProperty);
             m_IsLocked = new ManagedUI.Interop.EditableBoolViewModel(m_pModelProxy->GetModel("IsLocked"));

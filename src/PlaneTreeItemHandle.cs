@@ -2,7 +2,7 @@ using Cnc.Planes.Observable;
 using ManagedUI.Interop;
 using System;
 
-public sealed partial class NativeHandle : IDisposable
+public sealed partial class PlaneTreeItemHandle : IDisposable
 {
     private unsafe NativeInterop.PlaneTreeItemBlock* pPtr;
 
@@ -37,7 +37,7 @@ public sealed partial class NativeHandle : IDisposable
         GC.KeepAlive(this);
     }
 
-    public unsafe NativeHandle(Cnc.Planes.Observable.IPlaneTreeItem* p)
+    public unsafe PlaneTreeItemHandle(Cnc.Planes.Observable.IPlaneTreeItem* p)
     {
         pPtr = Module1.NewBlock<NativeInterop.PlaneTreeItemBlock>(p);
     }

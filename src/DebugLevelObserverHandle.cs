@@ -3,15 +3,15 @@ using System.Runtime.ExceptionServices;
 using NativeInterop;
 
 /// <summary>
-/// Owning handle of a native values observer.
+/// Owning handle of a debug level model's native observer.
 /// </summary>
-public sealed partial class NativeValuesHandle : IDisposable
+public sealed partial class DebugLevelObserverHandle : IDisposable
 {
-    private unsafe NativeValuesBlock* pPtr;
+    private unsafe DebugLevelObserverBlock* pPtr;
 
     public unsafe void reset()
     {
-        NativeMethods.ResetValues(pPtr);
+        NativeMethods.ResetDebugLevelObserver(pPtr);
     }
 
     [HandleProcessCorruptedStateExceptions]
@@ -19,7 +19,7 @@ public sealed partial class NativeValuesHandle : IDisposable
     {
         if (disposing)
         {
-            // Managed and native parts are freed together only when Dispose is called explicitly.
+            // The finalizer path releases only the native block.
             ReleaseAll();
         }
         else
@@ -34,9 +34,9 @@ public sealed partial class NativeValuesHandle : IDisposable
         GC.SuppressFinalize(this);
     }
 
-    public unsafe NativeValuesHandle(NativeInterop.NativeObserver* p)
+    public unsafe DebugLevelObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<NativeValuesBlock>(p);
+        pPtr = Module1.NewBlock<DebugLevelObserverBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -4,9 +4,9 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-public sealed partial class NativeObserverHandle : IDisposable
+public sealed partial class EntityCollectionObserverHandle : IDisposable
 {
-	private unsafe NativeObserverBlock* pPtr;
+	private unsafe EntityCollectionObserverBlock* pPtr;
 
 	/// <summary>
 	/// The pointer read here is tested against null to decide whether change events are raised.
@@ -54,9 +54,9 @@ public sealed partial class NativeObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe NativeObserverHandle(EntityCollectionObserver* p)
+	public unsafe EntityCollectionObserverHandle(EntityCollectionObserver* p)
 	{
-		pPtr = Module1.NewBlock<NativeObserverBlock>(p);
+		pPtr = Module1.NewBlock<EntityCollectionObserverBlock>(p);
 	}
 
 	private unsafe void DestroyPointer()

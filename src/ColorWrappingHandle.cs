@@ -5,24 +5,24 @@ using System.Runtime.InteropServices;
 using ZalvoBex.ViewModels.Color;
 using NativeInterop;
 
-public sealed partial class NativeWrappingHandle : IDisposable
+public sealed partial class ColorWrappingHandle : IDisposable
 {
-  private unsafe NativeWrappingBlock* pPtr;
+  private unsafe ColorWrappingBlock* pPtr;
 
-  public unsafe NativeWrappingHandle(NativeColorBuffer* buffer)
+  public unsafe ColorWrappingHandle(NativeColorBuffer* buffer)
   {
     // Allocates 16 bytes of native storage; if construction throws, the finally below frees it, so
     // nothing leaks.
-    NativeWrappingBlock* block = (NativeWrappingBlock*) Module1.@new(16UL);
+    ColorWrappingBlock* block = (ColorWrappingBlock*) Module1.@new(16UL);
     bool constructed = false;
-    NativeWrappingBlock* wrapping;
+    ColorWrappingBlock* wrapping;
     try
     {
       // A failed allocation yields a null wrapping instead of a call on a null block.
       if (block != null)
         wrapping = Module1.ConstructColorWrapper(block, buffer);
       else
-        wrapping = (NativeWrappingBlock*) null;
+        wrapping = (ColorWrappingBlock*) null;
       constructed = true;
     }
     finally

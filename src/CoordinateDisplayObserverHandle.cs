@@ -3,15 +3,15 @@ using System.Runtime.ExceptionServices;
 using NativeInterop;
 
 /// <summary>
-/// Owning handle of a native selection.
+/// Owning handle of a native values observer.
 /// </summary>
-public sealed partial class NativeSelectionHandle : IDisposable
+public sealed partial class CoordinateDisplayObserverHandle : IDisposable
 {
-    private unsafe NativeSelectionBlock* pPtr;
+    private unsafe CoordinateDisplayObserverBlock* pPtr;
 
     public unsafe void reset()
     {
-        NativeMethods.ResetSelection(pPtr);
+        NativeMethods.ResetCoordinateDisplayObserver(pPtr);
     }
 
     [HandleProcessCorruptedStateExceptions]
@@ -19,7 +19,7 @@ public sealed partial class NativeSelectionHandle : IDisposable
     {
         if (disposing)
         {
-            // The finalizer path releases only the native block.
+            // Managed and native parts are freed together only when Dispose is called explicitly.
             ReleaseAll();
         }
         else
@@ -34,9 +34,9 @@ public sealed partial class NativeSelectionHandle : IDisposable
         GC.SuppressFinalize(this);
     }
 
-    public unsafe NativeSelectionHandle(NativeInterop.NativeObserver* p)
+    public unsafe CoordinateDisplayObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<NativeSelectionBlock>(p);
+        pPtr = Module1.NewBlock<CoordinateDisplayObserverBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -6,19 +6,19 @@ using NativeInterop;
 /// <summary>
 /// Owning handle of a native collection observer.
 /// </summary>
-public sealed partial class NativeCollectionHandle : IDisposable
+public sealed partial class CoordinateValuesObserverHandle : IDisposable
 {
-    private unsafe NativeCollectionBlock* pPtr;
+    private unsafe CoordinateValuesObserverBlock* pPtr;
 
-    public unsafe NativeCollectionItem* op_MemberSelection()
+    public unsafe CoordinateValueNode* op_MemberSelection()
     {
-        // Reads the first pointer-sized field of the native block as the collection item.
-        return (NativeCollectionItem*)Module1.Held(pPtr);
+        // Reads the first pointer-sized field of the native block as the values observer.
+        return (CoordinateValueNode*)Module1.Held(pPtr);
     }
 
     public unsafe void reset()
     {
-        NativeMethods.ResetCollection(pPtr);
+        NativeMethods.ResetCoordinateValuesObserver(pPtr);
     }
 
     [HandleProcessCorruptedStateExceptions]
@@ -41,9 +41,9 @@ public sealed partial class NativeCollectionHandle : IDisposable
         GC.SuppressFinalize(this);
     }
 
-    public unsafe NativeCollectionHandle(NativeCollectionItem* p)
+    public unsafe CoordinateValuesObserverHandle(CoordinateValueNode* p)
     {
-        pPtr = Module1.NewBlock<NativeCollectionBlock>(p);
+        pPtr = Module1.NewBlock<CoordinateValuesObserverBlock>(p);
     }
 
     private unsafe void ReleaseAll()

@@ -2,11 +2,11 @@ using System;
 using System.Runtime.ExceptionServices;
 #pragma warning disable 1591
 
-public sealed partial class NativeStateHandle : IDisposable
+public sealed partial class EntityReferenceObserverHandle : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.NativeStateBlock* pPtr;
+    private unsafe NativeInterop.EntityReferenceObserverBlock* pPtr;
 
     #endregion
 
@@ -15,7 +15,7 @@ public sealed partial class NativeStateHandle : IDisposable
     public unsafe void reset()
     {
         // The KeepAlive call stops this handle from being finalized during the native reset.
-        Module1.ResetState(this.pPtr);
+        Module1.ResetEntityReferenceObserver(this.pPtr);
         GC.KeepAlive(this);
     }
 
@@ -53,9 +53,9 @@ public sealed partial class NativeStateHandle : IDisposable
 
     #endregion
 
-    public unsafe NativeStateHandle(NativeInterop.NativeObserver* p)
+    public unsafe EntityReferenceObserverHandle(NativeInterop.NativeObserver* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.NativeStateBlock>(p);
+        pPtr = Module1.NewBlock<NativeInterop.EntityReferenceObserverBlock>(p);
     }
 
     private unsafe void OnDisposing()

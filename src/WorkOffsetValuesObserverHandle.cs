@@ -5,12 +5,12 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
-public sealed partial class ItemObserverHandle : IDisposable
+public sealed partial class WorkOffsetValuesObserverHandle : IDisposable
 {
 	/// <summary>
-	/// Block whose first field holds an WorkOffsetValueNode pointer.
+	/// Block whose first field holds a WorkOffsetValueNode pointer.
 	/// </summary>
-	private unsafe NativeInterop.ItemObserverBlock* pPtr;
+	private unsafe NativeInterop.WorkOffsetValuesObserverBlock* pPtr;
 
 	[SpecialName]
 	public unsafe WorkOffsetValueNode* op_MemberSelection()
@@ -47,9 +47,9 @@ public sealed partial class ItemObserverHandle : IDisposable
 		GC.KeepAlive(this);
 	}
 
-	public unsafe ItemObserverHandle(WorkOffsetValueNode* p)
+	public unsafe WorkOffsetValuesObserverHandle(WorkOffsetValueNode* p)
 	{
-		pPtr = Module1.NewBlock<NativeInterop.ItemObserverBlock>(p);
+		pPtr = Module1.NewBlock<NativeInterop.WorkOffsetValuesObserverBlock>(p);
 	}
 
 	private unsafe void OnDispose()

@@ -4,18 +4,18 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
-public sealed partial class CollectionValuesHandle : IDisposable
+public sealed partial class OffsetMethodValuesObserverHandle : IDisposable
 {
     /// <summary>
-    /// Opaque native storage pointing at a collection entry used to observe a value list.
+    /// Opaque native storage pointing at the observer of a value list.
     /// </summary>
-    private  unsafe CollectionValuesBlock* pPtr  ;
+    private  unsafe OffsetMethodValuesObserverBlock* pPtr  ;
     
     [System.Runtime.CompilerServices.SpecialName] 
-    public unsafe ManagedUI.Interop.NativeCollectionEntry* op_MemberSelection() {
-        // Reads the entry pointer stored at the start of the block. The result is not valid after
+    public unsafe ManagedUI.Interop.OffsetMethodValueNode* op_MemberSelection() {
+        // Reads the observer pointer stored at the start of the block. The result is not valid after
         // reset.
-        var result = (ManagedUI.Interop.NativeCollectionEntry*)Module1.Held(pPtr); 
+        var result = (ManagedUI.Interop.OffsetMethodValueNode*)Module1.Held(pPtr); 
         GC.KeepAlive(this); 
         return result;
     }
@@ -45,13 +45,13 @@ public sealed partial class CollectionValuesHandle : IDisposable
         GC.KeepAlive(this);
     }
     
-    ~CollectionValuesHandle() {
+    ~OffsetMethodValuesObserverHandle() {
         Dispose(false);
     }
 
-    public unsafe CollectionValuesHandle(ManagedUI.Interop.NativeCollectionEntry* p)
+    public unsafe OffsetMethodValuesObserverHandle(ManagedUI.Interop.OffsetMethodValueNode* p)
     {
-        pPtr = Module1.NewBlock<CollectionValuesBlock>(p);
+        pPtr = Module1.NewBlock<OffsetMethodValuesObserverBlock>(p);
     }
 
     private unsafe void ReleaseHandle()
