@@ -11,7 +11,7 @@ public sealed partial class AxisCombinationHandle : IDisposable
     /// </summary>
     private  unsafe AxisCombinationBlock* pPtr  ;
     
-    public unsafe IAxisCombinationReference* GetHandle() {
+    public unsafe IAxisCombinationReference* GetReference() {
         // The stored pointer is read in place and is valid only until reset or disposal.
         var result = *(( IAxisCombinationReference** )pPtr); 
         GC.KeepAlive(this); 

@@ -11,7 +11,7 @@ public sealed partial class EditableOffsetMethodHandle : IDisposable
     /// </summary>
     private  unsafe EditableOffsetMethodBlock* pPtr  ;
     
-    public unsafe IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* GetHandle() {
+    public unsafe IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* GetNativeModel() {
         // The first pointer-sized field of the block is read as the interface pointer. This is
         // valid only while the block has not been released.
         var result = *(( IToolpathToolPlaneWorkOffset.IEditableOffsetMethod** )pPtr); 

@@ -7,7 +7,7 @@ using NativeInterop;
 
 public sealed partial class IconSizeHandle : IDisposable
 {
-  private unsafe NativeIconSizeBuffer* pPtr;
+  private unsafe IconSizeBlock* pPtr;
 
   public unsafe ITreeItem.IEditableIconSize* GetReference()
   {
@@ -56,7 +56,7 @@ public sealed partial class IconSizeHandle : IDisposable
 
   public unsafe IconSizeHandle(ITreeItem.IEditableIconSize* p)
   {
-    pPtr = Module1.NewBlock<NativeIconSizeBuffer>(p);
+    pPtr = Module1.NewBlock<IconSizeBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 public sealed partial class NativeGroupTreeItemHandle : IDisposable
 {
-  private unsafe NativeInterop.NativeGroupTreeItem* pPtr;
+  private unsafe NativeInterop.NativeGroupTreeItemBlock* pPtr;
 
   [SpecialName]
   public unsafe Cnc.Planes.Observable.IGroupTreeItem* op_MemberSelection()
@@ -39,7 +39,7 @@ public sealed partial class NativeGroupTreeItemHandle : IDisposable
 
   public unsafe NativeGroupTreeItemHandle(Cnc.Planes.Observable.IGroupTreeItem* p)
   {
-    pPtr = Module1.NewBlock<NativeInterop.NativeGroupTreeItem>(p);
+    pPtr = Module1.NewBlock<NativeInterop.NativeGroupTreeItemBlock>(p);
   }
 
   private unsafe void DestroyPointer()

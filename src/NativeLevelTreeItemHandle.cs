@@ -5,7 +5,7 @@ using NativeInterop;
 
 public sealed partial class NativeLevelTreeItemHandle : IDisposable
 {
-	private unsafe NativeLevelTreeItem* pPtr;
+	private unsafe NativeLevelTreeItemBlock* pPtr;
 
 	/// <summary>
 	/// Returns the interface pointer stored at the start of the native block; the handle must stay
@@ -50,7 +50,7 @@ public sealed partial class NativeLevelTreeItemHandle : IDisposable
 
 	public unsafe NativeLevelTreeItemHandle(Cnc.Levels.Observable.ILevelTreeItem* p)
 	{
-		pPtr = Module1.NewBlock<NativeLevelTreeItem>(p);
+		pPtr = Module1.NewBlock<NativeLevelTreeItemBlock>(p);
 	}
 
 	private unsafe void DestroyNative()

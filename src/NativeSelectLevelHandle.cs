@@ -6,7 +6,7 @@ using NativeInterop;
 
 public sealed partial class NativeSelectLevelHandle : IDisposable
 {
-	private unsafe NativeSelectLevel* pPtr;
+	private unsafe NativeSelectLevelBlock* pPtr;
 
 	/// <summary>
 	/// Same read as op_MemberSelection; both return the first pointer of the native block.
@@ -30,7 +30,7 @@ public sealed partial class NativeSelectLevelHandle : IDisposable
 	/// </summary>
 	public unsafe void reset()
 	{
-		NativeModule.DeleteSelectLevel(pPtr);
+		NativeModule.ResetSelectLevel(pPtr);
 		GC.KeepAlive(this);
 	}
 
@@ -65,7 +65,7 @@ public sealed partial class NativeSelectLevelHandle : IDisposable
 
 	public unsafe NativeSelectLevelHandle(ISelectLevel* p)
 	{
-		pPtr = Module1.NewBlock<NativeSelectLevel>(p);
+		pPtr = Module1.NewBlock<NativeSelectLevelBlock>(p);
 	}
 
 	private unsafe void DestroyNative()

@@ -7,7 +7,7 @@ using NativeInterop;
 
 public sealed partial class TreeItemHandle : IDisposable
 {
-  private unsafe NativeTreeItemBuffer* pPtr;
+  private unsafe TreeItemBlock* pPtr;
 
   public unsafe ITreeItem* GetReference()
   {
@@ -60,7 +60,7 @@ public sealed partial class TreeItemHandle : IDisposable
 
   public unsafe TreeItemHandle(ITreeItem* p)
   {
-    pPtr = Module1.NewBlock<NativeTreeItemBuffer>(p);
+    pPtr = Module1.NewBlock<TreeItemBlock>(p);
   }
 
   private unsafe void DestroyPointer()

@@ -138,7 +138,7 @@ public static unsafe class Module1
     public static void delete(void* p, ulong size) => NativeMemory.Free(p);
     public static NativeInterop.ChainWrappingBlock* ConstructChainWrapper(NativeInterop.ChainWrappingBlock* block, NativeInterop.NativeChainBuffer* t) => Store(block, t);
     public static NativeInterop.TreeItemWrappingBlock* ConstructWrapping(NativeInterop.TreeItemWrappingBlock* block, NativeInterop.NativeBlock* native) => Store(block, native);
-    public static NativeInterop.LevelTreeWrappingBlock* ConstructWrapping(NativeInterop.LevelTreeWrappingBlock* block, NativeInterop.NativeBlock64* target) => Store(block, target);
+    public static NativeInterop.LevelTreeWrappingBlock* ConstructWrapping(NativeInterop.LevelTreeWrappingBlock* block, NativeInterop.NativeLevelTreeItemBuffer* target) => Store(block, target);
     public static NativeInterop.ColorWrappingBlock* ConstructColorWrapper(NativeInterop.ColorWrappingBlock* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
     public static NativeInterop.EntityWrappingBlock* ConstructWrapping(NativeInterop.EntityWrappingBlock* block, NativeInterop.NativeEntityBuffer* t) => Store(block, t);
     public static NativeInterop.GroupWrappingBlock* ConstructWrapping(NativeInterop.GroupWrappingBlock* block, global::NativeGroupReferenceBuffer* t) => Store(block, t);
@@ -149,10 +149,10 @@ public static unsafe class Module1
     public static void DestroyEntityBuffer(global::NativeEntityBufferData* block) => DestroyBuffer(block);
     public static void DetachCollectionObserver(ManagedUI.Interop.LevelCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(ManagedUI.Interop.CollectionObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachValueObserver(ManagedUI.Interop.ValueObserverNative* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(ManagedUI.Interop.IconSizeValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachValuesObserver(Cnc.Common.Observable.ITreeItem* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(ManagedUI.Interop.ChainCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DetachCollectionObserver(NativeInterop.NativeColorCollection* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachCollectionObserver(NativeInterop.ColorCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(global::EntityCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(global::GroupCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void DetachCollectionObserver(global::LevelReferenceCollectionObserver* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
@@ -163,18 +163,18 @@ public static unsafe class Module1
     public static void DetachValuesObserver(ManagedUI.Interop.OffsetMethodValueNode* observer) => DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void ResetChainObserver(NativeInterop.ChainObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetChainWrapper(NativeInterop.ChainWrappingBlock* block) => ResetWrappingBlock(block);
-    public static void ResetCollectionObserver(NativeInterop.CollectionObserverBlock* block) => ResetObserverBlock(block);
+    public static void ResetCollectionObserver(NativeInterop.LevelCollectionObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetCollectionObserver(NativeInterop.NativeCollectionObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetEntityReference(NativeInterop.EntityReferenceBlock* block) => ResetModelBlock(block);
     public static void ResetModelObserver(NativeInterop.ChainReferenceObserverBlock* block) => ResetObserverBlock(block);
-    public static void ResetNativeModel(NativeInterop.NativeModelBlock* block) => ResetModelBlock(block);
+    public static void ResetChainReference(NativeInterop.ChainReferenceBlock* block) => ResetModelBlock(block);
     public static void ResetEntityReferenceObserver(NativeInterop.EntityReferenceObserverBlock* block) => ResetObserverBlock(block);
-    public static void ResetValueObserver(NativeInterop.NativeValueObserverBlock* block) => ResetObserverBlock(block);
+    public static void ResetValuesObserver(NativeInterop.IconSizeValuesObserverBlock* block) => ResetObserverBlock(block);
     public static void ResetWrapping(NativeInterop.LevelTreeWrappingBlock* block) => ResetWrappingBlock(block);
     public static void ResetWrapping(NativeInterop.TreeItemWrappingBlock* block) => ResetWrappingBlock(block);
     public static void ResetNativeViewModelObserver(void* block) => ResetObserverBlock(block);
     public static void ResetColorWrapper(void* block) => ResetWrappingBlock(block);
-    public static void ResetColorCollection(void* block) => ResetObserverBlock(block);
+    public static void ResetColorCollectionObserver(void* block) => ResetObserverBlock(block);
     public static void ResetColorReference(void* block) => ResetModelBlock(block);
     public static void ResetTreeObserver(void* block) => ResetObserverBlock(block);
     public static void ResetIconSizeObserver(void* block) => ResetObserverBlock(block);
@@ -205,9 +205,9 @@ public static unsafe class Module1
 
 public static unsafe class NativeModule
 {
-    public static void DeleteBlock(NativeInterop.NativeBlock* block) => Module1.DestroyBuffer(block);
+    public static void DestroyBlock(NativeInterop.NativeBlock* block) => Module1.DestroyBuffer(block);
     public static void DeleteObserver(NativeInterop.ViewModelObserverBlock* block) => Module1.ResetObserverBlock(block);
-    public static void DeleteSelectLevel(NativeInterop.NativeSelectLevel* block) => Module1.ResetModelBlock(block);
+    public static void ResetSelectLevel(NativeInterop.NativeSelectLevelBlock* block) => Module1.ResetModelBlock(block);
     public static void InitializeGroupTreeItemState(global::NativeGroupTreeItemState* state) => NativeMemory.Clear(state, 64);
     public static void ResetImportNamedPlanes(NativeInterop.NativeImportNamedPlanesBlock* block) => Module1.ResetModelBlock(block);
     public static void ResetImportNamedPlanesObserver(NativeInterop.NativeImportNamedPlanesObserverBlock* block) => Module1.ResetObserverBlock(block);
@@ -229,8 +229,8 @@ public static unsafe class NativeModule
 
 public static unsafe class NativeMethods
 {
-    public static void DestroyCoordinateObserver(ManagedUI.Interop.CoordinateValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
-    public static void DestroyWorkOffsetObserver(global::WorkOffsetValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(ManagedUI.Interop.CoordinateValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
+    public static void DetachValuesObserver(global::WorkOffsetValueNode* observer) => Module1.DetachObserver((NativeInterop.NativeObserver*)observer);
     public static void ResetCoordinateValuesObserver(NativeInterop.CoordinateValuesObserverBlock* block) => Module1.ResetObserverBlock(block);
     public static void ResetCoordinateDisplay(NativeInterop.NativeCoordinateDisplayBlock* block) => Module1.ResetModelBlock(block);
     public static void ResetDebugLevel(NativeInterop.NativeDebugLevelBlock* block) => Module1.ResetModelBlock(block);

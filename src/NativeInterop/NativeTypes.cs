@@ -13,7 +13,7 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeSelectNamedPlaneBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct PlanesGroupBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct AxisCombinationBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeModelBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ChainReferenceBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EntityReferenceBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct MiscellaneousIntegerBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativePlaneSelectionBlock { }
@@ -32,11 +32,11 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeCollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct GroupObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct LevelObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CollectionObserverBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct LevelCollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ChainObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ColorCollectionBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ColorCollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct EntityCollectionObserverBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeValueObserverBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconSizeValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct CoordinateValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct DebugLevelValuesObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconStateValuesObserverBlock { }
@@ -72,19 +72,19 @@ namespace NativeInterop
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct LevelWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct LevelTreeWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ColorReferenceBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeGroupTreeItem { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeGroupTreeItemBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct PlaneTreeWrappingBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct ItemCollectionObserverBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct MiscellaneousValuesOptionsBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeLevelTreeItem { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeSelectLevel { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeTreeItemBuffer { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeIconSizeBuffer { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeLevelTreeItemBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct NativeSelectLevelBlock { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] public struct TreeItemBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct IconSizeBlock { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] public struct GroupTreeItemBlock { }
 
     // Views of a 64-byte native block, passed to its in-place routines.
     public struct NativeHeader { }
-    public struct NativeColorCollection { }
+    public struct ColorCollectionObserver { }
     public struct NativeChainBufferData { }
     public struct NativeColorBufferData { }
 
@@ -103,7 +103,7 @@ namespace ManagedUI.Interop
     public struct DebugLevelValueNode { }
     public struct IconStateValueNode { }
     public struct OffsetMethodValueNode { }
-    public struct ValueObserverNative { }
+    public struct IconSizeValueNode { }
     public struct ChainCollectionObserver { }
     public struct LevelCollectionObserver { }
     public struct CoordinateValueNode { }

@@ -51,7 +51,7 @@ namespace ManagedUI.Interop
     {
       // After Destroy resets the observer, change notifications are swallowed, so the UI never
       // sees updates from a torn-down collection.
-      if (this.m_spCollectionObserver.GetModelProxy() == null)
+      if (this.m_spCollectionObserver.GetValue() == null)
         return;
       base.OnCollectionChanged(args);
     }

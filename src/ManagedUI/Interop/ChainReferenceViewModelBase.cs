@@ -6,8 +6,8 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using NativeInterop;
 
-public sealed partial class NativeModelHandle : IDisposable {
-    private unsafe NativeModelBlock* pPtr;
+public sealed partial class ChainReferenceHandle : IDisposable {
+    private unsafe ChainReferenceBlock* pPtr;
     public unsafe IChainReference* GetChainReference() {
         IChainReference* t;
         // The first pointer-sized field of the native block holds the chain reference. A null pPtr
@@ -26,7 +26,7 @@ public sealed partial class NativeModelHandle : IDisposable {
         return t;
     }
     public unsafe void reset() {
-        Module1.ResetNativeModel(pPtr);
+        Module1.ResetChainReference(pPtr);
         System.GC.KeepAlive(this);
     }
     [HandleProcessCorruptedStateExceptions]
@@ -47,9 +47,9 @@ public sealed partial class NativeModelHandle : IDisposable {
         System.GC.KeepAlive(this);
     }
 
-    public unsafe NativeModelHandle(IChainReference* p)
+    public unsafe ChainReferenceHandle(IChainReference* p)
     {
-        pPtr = Module1.NewBlock<NativeModelBlock>(p);
+        pPtr = Module1.NewBlock<ChainReferenceBlock>(p);
     }
 
     private unsafe void DisposeNative()
@@ -106,7 +106,7 @@ namespace ManagedUI.Interop {
         public static string InformationSeverity;
         private PropertyChangedEventHandler m_PropertyChanged;
         private EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> m_ErrorsChanged;
-        protected readonly NativeModelHandle m_spNativeModel;
+        protected readonly ChainReferenceHandle m_spNativeModel;
         protected unsafe IObservableModelProxy* m_pModelProxy;
         protected bool m_InPropertyDestroyer;
         private readonly ChainReferenceObserverHandle m_spModelObserver;
@@ -200,7 +200,7 @@ namespace ManagedUI.Interop {
 
         protected unsafe ChainReferenceViewModelBase(IChainReference* model)
         {
-            m_spNativeModel = new NativeModelHandle(model);
+            m_spNativeModel = new ChainReferenceHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;
             m_spModelObserver = new ChainReferenceObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
@@ -316,7 +316,7 @@ public sealed partial class ChainObserverHandle : IDisposable {
     /// <summary>
     /// Reads the pointer held in the first field of the observer block.
     /// </summary>
-    public unsafe ManagedUI.Interop.ChainCollectionObserver* GetModelProxy() {
+    public unsafe ManagedUI.Interop.ChainCollectionObserver* GetValue() {
         ManagedUI.Interop.ChainCollectionObserver* t;
         t = *(ManagedUI.Interop.ChainCollectionObserver**)pPtr;
         System.GC.KeepAlive(this);

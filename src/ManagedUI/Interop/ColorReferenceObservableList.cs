@@ -15,7 +15,7 @@ namespace ManagedUI.Interop
     private bool m_IsDisposed;
     private ProxyWrapping m_ProxyWrapping;
     private readonly ColorWrappingHandle m_spWrapping;
-    private readonly ColorCollectionHandle m_spCollectionObserver;
+    private readonly ColorCollectionObserverHandle m_spCollectionObserver;
 
     /// <summary>
     /// Same teardown order as the chain list: stop wrapping, detach the observer, reset it, then
@@ -106,7 +106,7 @@ namespace ManagedUI.Interop
     {
         m_ProxyWrapping = wrapping;
         m_spWrapping = new ColorWrappingHandle(Module1.NewWrapping<NativeInterop.NativeColorBuffer>(wrapping));
-        m_spCollectionObserver = new ColorCollectionHandle((NativeInterop.NativeColorCollection*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        m_spCollectionObserver = new ColorCollectionObserverHandle((NativeInterop.ColorCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
         ProxyList.Fill(collection, ObservableItems, Wrap);
     }
 

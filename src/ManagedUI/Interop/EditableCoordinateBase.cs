@@ -50,12 +50,12 @@ namespace ManagedUI.Interop
         }
         #endregion
         #region Properties
-        private PlaneTreeItemViewModel.CoordinateDisplay m_NativeValue;
+        private PlaneTreeItemViewModel.CoordinateDisplay m_Value;
         [Category("EditableValue")]
         public virtual PlaneTreeItemViewModel.CoordinateDisplay Value
         {
-            get { return m_NativeValue; }
-            set { m_NativeValue = value; }
+            get { return m_Value; }
+            set { m_Value = value; }
         }
         [Category("EditableValue")]
         public bool IsEnabled { get; set; }
@@ -115,9 +115,9 @@ namespace ManagedUI.Interop
         /// </summary>
         unsafe private void Destroy()
         {            
-            NativeMethods.DestroyCoordinateObserver(m_spStandardValuesObserver.op_MemberSelection());
+            NativeMethods.DetachValuesObserver(m_spStandardValuesObserver.op_MemberSelection());
             m_spStandardValuesObserver.reset();
-            NativeMethods.DestroyCoordinateObserver(m_spRecentValuesObserver.op_MemberSelection());
+            NativeMethods.DetachValuesObserver(m_spRecentValuesObserver.op_MemberSelection());
             m_spRecentValuesObserver.reset();
             
             // The flag does not skip the native calls above when they are repeated.

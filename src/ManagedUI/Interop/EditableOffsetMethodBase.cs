@@ -54,7 +54,7 @@ namespace ManagedUI.Interop {
         /// Each observer's native entry is handed to the native module before its block is reset.
         /// Reset first and the entry read would no longer be valid.
         /// </summary>
-        private unsafe void ReleaseObservers() {
+        private unsafe void DestroyValueObservers() {
             global::Module1.DetachValuesObserver(m_spStandardValuesObserver.op_MemberSelection()); 
             m_spStandardValuesObserver.reset(); 
             global::Module1.DetachValuesObserver(m_spRecentValuesObserver.op_MemberSelection()); 
@@ -194,7 +194,7 @@ namespace ManagedUI.Interop {
             {
                 try
                 {
-                    ReleaseObservers();
+                    DestroyValueObservers();
                 }
                 finally
                 {

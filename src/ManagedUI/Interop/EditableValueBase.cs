@@ -339,7 +339,7 @@ public sealed partial class GroupTreeItemHandle : System.IDisposable
    /// <summary>
    /// Points to a native block whose first field holds the IGroupTreeItem pointer.
    /// </summary>
-   private unsafe NativeInterop.TreeItemBlock* pPtr;
+   private unsafe NativeInterop.GroupTreeItemBlock* pPtr;
    #endregion
 
    #region Methods
@@ -393,7 +393,7 @@ public sealed partial class GroupTreeItemHandle : System.IDisposable
 
    public unsafe GroupTreeItemHandle(Cnc.Levels.Observable.IGroupTreeItem* p)
    {
-       pPtr = Module1.NewBlock<NativeInterop.TreeItemBlock>(p);
+       pPtr = Module1.NewBlock<NativeInterop.GroupTreeItemBlock>(p);
    }
 
    private unsafe void DestroyNative()

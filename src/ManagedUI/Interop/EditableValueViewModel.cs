@@ -212,9 +212,9 @@ namespace ManagedUI.Interop
                 {
                     // Detach and reset are done for standard values first and then for recent
                     // values; each observer must be detached before it is reset.
-                    Module1.DetachValueObserver(this.m_spStandardValuesObserver.op_MemberSelection());
+                    Module1.DetachValuesObserver(this.m_spStandardValuesObserver.op_MemberSelection());
                     this.m_spStandardValuesObserver.reset();
-                    Module1.DetachValueObserver(this.m_spRecentValuesObserver.op_MemberSelection());
+                    Module1.DetachValuesObserver(this.m_spRecentValuesObserver.op_MemberSelection());
                     this.m_spRecentValuesObserver.reset();
 
                     if (!this.m_IsDisposed)
@@ -283,9 +283,9 @@ namespace ManagedUI.Interop
         
         private ObservableCollection<TreeItemViewModel.IconSize> m_RecentValues;
         
-        private readonly NativeValueObserver m_spStandardValuesObserver;
+        private readonly IconSizeValuesObserverHandle m_spStandardValuesObserver;
         
-        private readonly NativeValueObserver m_spRecentValuesObserver;
+        private readonly IconSizeValuesObserverHandle m_spRecentValuesObserver;
 
         #endregion
 
@@ -300,8 +300,8 @@ namespace ManagedUI.Interop
             Value = (ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize)Module1.ToValue<int>(m_pModelProxy->GetValue("Value"));
             StandardValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize>();
             RecentValues = new System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize>();
-            m_spStandardValuesObserver = new NativeValueObserver((ManagedUI.Interop.ValueObserverNative*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
-            m_spRecentValuesObserver = new NativeValueObserver((ManagedUI.Interop.ValueObserverNative*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
+            m_spStandardValuesObserver = new IconSizeValuesObserverHandle((ManagedUI.Interop.IconSizeValueNode*)ProxyList.FollowValues(m_pModelProxy, "StandardValues", (item, added) => OnValuesChanged(StandardValues, item, added)));
+            m_spRecentValuesObserver = new IconSizeValuesObserverHandle((ManagedUI.Interop.IconSizeValueNode*)ProxyList.FollowValues(m_pModelProxy, "RecentValues", (item, added) => OnValuesChanged(RecentValues, item, added)));
         }
 
         private unsafe void OnValuesChanged(System.Collections.ObjectModel.ObservableCollection<ZalvoBex.ViewModels.Common.TreeItemViewModel.IconSize> values, System.IntPtr item, bool added)

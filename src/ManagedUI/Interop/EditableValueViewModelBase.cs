@@ -109,7 +109,7 @@ namespace ManagedUI.Interop {
             get {
                 // The returned pointer belongs to m_spNativeModel and becomes invalid after
                 // disposal.
-                IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* result = m_spNativeModel.GetHandle(); 
+                IToolpathToolPlaneWorkOffset.IEditableOffsetMethod* result = m_spNativeModel.GetNativeModel(); 
                 GC.KeepAlive(this); 
                 return result;
             }
@@ -136,7 +136,7 @@ namespace ManagedUI.Interop {
                 // finally blocks run all three even when one throws.
                 try
                 {
-                    ReleaseModel();
+                    DestroyViewModel();
                 }
                 finally
                 {
@@ -175,7 +175,7 @@ namespace ManagedUI.Interop {
             m_spModelObserver = new EditableValueObserverHandle(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
-        private void ReleaseModel()
+        private void DestroyViewModel()
         {
             if (!m_IsDisposed)
             {

@@ -57,12 +57,12 @@ namespace ManagedUI.Interop
         }
         #endregion
         #region Properties
-        private PlaneTreeItemViewModel.WorkOffsetDisplay m_NativeValue;
+        private PlaneTreeItemViewModel.WorkOffsetDisplay m_Value;
         [Category("EditableValue")]
         public virtual PlaneTreeItemViewModel.WorkOffsetDisplay Value
         {
-            get { return m_NativeValue; }
-            set { m_NativeValue = value; }
+            get { return m_Value; }
+            set { m_Value = value; }
         }
         [Category("EditableValue")]
         public bool IsEnabled { get; set; }
@@ -123,9 +123,9 @@ namespace ManagedUI.Interop
         /// </summary>
         unsafe private void Destroy()
         {            
-            NativeMethods.DestroyWorkOffsetObserver(m_spStandardValuesObserver.op_MemberSelection());
+            NativeMethods.DetachValuesObserver(m_spStandardValuesObserver.op_MemberSelection());
             m_spStandardValuesObserver.reset();
-            NativeMethods.DestroyWorkOffsetObserver(m_spRecentValuesObserver.op_MemberSelection());
+            NativeMethods.DetachValuesObserver(m_spRecentValuesObserver.op_MemberSelection());
             m_spRecentValuesObserver.reset();
             
             // The flag is set even when the observers were already released; repeated calls still

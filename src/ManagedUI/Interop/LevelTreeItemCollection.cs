@@ -125,16 +125,16 @@ namespace ManagedUI.Interop
 
    private ProxyWrapping m_ProxyWrapping;
 
-   private readonly WrappingHandle m_spWrapping;
-   private readonly CollectionObserverHandle m_spCollectionObserver;
+   private readonly LevelTreeWrappingHandle m_spWrapping;
+   private readonly LevelCollectionObserverHandle m_spCollectionObserver;
    #endregion
 
       public unsafe LevelTreeItemCollection(NativeLevelTreeItemCollection* collection, ProxyWrapping wrapping, int unused)
         : base(new ObservableCollection<LevelTreeItemViewModel>())
       {
         m_ProxyWrapping = wrapping;
-        m_spWrapping = new WrappingHandle(Module1.NewWrapping<NativeInterop.NativeBlock64>(wrapping));
-        m_spCollectionObserver = new CollectionObserverHandle((LevelCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
+        m_spWrapping = new LevelTreeWrappingHandle(Module1.NewWrapping<NativeInterop.NativeLevelTreeItemBuffer>(wrapping));
+        m_spCollectionObserver = new LevelCollectionObserverHandle((LevelCollectionObserver*)ProxyList.Follow(collection, ObservableItems, Wrap));
         ProxyList.Fill(collection, ObservableItems, Wrap);
       }
 
@@ -150,14 +150,14 @@ namespace ManagedUI.Interop
    }
 }
 
-public sealed partial class WrappingHandle : System.IDisposable
+public sealed partial class LevelTreeWrappingHandle : System.IDisposable
 {
    #region Fields
    private unsafe NativeInterop.LevelTreeWrappingBlock* pPtr;
    #endregion
 
    #region Constructors
-   public unsafe WrappingHandle(NativeInterop.NativeBlock64* target)
+   public unsafe LevelTreeWrappingHandle(NativeInterop.NativeLevelTreeItemBuffer* target)
    {
       // Allocates the native block of 16 bytes. The finally block frees it if construction throws,
       // so the memory is not leaked.
@@ -184,10 +184,10 @@ public sealed partial class WrappingHandle : System.IDisposable
    #endregion
 
    #region Methods
-   public unsafe NativeInterop.NativeBlock64* GetPointer()
+   public unsafe NativeInterop.NativeLevelTreeItemBuffer* GetPointer()
    {
       // Reads the first field of the native block, which holds the wrapped pointer.
-      return *(NativeInterop.NativeBlock64**)pPtr;
+      return *(NativeInterop.NativeLevelTreeItemBuffer**)pPtr;
    }
 
    public unsafe void reset()
@@ -210,7 +210,7 @@ public sealed partial class WrappingHandle : System.IDisposable
       }
    }
 
-   ~WrappingHandle()
+   ~LevelTreeWrappingHandle()
    {
       Dispose(false);
    }
@@ -234,10 +234,10 @@ public sealed partial class WrappingHandle : System.IDisposable
    }
 }
 
-public sealed partial class CollectionObserverHandle : System.IDisposable
+public sealed partial class LevelCollectionObserverHandle : System.IDisposable
 {
    #region Fields
-   private unsafe NativeInterop.CollectionObserverBlock* pPtr;
+   private unsafe NativeInterop.LevelCollectionObserverBlock* pPtr;
    #endregion
 
    #region Methods
@@ -275,7 +275,7 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
       }
    }
 
-   ~CollectionObserverHandle()
+   ~LevelCollectionObserverHandle()
    {
       Dispose(false);
    }
@@ -288,9 +288,9 @@ public sealed partial class CollectionObserverHandle : System.IDisposable
    }
    #endregion
 
-   public unsafe CollectionObserverHandle(ManagedUI.Interop.LevelCollectionObserver* p)
+   public unsafe LevelCollectionObserverHandle(ManagedUI.Interop.LevelCollectionObserver* p)
    {
-       pPtr = Module1.NewBlock<NativeInterop.CollectionObserverBlock>(p);
+       pPtr = Module1.NewBlock<NativeInterop.LevelCollectionObserverBlock>(p);
    }
 
    private unsafe void DestroyNative()

@@ -144,7 +144,7 @@ namespace ManagedUI.Interop {
                 // steps after it.
                 try
                 {
-                    ReleaseModel();
+                    DestroyViewModel();
                 }
                 finally
                 {
@@ -183,7 +183,7 @@ namespace ManagedUI.Interop {
             m_spModelObserver = new ToolpathToolPlaneWorkOffsetObserver(Module1.AttachPropertyObserver(m_pModelProxy, RaisePropertyChanged));
         }
 
-        private void ReleaseModel()
+        private void DestroyViewModel()
         {
             if (!m_IsDisposed)
             {

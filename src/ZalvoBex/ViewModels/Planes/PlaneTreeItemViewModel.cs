@@ -1377,10 +1377,10 @@ namespace ZalvoBex.ViewModels.Planes
         }
 
         /// <summary>
-        /// Same disposal pattern, over PlaneTreeItemIconViewModel. It is held in m_IconStateAs and
+        /// Same disposal pattern, over IconStateEditor. It is held in m_IconStateAs and
         /// disposed by DestroyIconStateAsProperty.
         /// </summary>
-        public class EditableIconStateViewModel : PlaneTreeItemIconViewModel
+        public class EditableIconStateViewModel : IconStateEditor
         {
             public unsafe EditableIconStateViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
                 : base(model)

@@ -5,14 +5,14 @@ using ManagedUI.Interop;
 using ZalvoBex.ViewModels.Color;
 using NativeInterop;
 
-public sealed partial class ColorCollectionHandle : System.IDisposable
+public sealed partial class ColorCollectionObserverHandle : System.IDisposable
 {
-  private unsafe ColorCollectionBlock* pPtr;
+  private unsafe ColorCollectionObserverBlock* pPtr;
 
-  public unsafe NativeColorCollection* GetReference()
+  public unsafe ColorCollectionObserver* GetReference()
   {
     // The first word of the block is the collection pointer; no reference is added.
-    NativeColorCollection* collectionPtr = (NativeColorCollection*) *(long*) this.pPtr;
+    ColorCollectionObserver* collectionPtr = (ColorCollectionObserver*) *(long*) this.pPtr;
     System.GC.KeepAlive(this);
     return collectionPtr;
   }
@@ -21,9 +21,9 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   /// Same read as GetReference, for pointer-member style access.
   /// </summary>
   [SpecialName]
-  public unsafe NativeColorCollection* op_MemberSelection()
+  public unsafe ColorCollectionObserver* op_MemberSelection()
   {
-    NativeColorCollection* collectionPtr = (NativeColorCollection*) Module1.Held(this.pPtr);
+    ColorCollectionObserver* collectionPtr = (ColorCollectionObserver*) Module1.Held(this.pPtr);
     System.GC.KeepAlive(this);
     return collectionPtr;
   }
@@ -31,7 +31,7 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
   public unsafe void reset()
   {
     // Releases the observed collection; later reads return whatever the reset leaves in the block.
-    Module1.ResetColorCollection(this.pPtr);
+    Module1.ResetColorCollectionObserver(this.pPtr);
     System.GC.KeepAlive(this);
   }
 
@@ -58,9 +58,9 @@ public sealed partial class ColorCollectionHandle : System.IDisposable
     System.GC.KeepAlive(this);
   }
 
-  public unsafe ColorCollectionHandle(NativeColorCollection* p)
+  public unsafe ColorCollectionObserverHandle(ColorCollectionObserver* p)
   {
-    pPtr = Module1.NewBlock<ColorCollectionBlock>(p);
+    pPtr = Module1.NewBlock<ColorCollectionObserverBlock>(p);
   }
 
   private unsafe void DestroyPointer()

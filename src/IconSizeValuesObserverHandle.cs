@@ -2,11 +2,11 @@ using System;
 using System.Runtime.ExceptionServices;
 #pragma warning disable 1591
 
-public sealed partial class NativeValueObserver : IDisposable
+public sealed partial class IconSizeValuesObserverHandle : IDisposable
 {
     #region ------------- Fields -------------
 
-    private unsafe NativeInterop.NativeValueObserverBlock* pPtr;
+    private unsafe NativeInterop.IconSizeValuesObserverBlock* pPtr;
 
     #endregion
 
@@ -16,9 +16,9 @@ public sealed partial class NativeValueObserver : IDisposable
     /// Dereferences the handle's block to get the stored observer pointer; the handle must not have
     /// been reset or disposed.
     /// </summary>
-    public unsafe ManagedUI.Interop.ValueObserverNative* op_MemberSelection()
+    public unsafe ManagedUI.Interop.IconSizeValueNode* op_MemberSelection()
     {
-        ManagedUI.Interop.ValueObserverNative* result = (ManagedUI.Interop.ValueObserverNative*)Module1.Held(this.pPtr);
+        ManagedUI.Interop.IconSizeValueNode* result = (ManagedUI.Interop.IconSizeValueNode*)Module1.Held(this.pPtr);
         GC.KeepAlive(this);
         return result;
     }
@@ -27,7 +27,7 @@ public sealed partial class NativeValueObserver : IDisposable
     {
         // The KeepAlive call after the native reset stops the finalizer from running while the
         // block is still in use.
-        Module1.ResetValueObserver(this.pPtr);
+        Module1.ResetValuesObserver(this.pPtr);
         GC.KeepAlive(this);
     }
 
@@ -65,9 +65,9 @@ public sealed partial class NativeValueObserver : IDisposable
 
     #endregion
 
-    public unsafe NativeValueObserver(ManagedUI.Interop.ValueObserverNative* p)
+    public unsafe IconSizeValuesObserverHandle(ManagedUI.Interop.IconSizeValueNode* p)
     {
-        pPtr = Module1.NewBlock<NativeInterop.NativeValueObserverBlock>(p);
+        pPtr = Module1.NewBlock<NativeInterop.IconSizeValuesObserverBlock>(p);
     }
 
     private unsafe void OnDisposing()

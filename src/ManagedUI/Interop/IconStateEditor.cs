@@ -9,7 +9,7 @@ using ICommand = System.Windows.Input.ICommand;
 
 namespace ManagedUI.Interop
 {
-    public class PlaneTreeItemIconViewModel : IconStateEditorBase
+    public class IconStateEditor : IconStateEditorBase
     {
         private bool m_IsDisposed;
         private ICommand m_AssignValueCommand;
@@ -101,7 +101,7 @@ namespace ManagedUI.Interop
             collection.Remove(Module1.HeldValue<PlaneTreeItemViewModel.IconState>(spValue));
         }
 
-        public unsafe PlaneTreeItemIconViewModel(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
+        public unsafe IconStateEditor(Cnc.Planes.Observable.IPlaneTreeItem.IEditableIconState* model)
             : base(model)
         {
             m_AssignValueCommand = new CommunityToolkit.Mvvm.Input.RelayCommand<string>(OnAssignValueCommand);

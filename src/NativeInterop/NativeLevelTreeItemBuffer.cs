@@ -9,13 +9,13 @@ namespace NativeInterop
 	[NativeCppClass]
 	[UnsafeValueType]
 	[StructLayout(LayoutKind.Sequential, Size = 64)]
-	public struct NativeBlock64
+	public struct NativeLevelTreeItemBuffer
 	{
 		private long m_Data;
 
-		public static unsafe void ReleaseBlock(NativeBlock64* block)
+		public static unsafe void ReleaseBlock(NativeLevelTreeItemBuffer* block)
 		{
-			NativeModule.DeleteBlock((NativeBlock*)block);
+			NativeModule.DestroyBlock((NativeBlock*)block);
 		}
 	}
 }
