@@ -17,7 +17,7 @@ namespace ManagedUI.Interop
     /// View Model
     /// </summary>
     [DebuggerDisplay("{DebuggerDisplay,nq}")]
-    public abstract class EditableCoordinateBase : NativeModelViewModel, IDisposable
+    public abstract class EditableCoordinateBase : CoordinateDisplayViewModelBase, IDisposable
     {
         #region Commands
         private ICommand m_EnterKeyCommand;

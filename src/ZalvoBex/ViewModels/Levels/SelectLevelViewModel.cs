@@ -8,7 +8,7 @@ namespace ZalvoBex.ViewModels.Levels
 	/// <summary>
 	/// View model for picking a level, holding the root group and the selected level.
 	/// </summary>
-	public class SelectLevelViewModel : ViewModelBase
+	public class SelectLevelViewModel : SelectLevelViewModelBase
 	{
 		private bool m_IsDisposed;
 

@@ -6,7 +6,7 @@ namespace ZalvoBex.ViewModels.Planes
     /// Exposes the plane-choice commands and the editable plane name over the native plane
     /// selection model.
     /// </summary>
-    public class PlaneSelectionViewModel : global::ManagedUI.Interop.NativeModelViewModelBase
+    public class PlaneSelectionViewModel : global::ManagedUI.Interop.PlaneSelectionViewModelBase
     {
         /// <summary>
         /// Separate from the base class flag of the same name; it guards only this class's own

@@ -3,7 +3,7 @@ namespace ManagedUI.Interop
     using System;
  
     [global::System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
-    public partial class NativeModelViewModelBase : global::System.IDisposable, IViewModelBase
+    public partial class PlaneSelectionViewModelBase : global::System.IDisposable, IViewModelBase
     {
         /// <summary>
         /// Static names shared by every instance; the values are not assigned in this class.
@@ -178,7 +178,7 @@ namespace ManagedUI.Interop
             global::System.GC.KeepAlive(this);
         }
 
-        protected unsafe NativeModelViewModelBase(IPlaneSelection* model)
+        protected unsafe PlaneSelectionViewModelBase(IPlaneSelection* model)
         {
             m_spNativeModel = new global::NativePlaneSelectionHandle(model);
             m_pModelProxy = (IObservableModelProxy*)model;

@@ -10,7 +10,7 @@ namespace ManagedUI.Interop
     /// View Model.
     /// </summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    public partial class NativeModelViewModel : IViewModelBase, IDisposable
+    public partial class CoordinateDisplayViewModelBase : IViewModelBase, IDisposable
     {
         #region Error Strings
         public static string IsInvalidPropertyName;
@@ -137,7 +137,7 @@ namespace ManagedUI.Interop
         }
         #endregion
 
-        protected unsafe NativeModelViewModel(IEditableCoordinateDisplay* model)
+        protected unsafe CoordinateDisplayViewModelBase(IEditableCoordinateDisplay* model)
         {
             m_spNativeModel = new NativeCoordinateDisplayPtr(model);
             m_pModelProxy = (IObservableModelProxy*)model;

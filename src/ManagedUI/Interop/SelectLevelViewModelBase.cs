@@ -9,7 +9,7 @@ using ZalvoBex.ViewModels.Common;
 namespace ManagedUI.Interop
 {
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public partial class ViewModelBase : IViewModelBase, IDisposable
+	public partial class SelectLevelViewModelBase : IViewModelBase, IDisposable
 	{
 		public static string IsInvalidPropertyName;
 
@@ -163,7 +163,7 @@ namespace ManagedUI.Interop
 			raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
 		}
 
-		protected unsafe ViewModelBase(ISelectLevel* model)
+		protected unsafe SelectLevelViewModelBase(ISelectLevel* model)
 		{
 			m_spNativeModel = new global::NativeSelectLevelHandle(model);
 			m_pModelProxy = (IObservableModelProxy*)model;
