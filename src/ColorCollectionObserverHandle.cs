@@ -12,9 +12,9 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
   public unsafe ColorCollectionObserver* GetReference()
   {
     // The first word of the block is the collection pointer; no reference is added.
-    ColorCollectionObserver* collectionPtr = (ColorCollectionObserver*) *(long*) this.pPtr;
+    ColorCollectionObserver* result = (ColorCollectionObserver*) *(long*) this.pPtr;
     System.GC.KeepAlive(this);
-    return collectionPtr;
+    return result;
   }
 
   /// <summary>
@@ -23,9 +23,9 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
   [SpecialName]
   public unsafe ColorCollectionObserver* op_MemberSelection()
   {
-    ColorCollectionObserver* collectionPtr = (ColorCollectionObserver*) Module1.Held(this.pPtr);
+    ColorCollectionObserver* result = (ColorCollectionObserver*) Module1.Held(this.pPtr);
     System.GC.KeepAlive(this);
-    return collectionPtr;
+    return result;
   }
 
   public unsafe void reset()

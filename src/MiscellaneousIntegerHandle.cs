@@ -4,17 +4,17 @@ public sealed partial class MiscellaneousIntegerHandle : global::System.IDisposa
 {
     public unsafe global::IMiscellaneousInteger* GetMiscellaneousInteger()
     {
-        global::IMiscellaneousInteger* RetVal__ = *(global::IMiscellaneousInteger**)pPtr;
+        global::IMiscellaneousInteger* result = *(global::IMiscellaneousInteger**)pPtr;
         global::System.GC.KeepAlive(this);
-        return RetVal__;
+        return result;
     }
  
     [global::System.Runtime.CompilerServices.SpecialName]
     public unsafe global::IMiscellaneousInteger* op_MemberSelection()
     {
-        global::IMiscellaneousInteger* RetVal__ = *(global::IMiscellaneousInteger**)pPtr;
+        global::IMiscellaneousInteger* result = *(global::IMiscellaneousInteger**)pPtr;
         global::System.GC.KeepAlive(this);
-        return RetVal__;
+        return result;
     }
  
     public unsafe void reset()

@@ -13,18 +13,18 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   public unsafe IPlaneSelection* GetPlaneSelection()
   {
     // The interface pointer is the first pointer-sized word of the block.
-    IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
+    IPlaneSelection* result = (IPlaneSelection*) *(long*) this.pPtr;
     // Keeps the handle reachable until the pointer has been read.
     GC.KeepAlive(this);
-    return P;
+    return result;
   }
 
   [SpecialName]
   public unsafe IPlaneSelection* op_MemberSelection()
   {
-    IPlaneSelection* P = (IPlaneSelection*) *(long*) this.pPtr;
+    IPlaneSelection* result = (IPlaneSelection*) *(long*) this.pPtr;
     GC.KeepAlive(this);
-    return P;
+    return result;
   }
 
   public unsafe void reset()

@@ -4,17 +4,17 @@ public sealed partial class PlanesGroupHandle : global::System.IDisposable
 {
     public unsafe global::Cnc.Planes.Observable.ISelectPlanesGroup* GetPlanesGroup()
     {
-        global::Cnc.Planes.Observable.ISelectPlanesGroup* RetVal__ = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
+        global::Cnc.Planes.Observable.ISelectPlanesGroup* result = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
         global::System.GC.KeepAlive(this);
-        return RetVal__;
+        return result;
     }
  
     [global::System.Runtime.CompilerServices.SpecialName]
     public unsafe global::Cnc.Planes.Observable.ISelectPlanesGroup* op_MemberSelection()
     {
-        global::Cnc.Planes.Observable.ISelectPlanesGroup* RetVal__ = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
+        global::Cnc.Planes.Observable.ISelectPlanesGroup* result = *(global::Cnc.Planes.Observable.ISelectPlanesGroup**)pPtr;
         global::System.GC.KeepAlive(this);
-        return RetVal__;
+        return result;
     }
  
     public unsafe void reset()

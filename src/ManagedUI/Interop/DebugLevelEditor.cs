@@ -23,10 +23,10 @@ namespace ManagedUI.Interop
             // Bindings drop the command before it is disposed.
             this.RaisePropertyChanged("AssignValueCommand");
             // The following will destroy the property value if the object type implements IDisposable
-            System.IDisposable val = (oldValue) as System.IDisposable;
-            if ((val != null))
+            System.IDisposable disposable = (oldValue) as System.IDisposable;
+            if ((disposable != null))
             {
-                val.Dispose();
+                disposable.Dispose();
             }
             System.GC.KeepAlive(this);
         }

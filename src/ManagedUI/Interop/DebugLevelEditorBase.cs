@@ -53,10 +53,10 @@ namespace ManagedUI.Interop
             // binding calls into a disposed command.
             this.RaisePropertyChanged("EnterKeyCommand");
             // The following will destroy the property value if the object type implements IDisposable
-            System.IDisposable val = (oldValue) as System.IDisposable;
-            if ((val != null))
+            System.IDisposable disposable = (oldValue) as System.IDisposable;
+            if ((disposable != null))
             {
-                val.Dispose();
+                disposable.Dispose();
             }
             System.GC.KeepAlive(this);
         }

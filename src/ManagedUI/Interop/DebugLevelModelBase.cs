@@ -25,10 +25,10 @@ namespace ManagedUI.Interop
         {
             // Copying the delegate to a local first means a handler removed on another thread
             // between the null check and the call cannot turn the field null mid-call.
-            System.ComponentModel.PropertyChangedEventHandler temp = _propertyChanged;
-            if ((temp != null))
+            System.ComponentModel.PropertyChangedEventHandler handler = _propertyChanged;
+            if ((handler != null))
             {
-                temp(sender, e);
+                handler(sender, e);
             }
         }
         
@@ -56,10 +56,10 @@ namespace ManagedUI.Interop
         {
             // Same local copy as the property-changed raiser, so a concurrent unsubscribe cannot
             // null the delegate between the check and the call.
-            System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> temp = _errorsChanged;
-            if ((temp != null))
+            System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> handler = _errorsChanged;
+            if ((handler != null))
             {
-                temp(sender, e);
+                handler(sender, e);
             }
         }
         

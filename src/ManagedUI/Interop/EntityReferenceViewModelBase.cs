@@ -124,9 +124,9 @@ namespace ManagedUI.Interop
 		{
 			get
 			{
-				IEntityReference* ptr = m_spNativeModel.GetReference();
+				IEntityReference* result = m_spNativeModel.GetReference();
 				GC.KeepAlive(this);
-				return ptr;
+				return result;
 			}
 		}
 

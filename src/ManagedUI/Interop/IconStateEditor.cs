@@ -44,14 +44,14 @@ namespace ManagedUI.Interop
             m_InPropertyDestroyer = true;
             // The field is cleared and the change raised before the old command is disposed, so
             // bindings drop it before it stops working.
-            ICommand old_val = m_AssignValueCommand;
+            ICommand oldValue = m_AssignValueCommand;
 
             m_AssignValueCommand = null;
             RaisePropertyChanged("AssignValueCommand");
 
-            IDisposable oldv_disp = old_val as IDisposable;
-            if (oldv_disp != null)
-                oldv_disp.Dispose();
+            IDisposable disposable = oldValue as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
 
             GC.KeepAlive(this);
         }

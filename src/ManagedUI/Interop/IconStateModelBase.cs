@@ -25,10 +25,10 @@ namespace ManagedUI.Interop
         {
             // Copying to a local first means a concurrent unsubscribe cannot null the delegate
             // between the check and the call.
-            System.ComponentModel.PropertyChangedEventHandler temp = _propertyChanged;
-            if ((temp != null))
+            System.ComponentModel.PropertyChangedEventHandler handler = _propertyChanged;
+            if ((handler != null))
             {
-                temp(sender, e);
+                handler(sender, e);
             }
         }
         
@@ -52,10 +52,10 @@ namespace ManagedUI.Interop
         {
             // Same local copy as above, guarding against a handler removed between the check and
             // the invocation.
-            System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> temp = _errorsChanged;
-            if ((temp != null))
+            System.EventHandler<System.ComponentModel.DataErrorsChangedEventArgs> handler = _errorsChanged;
+            if ((handler != null))
             {
-                temp(sender, e);
+                handler(sender, e);
             }
         }
         

@@ -60,9 +60,9 @@ namespace ManagedUI.Interop
 
                // Items are disposed only after the native observer is gone, so the loop cannot be
                // changed underneath it. Null entries are skipped.
-               foreach (var oItem in ObservableItems)
-                  if (oItem != null)
-                     oItem.Dispose();
+               foreach (var item in ObservableItems)
+                  if (item != null)
+                     item.Dispose();
                if (!m_IsDisposed)
                {
                   OnDecommission();

@@ -213,10 +213,10 @@ namespace ZalvoBex.ViewModels.Toolpath
 		private void DestroySetToPostValuesCommandProperty()
 		{
 			m_InPropertyDestroyer = true;
-			System.Windows.Input.ICommand iCommand = m_SetToPostValuesCommand;
+			System.Windows.Input.ICommand oldValue = m_SetToPostValuesCommand;
 			m_SetToPostValuesCommand = null;
 			RaisePropertyChanged("SetToPostValuesCommand");
-			System.IDisposable disposable = iCommand as System.IDisposable;
+			System.IDisposable disposable = oldValue as System.IDisposable;
 			if (disposable != null)
 			{
 				disposable.Dispose();
@@ -234,10 +234,10 @@ namespace ZalvoBex.ViewModels.Toolpath
 		private void DestroySetToOperationDefaultsCommandProperty()
 		{
 			m_InPropertyDestroyer = true;
-			System.Windows.Input.ICommand iCommand = m_SetToOperationDefaultsCommand;
+			System.Windows.Input.ICommand oldValue = m_SetToOperationDefaultsCommand;
 			m_SetToOperationDefaultsCommand = null;
 			RaisePropertyChanged("SetToOperationDefaultsCommand");
-			System.IDisposable disposable = iCommand as System.IDisposable;
+			System.IDisposable disposable = oldValue as System.IDisposable;
 			if (disposable != null)
 			{
 				disposable.Dispose();

@@ -54,9 +54,9 @@ namespace ManagedUI.Interop
         {
             // Copies the delegate to a local so an unsubscribe on another thread between the null
             // check and the call cannot cause a null invocation.
-            global::System.ComponentModel.PropertyChangedEventHandler s = m_PropertyChangedHandler;
-            if (s != null)
-                s(sender, e);
+            global::System.ComponentModel.PropertyChangedEventHandler handler = m_PropertyChangedHandler;
+            if (handler != null)
+                handler(sender, e);
         }
  
         /// <summary>
@@ -89,9 +89,9 @@ namespace ManagedUI.Interop
         [global::System.Runtime.CompilerServices.SpecialName]
         protected virtual void raise_ErrorsChanged(global::System.Object sender, global::System.ComponentModel.DataErrorsChangedEventArgs e)
         {
-            global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> s = m_ErrorsChangedHandler;
-            if (s != null)
-                s(sender, e);
+            global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> handler = m_ErrorsChangedHandler;
+            if (handler != null)
+                handler(sender, e);
         }
  
         public void RaiseErrorsChanged(global::System.String propertyName)
@@ -108,11 +108,11 @@ namespace ManagedUI.Interop
         {
             get
             {
-                global::IPlaneSelection* RetVal__ = m_spNativeModel.GetPlaneSelection();
+                global::IPlaneSelection* result = m_spNativeModel.GetPlaneSelection();
                 // Keeps this object, and so the handle, alive until the native pointer has been
                 // read.
                 global::System.GC.KeepAlive(this);
-                return RetVal__;
+                return result;
             }
         }
  

@@ -49,9 +49,9 @@ namespace ManagedUI.Interop
         protected virtual void raise_PropertyChanged(global::System.Object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Local copy protects against a handler being removed between the check and the call.
-            global::System.ComponentModel.PropertyChangedEventHandler s = m_PropertyChangedHandler;
-            if (s != null)
-                s(sender, e);
+            global::System.ComponentModel.PropertyChangedEventHandler handler = m_PropertyChangedHandler;
+            if (handler != null)
+                handler(sender, e);
         }
  
         public virtual void RaisePropertyChanged(global::System.String propertyName)
@@ -89,9 +89,9 @@ namespace ManagedUI.Interop
         [global::System.Runtime.CompilerServices.SpecialName]
         protected virtual void raise_ErrorsChanged(global::System.Object sender, global::System.ComponentModel.DataErrorsChangedEventArgs e)
         {
-            global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> s = m_ErrorsChangedHandler;
-            if (s != null)
-                s(sender, e);
+            global::System.EventHandler<global::System.ComponentModel.DataErrorsChangedEventArgs> handler = m_ErrorsChangedHandler;
+            if (handler != null)
+                handler(sender, e);
         }
  
         /// <summary>
@@ -112,9 +112,9 @@ namespace ManagedUI.Interop
         {
             get
             {
-                global::Cnc.Planes.Observable.ISelectPlanesGroup* RetVal__ = m_spNativeModel.GetPlanesGroup();
+                global::Cnc.Planes.Observable.ISelectPlanesGroup* result = m_spNativeModel.GetPlanesGroup();
                 global::System.GC.KeepAlive(this);
-                return RetVal__;
+                return result;
             }
         }
  

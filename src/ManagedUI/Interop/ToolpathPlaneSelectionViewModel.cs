@@ -410,10 +410,10 @@ namespace ZalvoBex.ViewModels.Toolpath
 		private void DestroyCreateNewPlaneCommandProperty()
 		{
 			m_InPropertyDestroyer = true;
-			System.Windows.Input.ICommand iCommand = m_CreateNewPlaneCommand;
+			System.Windows.Input.ICommand oldValue = m_CreateNewPlaneCommand;
 			m_CreateNewPlaneCommand = null;
 			RaisePropertyChanged("CreateNewPlaneCommand");
-			System.IDisposable disposable = iCommand as System.IDisposable;
+			System.IDisposable disposable = oldValue as System.IDisposable;
 			if (disposable != null)
 			{
 				disposable.Dispose();
@@ -431,10 +431,10 @@ namespace ZalvoBex.ViewModels.Toolpath
 		private void DestroySelectOriginCommandProperty()
 		{
 			m_InPropertyDestroyer = true;
-			System.Windows.Input.ICommand iCommand = m_SelectOriginCommand;
+			System.Windows.Input.ICommand oldValue = m_SelectOriginCommand;
 			m_SelectOriginCommand = null;
 			RaisePropertyChanged("SelectOriginCommand");
-			System.IDisposable disposable = iCommand as System.IDisposable;
+			System.IDisposable disposable = oldValue as System.IDisposable;
 			if (disposable != null)
 			{
 				disposable.Dispose();
@@ -452,10 +452,10 @@ namespace ZalvoBex.ViewModels.Toolpath
 		private void DestroyCopyToCommandProperty()
 		{
 			m_InPropertyDestroyer = true;
-			System.Windows.Input.ICommand iCommand = m_CopyToCommand;
+			System.Windows.Input.ICommand oldValue = m_CopyToCommand;
 			m_CopyToCommand = null;
 			RaisePropertyChanged("CopyToCommand");
-			System.IDisposable disposable = iCommand as System.IDisposable;
+			System.IDisposable disposable = oldValue as System.IDisposable;
 			if (disposable != null)
 			{
 				disposable.Dispose();

@@ -43,11 +43,11 @@ namespace ZalvoBex.ViewModels.Planes
       // Marks that a destroyer is running, so change handlers can tell a teardown from a real
       // edit.
       this.m_InPropertyDestroyer = true;
-      TreeItemViewModelCollection itemViewModelCollection = this.m_Children;
+      TreeItemViewModelCollection children = this.m_Children;
       this.m_Children = (TreeItemViewModelCollection) null;
       this.RaisePropertyChanged("Children");
-      if (itemViewModelCollection != null)
-        itemViewModelCollection.Dispose();
+      if (children != null)
+        children.Dispose();
       GC.KeepAlive(this);
     }
 
@@ -103,10 +103,10 @@ namespace ZalvoBex.ViewModels.Planes
     private void DestroyDeleteGroupAndPlanesCommandProperty()
     {
       this.m_InPropertyDestroyer = true;
-      ICommand andPlanesCommand = this.m_DeleteGroupAndPlanesCommand;
+      ICommand deleteGroupAndPlanesCommand = this.m_DeleteGroupAndPlanesCommand;
       this.m_DeleteGroupAndPlanesCommand = (ICommand) null;
       this.RaisePropertyChanged("DeleteGroupAndPlanesCommand");
-      if (andPlanesCommand is IDisposable disposable)
+      if (deleteGroupAndPlanesCommand is IDisposable disposable)
         disposable.Dispose();
       GC.KeepAlive(this);
     }
@@ -145,10 +145,10 @@ namespace ZalvoBex.ViewModels.Planes
     private void DestroyToggleGroupExpansionCommandProperty()
     {
       this.m_InPropertyDestroyer = true;
-      ICommand expansionCommand = this.m_ToggleGroupExpansionCommand;
+      ICommand toggleGroupExpansionCommand = this.m_ToggleGroupExpansionCommand;
       this.m_ToggleGroupExpansionCommand = (ICommand) null;
       this.RaisePropertyChanged("ToggleGroupExpansionCommand");
-      if (expansionCommand is IDisposable disposable)
+      if (toggleGroupExpansionCommand is IDisposable disposable)
         disposable.Dispose();
       GC.KeepAlive(this);
     }

@@ -65,13 +65,13 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroyPlaneNameProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_PlaneName;
+            var planeName = this.m_PlaneName;
             this.m_PlaneName = null;
             // Raised before Dispose, so a binding that reacts sees a null property, not a disposed
             // object.
             RaisePropertyChanged("PlaneName");
-            if (RetVal__ != null)
-                RetVal__.Dispose();
+            if (planeName != null)
+                planeName.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -91,14 +91,14 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroyPlaneNameGotFocusCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_PlaneNameGotFocusCommand;
+            var command = this.m_PlaneNameGotFocusCommand;
             this.m_PlaneNameGotFocusCommand = null;
             RaisePropertyChanged("PlaneNameGotFocusCommand");
             // "as" yields null for commands that are not disposable, and the null check skips
             // them.
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -114,12 +114,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroyPlaneNameLostFocusCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_PlaneNameLostFocusCommand;
+            var command = this.m_PlaneNameLostFocusCommand;
             this.m_PlaneNameLostFocusCommand = null;
             RaisePropertyChanged("PlaneNameLostFocusCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -135,12 +135,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneAlongXAxisCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneAlongXAxisCommand;
+            var command = this.m_SelectPlaneAlongXAxisCommand;
             this.m_SelectPlaneAlongXAxisCommand = null;
             RaisePropertyChanged("SelectPlaneAlongXAxisCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -156,12 +156,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneAlongYAxisCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneAlongYAxisCommand;
+            var command = this.m_SelectPlaneAlongYAxisCommand;
             this.m_SelectPlaneAlongYAxisCommand = null;
             RaisePropertyChanged("SelectPlaneAlongYAxisCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -177,12 +177,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneAlongZAxisCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneAlongZAxisCommand;
+            var command = this.m_SelectPlaneAlongZAxisCommand;
             this.m_SelectPlaneAlongZAxisCommand = null;
             RaisePropertyChanged("SelectPlaneAlongZAxisCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -198,12 +198,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneDynamicCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneDynamicCommand;
+            var command = this.m_SelectPlaneDynamicCommand;
             this.m_SelectPlaneDynamicCommand = null;
             RaisePropertyChanged("SelectPlaneDynamicCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -219,12 +219,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneFromLineCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneFromLineCommand;
+            var command = this.m_SelectPlaneFromLineCommand;
             this.m_SelectPlaneFromLineCommand = null;
             RaisePropertyChanged("SelectPlaneFromLineCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -240,12 +240,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneFromThreePointsCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneFromThreePointsCommand;
+            var command = this.m_SelectPlaneFromThreePointsCommand;
             this.m_SelectPlaneFromThreePointsCommand = null;
             RaisePropertyChanged("SelectPlaneFromThreePointsCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -261,12 +261,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneFromEntitiesCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneFromEntitiesCommand;
+            var command = this.m_SelectPlaneFromEntitiesCommand;
             this.m_SelectPlaneFromEntitiesCommand = null;
             RaisePropertyChanged("SelectPlaneFromEntitiesCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -282,12 +282,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectPlaneNormalToLineCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectPlaneNormalToLineCommand;
+            var command = this.m_SelectPlaneNormalToLineCommand;
             this.m_SelectPlaneNormalToLineCommand = null;
             RaisePropertyChanged("SelectPlaneNormalToLineCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -303,12 +303,12 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectNamedPlaneCommandProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectNamedPlaneCommand;
+            var command = this.m_SelectNamedPlaneCommand;
             this.m_SelectNamedPlaneCommand = null;
             RaisePropertyChanged("SelectNamedPlaneCommand");
-            var DisposableRetVal__ = RetVal__ as global::System.IDisposable;
-            if (DisposableRetVal__ != null)
-                DisposableRetVal__.Dispose();
+            var disposable = command as global::System.IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
             global::System.GC.KeepAlive(this);
         }
 

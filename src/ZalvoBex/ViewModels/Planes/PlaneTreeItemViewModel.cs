@@ -499,7 +499,7 @@ namespace ZalvoBex.ViewModels.Planes
             RaisePropertyChanged("EditCommand");
             // Disposal happens after the property change so that command bindings have already
             // been pointed at null.
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -512,7 +512,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_RenameCommand;
             m_RenameCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("RenameCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -525,7 +525,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_EditMultiPlanesCommand;
             m_EditMultiPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("EditMultiPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -538,7 +538,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DuplicateCommand;
             m_DuplicateCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DuplicateCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -551,7 +551,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DeleteSelectedCommand;
             m_DeleteSelectedCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DeleteSelectedCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -564,7 +564,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DeleteAllUnusedCommand;
             m_DeleteAllUnusedCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DeleteAllUnusedCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -577,7 +577,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_SetAssignmentCommand;
             m_SetAssignmentCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("SetAssignmentCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -590,7 +590,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_SetColorCommand;
             m_SetColorCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("SetColorCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -603,7 +603,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_RotateIncrementalCommand;
             m_RotateIncrementalCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("RotateIncrementalCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -616,7 +616,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_FitOriginCommand;
             m_FitOriginCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("FitOriginCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -629,7 +629,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_SelectRelatedLinkedPlanesCommand;
             m_SelectRelatedLinkedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("SelectRelatedLinkedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -642,7 +642,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_GroupSelectedPlanesCommand;
             m_GroupSelectedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("GroupSelectedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -655,7 +655,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_UngroupSelectedPlanesCommand;
             m_UngroupSelectedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("UngroupSelectedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -668,7 +668,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_ToggleLockSelectedPlanesCommand;
             m_ToggleLockSelectedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("ToggleLockSelectedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -681,7 +681,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_LockAllPlanesCommand;
             m_LockAllPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("LockAllPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -694,7 +694,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_UnlockAllPlanesCommand;
             m_UnlockAllPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("UnlockAllPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -707,7 +707,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_LinkSelectedPlanesCommand;
             m_LinkSelectedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("LinkSelectedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -720,7 +720,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_UnlinkSelectedPlanesCommand;
             m_UnlinkSelectedPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("UnlinkSelectedPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -733,7 +733,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_UnlinkAllPlanesCommand;
             m_UnlinkAllPlanesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("UnlinkAllPlanesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -746,7 +746,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DisplayAllPlaneGnomonsCommand;
             m_DisplayAllPlaneGnomonsCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DisplayAllPlaneGnomonsCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -759,7 +759,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DisplaySelectedPlaneGnomonsCommand;
             m_DisplaySelectedPlaneGnomonsCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DisplaySelectedPlaneGnomonsCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -772,7 +772,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_HideAllPlaneGnomonsCommand;
             m_HideAllPlaneGnomonsCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("HideAllPlaneGnomonsCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -785,7 +785,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_SetCoordinateDisplayCommand;
             m_SetCoordinateDisplayCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("SetCoordinateDisplayCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -798,7 +798,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_CreateRelativePlaneCommand;
             m_CreateRelativePlaneCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("CreateRelativePlaneCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -811,7 +811,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_GetUniqueWorkOffsetCommand;
             m_GetUniqueWorkOffsetCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("GetUniqueWorkOffsetCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -824,7 +824,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_ResetOriginCommand;
             m_ResetOriginCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("ResetOriginCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -837,7 +837,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_SelectOriginCommand;
             m_SelectOriginCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("SelectOriginCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -850,7 +850,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_ToggleExpansionCommand;
             m_ToggleExpansionCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("ToggleExpansionCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -868,7 +868,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCreateFromSystemMatricesCommand;
             m_DebugContextMenuCreateFromSystemMatricesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCreateFromSystemMatricesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -881,7 +881,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCreateFromNCICommand;
             m_DebugContextMenuCreateFromNCICommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCreateFromNCICommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -894,7 +894,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCreateOnSelectedArcsCommand;
             m_DebugContextMenuCreateOnSelectedArcsCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCreateOnSelectedArcsCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -907,7 +907,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCreateOnHolesInSolidCommand;
             m_DebugContextMenuCreateOnHolesInSolidCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCreateOnHolesInSolidCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -920,7 +920,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCreatePointOnSelectedPlanesOriginCommand;
             m_DebugContextMenuCreatePointOnSelectedPlanesOriginCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCreatePointOnSelectedPlanesOriginCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -933,7 +933,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuSysFileDisplayCommand;
             m_DebugContextMenuSysFileDisplayCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuSysFileDisplayCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -946,7 +946,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuSysFileClearCommand;
             m_DebugContextMenuSysFileClearCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuSysFileClearCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -959,7 +959,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuDebugLevelCommand;
             m_DebugContextMenuDebugLevelCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuDebugLevelCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -972,7 +972,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuWithMatchingMatrixOriginCommand;
             m_DebugContextMenuWithMatchingMatrixOriginCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuWithMatchingMatrixOriginCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -985,7 +985,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuDebugWithMatchingMatrixCommand;
             m_DebugContextMenuDebugWithMatchingMatrixCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuDebugWithMatchingMatrixCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -998,7 +998,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuByEnteringEntityNumberCommand;
             m_DebugContextMenuByEnteringEntityNumberCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuByEnteringEntityNumberCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1011,7 +1011,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuDisplaySystemMatricesCommand;
             m_DebugContextMenuDisplaySystemMatricesCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuDisplaySystemMatricesCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1024,7 +1024,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuWorkOffsetUsageCommand;
             m_DebugContextMenuWorkOffsetUsageCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuWorkOffsetUsageCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1037,7 +1037,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuRegenerateCommand;
             m_DebugContextMenuRegenerateCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuRegenerateCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1050,7 +1050,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCompressArcViewsCommand;
             m_DebugContextMenuCompressArcViewsCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCompressArcViewsCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1063,7 +1063,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuNCICachingCommand;
             m_DebugContextMenuNCICachingCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuNCICachingCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1076,7 +1076,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCompareToDiskCommand;
             m_DebugContextMenuCompareToDiskCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCompareToDiskCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1089,7 +1089,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuCCNCMachineCountCommand;
             m_DebugContextMenuCCNCMachineCountCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuCCNCMachineCountCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1102,7 +1102,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuDatabaseSimpleListCommand;
             m_DebugContextMenuDatabaseSimpleListCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuDatabaseSimpleListCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1115,7 +1115,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuAutoRenameCommand;
             m_DebugContextMenuAutoRenameCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuAutoRenameCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -1128,7 +1128,7 @@ namespace ZalvoBex.ViewModels.Planes
             ICommand oldVal = m_DebugContextMenuDumpXmlCommand;
             m_DebugContextMenuDumpXmlCommand = null; // don't want any getters/setters to hit the old disposed object
             RaisePropertyChanged("DebugContextMenuDumpXmlCommand");
-            if (oldVal is IDisposable x) x.Dispose();
+            if (oldVal is IDisposable disposable) disposable.Dispose();
             GC.KeepAlive(this);
         }
 

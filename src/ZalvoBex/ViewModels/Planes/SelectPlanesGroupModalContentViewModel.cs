@@ -21,9 +21,9 @@ namespace ZalvoBex.ViewModels.Planes
         /// </summary>
         private void OnDispose()
         {
-            var RetVal__ = this.m_TypedContent;
-            if (RetVal__ != null)
-                RetVal__.Dispose();
+            var typedContent = this.m_TypedContent;
+            if (typedContent != null)
+                typedContent.Dispose();
             global::System.GC.KeepAlive(this);
         }
 

@@ -37,11 +37,11 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroyRootGroupProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_RootGroup;
+            var rootGroup = this.m_RootGroup;
             this.m_RootGroup = null;
             RaisePropertyChanged("RootGroup");
-            if (RetVal__ != null)
-                RetVal__.Dispose();
+            if (rootGroup != null)
+                rootGroup.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
@@ -51,11 +51,11 @@ namespace ZalvoBex.ViewModels.Planes
         void DestroySelectedGroupProperty()
         {
             this.m_InPropertyDestroyer = true;
-            var RetVal__ = this.m_SelectedGroup;
+            var selectedGroup = this.m_SelectedGroup;
             this.m_SelectedGroup = null;
             RaisePropertyChanged("SelectedGroup");
-            if (RetVal__ != null)
-                RetVal__.Dispose();
+            if (selectedGroup != null)
+                selectedGroup.Dispose();
             global::System.GC.KeepAlive(this);
         }
 
