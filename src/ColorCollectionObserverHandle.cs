@@ -12,7 +12,7 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
   public unsafe ColorCollectionObserver* GetReference()
   {
     // The first word of the block is the collection pointer; no reference is added.
-    ColorCollectionObserver* result = (ColorCollectionObserver*) *(long*) this.pPtr;
+    ColorCollectionObserver* result = *(ColorCollectionObserver**)this.pPtr;
     System.GC.KeepAlive(this);
     return result;
   }

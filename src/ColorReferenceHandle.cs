@@ -13,7 +13,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   {
     // pPtr points at a block whose first word is the raw reference, so this reads that word
     // without adding a reference of its own.
-    IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
+    IColorReference* colorReferencePtr = *(IColorReference**)this.pPtr;
     // Stops the handle from being finalized while the raw pointer is still being read.
     GC.KeepAlive(this);
     return colorReferencePtr;
@@ -22,7 +22,7 @@ public sealed partial class ColorReferenceHandle : IDisposable
   [SpecialName]
   public unsafe IColorReference* op_MemberSelection()
   {
-    IColorReference* colorReferencePtr = (IColorReference*) *(long*) this.pPtr;
+    IColorReference* colorReferencePtr = *(IColorReference**)this.pPtr;
     GC.KeepAlive(this);
     return colorReferencePtr;
   }

@@ -22,7 +22,7 @@ public sealed partial class ColorWrappingHandle : IDisposable
       if (block != null)
         wrapping = Module1.ConstructColorWrapper(block, buffer);
       else
-        wrapping = (ColorWrappingBlock*) null;
+        wrapping = null;
       constructed = true;
     }
     finally
@@ -37,7 +37,7 @@ public sealed partial class ColorWrappingHandle : IDisposable
   public unsafe NativeColorBuffer* GetReference()
   {
     // The first word of the block holds the buffer pointer.
-    NativeColorBuffer* bufferPtr = (NativeColorBuffer*) *(long*) this.pPtr;
+    NativeColorBuffer* bufferPtr = *(NativeColorBuffer**)this.pPtr;
     GC.KeepAlive(this);
     return bufferPtr;
   }

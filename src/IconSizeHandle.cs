@@ -12,7 +12,7 @@ public sealed partial class IconSizeHandle : IDisposable
   public unsafe ITreeItem.IEditableIconSize* GetReference()
   {
     // The buffer's first word is the icon size pointer; no reference is added.
-    ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
+    ITreeItem.IEditableIconSize* editableIconSizePtr = *(ITreeItem.IEditableIconSize**)this.pPtr;
     GC.KeepAlive(this);
     return editableIconSizePtr;
   }
@@ -23,7 +23,7 @@ public sealed partial class IconSizeHandle : IDisposable
   [SpecialName]
   public unsafe ITreeItem.IEditableIconSize* op_MemberSelection()
   {
-    ITreeItem.IEditableIconSize* editableIconSizePtr = (ITreeItem.IEditableIconSize*) *(long*) this.pPtr;
+    ITreeItem.IEditableIconSize* editableIconSizePtr = *(ITreeItem.IEditableIconSize**)this.pPtr;
     GC.KeepAlive(this);
     return editableIconSizePtr;
   }

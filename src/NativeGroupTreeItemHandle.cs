@@ -12,7 +12,7 @@ public sealed partial class NativeGroupTreeItemHandle : IDisposable
   {
     // The first word of the pointed-to block holds the interface pointer, so this reads one
     // pointer-sized value through pPtr.
-    Cnc.Planes.Observable.IGroupTreeItem* result = (Cnc.Planes.Observable.IGroupTreeItem*) *(long*) this.pPtr;
+    Cnc.Planes.Observable.IGroupTreeItem* result = *(Cnc.Planes.Observable.IGroupTreeItem**)this.pPtr;
     // Keeps the handle reachable until the raw pointer is read, so a finalizer cannot free the
     // block mid-read.
     GC.KeepAlive(this);

@@ -13,7 +13,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   public unsafe Cnc.Planes.Observable.IImportNamedPlanes* GetNativePlanes()
   {
     // The interface pointer is the first pointer-sized word of the block.
-    Cnc.Planes.Observable.IImportNamedPlanes* result = (Cnc.Planes.Observable.IImportNamedPlanes*) *(long*) this.pPtr;
+    Cnc.Planes.Observable.IImportNamedPlanes* result = *(Cnc.Planes.Observable.IImportNamedPlanes**)this.pPtr;
     // Holds the handle alive until the raw read completes, so finalization cannot free the block
     // first.
     GC.KeepAlive(this);
@@ -23,7 +23,7 @@ public sealed partial class NativeImportNamedPlanesHandle : IDisposable
   [SpecialName]
   public unsafe Cnc.Planes.Observable.IImportNamedPlanes* op_MemberSelection()
   {
-    Cnc.Planes.Observable.IImportNamedPlanes* result = (Cnc.Planes.Observable.IImportNamedPlanes*) *(long*) this.pPtr;
+    Cnc.Planes.Observable.IImportNamedPlanes* result = *(Cnc.Planes.Observable.IImportNamedPlanes**)this.pPtr;
     GC.KeepAlive(this);
     return result;
   }

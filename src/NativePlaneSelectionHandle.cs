@@ -13,7 +13,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   public unsafe IPlaneSelection* GetPlaneSelection()
   {
     // The interface pointer is the first pointer-sized word of the block.
-    IPlaneSelection* result = (IPlaneSelection*) *(long*) this.pPtr;
+    IPlaneSelection* result = *(IPlaneSelection**)this.pPtr;
     // Keeps the handle reachable until the pointer has been read.
     GC.KeepAlive(this);
     return result;
@@ -22,7 +22,7 @@ public sealed partial class NativePlaneSelectionHandle : IDisposable
   [SpecialName]
   public unsafe IPlaneSelection* op_MemberSelection()
   {
-    IPlaneSelection* result = (IPlaneSelection*) *(long*) this.pPtr;
+    IPlaneSelection* result = *(IPlaneSelection**)this.pPtr;
     GC.KeepAlive(this);
     return result;
   }

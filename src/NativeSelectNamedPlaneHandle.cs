@@ -13,7 +13,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   public unsafe Cnc.Planes.Observable.ISelectNamedPlane* GetNativeSelection()
   {
     // Reads the interface pointer stored in the first word of the block.
-    Cnc.Planes.Observable.ISelectNamedPlane* result = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
+    Cnc.Planes.Observable.ISelectNamedPlane* result = *(Cnc.Planes.Observable.ISelectNamedPlane**)this.pPtr;
     // Keeps the handle alive through the read, so finalization cannot free the block early.
     GC.KeepAlive(this);
     return result;
@@ -22,7 +22,7 @@ public sealed partial class NativeSelectNamedPlaneHandle : IDisposable
   [SpecialName]
   public unsafe Cnc.Planes.Observable.ISelectNamedPlane* op_MemberSelection()
   {
-    Cnc.Planes.Observable.ISelectNamedPlane* result = (Cnc.Planes.Observable.ISelectNamedPlane*) *(long*) this.pPtr;
+    Cnc.Planes.Observable.ISelectNamedPlane* result = *(Cnc.Planes.Observable.ISelectNamedPlane**)this.pPtr;
     GC.KeepAlive(this);
     return result;
   }

@@ -9,12 +9,12 @@ public sealed partial class PlaneTreeItemHandle : IDisposable
     public unsafe Cnc.Planes.Observable.IPlaneTreeItem* op_MemberSelection()
     {
         // Reads the first eight bytes behind pPtr as the address of the tree item.
-        Cnc.Planes.Observable.IPlaneTreeItem* p = (Cnc.Planes.Observable.IPlaneTreeItem*)*(long*)pPtr;
+        Cnc.Planes.Observable.IPlaneTreeItem* result = *(Cnc.Planes.Observable.IPlaneTreeItem**)pPtr;
         // Keeps this wrapper alive until the read is done, so its finalizer cannot free the block
         // mid-read.
         GC.KeepAlive(this);
 
-        return p;
+        return result;
     }
 
     protected void Dispose(bool disposing)

@@ -12,7 +12,7 @@ public sealed partial class TreeItemHandle : IDisposable
   public unsafe ITreeItem* GetReference()
   {
     // The buffer's first word is the ITreeItem pointer.
-    ITreeItem* treeItemPtr = (ITreeItem*) *(long*) this.pPtr;
+    ITreeItem* treeItemPtr = *(ITreeItem**)this.pPtr;
     GC.KeepAlive(this);
     return treeItemPtr;
   }

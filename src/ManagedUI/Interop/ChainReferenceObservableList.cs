@@ -25,7 +25,7 @@ namespace ManagedUI.Interop
     private unsafe void Destroy()
     {
       this.m_spWrapping.reset();
-      this.m_ProxyWrapping = (ProxyWrapping) null;
+      this.m_ProxyWrapping = null;
       // Detaches the native collection observer before the handle is reset; this happens while
       // op_MemberSelection still returns a live pointer.
       Module1.DetachCollectionObserver(this.m_spCollectionObserver.op_MemberSelection());

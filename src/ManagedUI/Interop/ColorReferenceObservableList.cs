@@ -24,7 +24,7 @@ namespace ManagedUI.Interop
     private unsafe void Destroy()
     {
       this.m_spWrapping.reset();
-      this.m_ProxyWrapping = (ProxyWrapping) null;
+      this.m_ProxyWrapping = null;
       // The observer must be detached while its pointer is still valid, before the reset just
       // below.
       Module1.DetachCollectionObserver(this.m_spCollectionObserver.op_MemberSelection());

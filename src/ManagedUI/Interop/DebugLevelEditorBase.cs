@@ -170,7 +170,7 @@ namespace ManagedUI.Interop
             {
                 
                 // Shows the current value in braces, for example "{None}", in the debugger.
-                string str = (("{" + ((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)(this.Value)).ToString()) 
+                string str = (("{" + this.Value.ToString()) 
                             + "}");
                 System.GC.KeepAlive(this);
                 return str;

@@ -93,8 +93,7 @@ namespace ManagedUI.Interop
             get
             {
                 // Shows the CoordinateDisplay member name in braces in the debugger.
-                var result = "{" + Value.ToString() + "}";
-                return result;
+                return "{" + Value.ToString() + "}";
             }
         }
         #endregion        
@@ -163,13 +162,13 @@ namespace ManagedUI.Interop
                     {
                         try
                         {
-                            ((IDisposable)(m_spRecentValuesObserver)).Dispose();
+                            m_spRecentValuesObserver.Dispose();
                         }
                         finally
                         {
                             try
                             {
-                                ((IDisposable)(m_spStandardValuesObserver)).Dispose();
+                                m_spStandardValuesObserver.Dispose();
                             }
                             finally
                             {

@@ -234,13 +234,13 @@ namespace ManagedUI.Interop
                     {
                         try
                         {
-                            ((IDisposable)this.m_spRecentValuesObserver).Dispose();
+                            this.m_spRecentValuesObserver.Dispose();
                         }
                         finally
                         {
                             try
                             {
-                                ((IDisposable)this.m_spStandardValuesObserver).Dispose();
+                                this.m_spStandardValuesObserver.Dispose();
                             }
                             finally
                             {

@@ -101,8 +101,7 @@ namespace ManagedUI.Interop
             {
                 // Value is an enum, so ToString gives its member name, shown in braces in the
                 // debugger.
-                var result = "{" + Value.ToString() + "}";
-                return result;
+                return "{" + Value.ToString() + "}";
             }
         }
         #endregion        
@@ -172,13 +171,13 @@ namespace ManagedUI.Interop
                     {
                         try
                         {
-                            ((IDisposable)(m_spRecentValuesObserver)).Dispose();
+                            m_spRecentValuesObserver.Dispose();
                         }
                         finally
                         {
                             try
                             {
-                                ((IDisposable)(m_spStandardValuesObserver)).Dispose();
+                                m_spStandardValuesObserver.Dispose();
                             }
                             finally
                             {

@@ -19,7 +19,7 @@ namespace ManagedUI.Interop
         /// </summary>
         void DisposeCore()
         {
-            if (false == m_IsDisposed)
+            if (!m_IsDisposed)
             {
                 m_IsDisposed = true;
             }

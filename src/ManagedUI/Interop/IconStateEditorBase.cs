@@ -167,7 +167,7 @@ namespace ManagedUI.Interop
             {
                 
                 // Debugger shows the current icon state in braces, such as "{Value}".
-                string str = (("{" + ((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.IconState)(this.Value)).ToString()) 
+                string str = (("{" + this.Value.ToString()) 
                             + "}");
                 System.GC.KeepAlive(this);
                 return str;

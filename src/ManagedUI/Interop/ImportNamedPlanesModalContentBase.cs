@@ -30,7 +30,7 @@ namespace ManagedUI.Interop
     /// <summary>
     /// Exposes the typed content through the untyped contract; null while no content is set.
     /// </summary>
-    public override IViewModelBase Content => (IViewModelBase) this.TypedContent;
+    public override IViewModelBase Content => this.TypedContent;
 
     public virtual ImportNamedPlanesViewModel TypedContent
     {

@@ -38,12 +38,12 @@ namespace ManagedUI.Interop
       // lose handlers.
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
-        this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) this.m_PropertyChangedHandler, (Delegate) value);
+        this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine(this.m_PropertyChangedHandler, value);
         GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
-        this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) this.m_PropertyChangedHandler, (Delegate) value);
+        this.m_PropertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove(this.m_PropertyChangedHandler, value);
         GC.KeepAlive(this);
       }
     }
@@ -59,12 +59,12 @@ namespace ManagedUI.Interop
     {
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
-        this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine((Delegate) this.m_ErrorsChangedHandler, (Delegate) value);
+        this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine(this.m_ErrorsChangedHandler, value);
         GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
-        this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove((Delegate) this.m_ErrorsChangedHandler, (Delegate) value);
+        this.m_ErrorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove(this.m_ErrorsChangedHandler, value);
         GC.KeepAlive(this);
       }
     }
@@ -93,8 +93,8 @@ namespace ManagedUI.Interop
     {
       // Delegate equality matches target and method, so the same method bound to this instance
       // counts as a duplicate.
-      if (this.m_PropertyDestroyer == null || Array.LastIndexOf<Delegate>(this.m_PropertyDestroyer.GetInvocationList(), (Delegate) destroyer) == -1)
-        this.m_PropertyDestroyer = (Action) Delegate.Combine((Delegate) this.m_PropertyDestroyer, (Delegate) destroyer);
+      if (this.m_PropertyDestroyer == null || Array.LastIndexOf(this.m_PropertyDestroyer.GetInvocationList(), destroyer) == -1)
+        this.m_PropertyDestroyer = (Action) Delegate.Combine(this.m_PropertyDestroyer, destroyer);
       GC.KeepAlive(this);
     }
 

@@ -117,13 +117,13 @@ namespace ManagedUI.Interop
                     // The model observer is released before the native model it watches.
                     try
                     {
-                        ((IDisposable)this.m_spModelObserver).Dispose();
+                        this.m_spModelObserver.Dispose();
                     }
                     finally
                     {
                         try
                         {
-                            ((IDisposable)this.m_spNativeModel).Dispose();
+                            this.m_spNativeModel.Dispose();
                         }
                         finally
                         {

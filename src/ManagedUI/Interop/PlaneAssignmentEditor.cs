@@ -206,8 +206,7 @@ namespace ManagedUI.Interop
 			{
 				// Throws if the accessor returns null for a subclass's Value. An enum-typed Value
 				// never does.
-				string str = Value.ToString();
-				string result = "{" + str + "}";
+				string result = "{" + Value.ToString() + "}";
 				GC.KeepAlive(this);
 				return result;
 			}
@@ -236,11 +235,11 @@ namespace ManagedUI.Interop
 					{
 						try
 						{
-							((IDisposable)m_spRecentValuesObserver).Dispose();
+							m_spRecentValuesObserver.Dispose();
 						}
 						finally
 						{
-							((IDisposable)m_spStandardValuesObserver).Dispose();
+							m_spStandardValuesObserver.Dispose();
 						}
 					}
 				}

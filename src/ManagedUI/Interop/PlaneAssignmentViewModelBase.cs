@@ -169,11 +169,11 @@ namespace ManagedUI.Interop
 					// makes sure the model is freed even if the observer's disposal throws.
 					try
 					{
-						((IDisposable)m_spModelObserver).Dispose();
+						m_spModelObserver.Dispose();
 					}
 					finally
 					{
-						((IDisposable)m_spNativeModel).Dispose();
+						m_spNativeModel.Dispose();
 					}
 				}
 			}

@@ -41,7 +41,7 @@ namespace ManagedUI.Interop
 			{
 				if (observableItem != null)
 				{
-					((IDisposable)observableItem).Dispose();
+					observableItem.Dispose();
 				}
 			}
 			// The flag only guards OnFinalize. A second call still resets the handles and disposes
@@ -73,7 +73,7 @@ namespace ManagedUI.Interop
 		/// This cast relies on the base Items list being an ObservableCollection. Editing through
 		/// it raises this collection's change events.
 		/// </summary>
-		protected ObservableCollection<PlaneTreeItemViewModel> ObservableItems => (ObservableCollection<PlaneTreeItemViewModel>)(object)base.Items;
+		protected ObservableCollection<PlaneTreeItemViewModel> ObservableItems => (ObservableCollection<PlaneTreeItemViewModel>)base.Items;
 
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -90,11 +90,11 @@ namespace ManagedUI.Interop
 				{
 					try
 					{
-						((IDisposable)m_spCollectionObserver).Dispose();
+						m_spCollectionObserver.Dispose();
 					}
 					finally
 					{
-						((IDisposable)m_spWrapping).Dispose();
+						m_spWrapping.Dispose();
 					}
 				}
 			}

@@ -58,7 +58,7 @@ namespace ManagedUI.Interop
                     // item view-models.
                     foreach (var item in ObservableItems)
                     {
-                        (item as IDisposable)?.Dispose();
+                        item?.Dispose();
                     }
 
                     if (!this.m_IsDisposed)
@@ -74,13 +74,13 @@ namespace ManagedUI.Interop
                     // are released even if disposing an item throws.
                     try
                     {
-                        ((IDisposable)this.m_spCollectionObserver).Dispose();
+                        this.m_spCollectionObserver.Dispose();
                     }
                     finally
                     {
                         try
                         {
-                            ((IDisposable)this.m_spWrapping).Dispose();
+                            this.m_spWrapping.Dispose();
                         }
                         finally { }
                     }

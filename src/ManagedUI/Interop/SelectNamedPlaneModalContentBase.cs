@@ -30,7 +30,7 @@ namespace ManagedUI.Interop
     /// <summary>
     /// Untyped view of the typed content; null while none is set.
     /// </summary>
-    public override IViewModelBase Content => (IViewModelBase) this.TypedContent;
+    public override IViewModelBase Content => this.TypedContent;
 
     public virtual SelectNamedPlaneViewModel TypedContent
     {

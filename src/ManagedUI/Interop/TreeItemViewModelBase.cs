@@ -35,12 +35,12 @@ namespace ManagedUI.Interop
       // Synchronized on this instance, so concurrent handler changes never lose a subscription.
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
-        this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) this.propertyChangedHandler, (Delegate) value);
+        this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Combine(this.propertyChangedHandler, value);
         GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
-        this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) this.propertyChangedHandler, (Delegate) value);
+        this.propertyChangedHandler = (PropertyChangedEventHandler) Delegate.Remove(this.propertyChangedHandler, value);
         GC.KeepAlive(this);
       }
     }
@@ -70,12 +70,12 @@ namespace ManagedUI.Interop
     {
       [MethodImpl(MethodImplOptions.Synchronized)] add
       {
-        this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine((Delegate) this.errorsChangedHandler, (Delegate) value);
+        this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Combine(this.errorsChangedHandler, value);
         GC.KeepAlive(this);
       }
       [MethodImpl(MethodImplOptions.Synchronized)] remove
       {
-        this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove((Delegate) this.errorsChangedHandler, (Delegate) value);
+        this.errorsChangedHandler = (EventHandler<DataErrorsChangedEventArgs>) Delegate.Remove(this.errorsChangedHandler, value);
         GC.KeepAlive(this);
       }
     }
@@ -115,8 +115,8 @@ namespace ManagedUI.Interop
     protected void RegisterPropertyDestroyer(Action destroyer)
     {
       // Adds the destroyer only if it is not already registered, so it never runs twice.
-      if (this.m_PropertyDestroyer == null || Array.LastIndexOf((Array) this.m_PropertyDestroyer.GetInvocationList(), (object) destroyer) == -1)
-        this.m_PropertyDestroyer = (Action) Delegate.Combine((Delegate) this.m_PropertyDestroyer, (Delegate) destroyer);
+      if (this.m_PropertyDestroyer == null || Array.LastIndexOf(this.m_PropertyDestroyer.GetInvocationList(), destroyer) == -1)
+        this.m_PropertyDestroyer = (Action) Delegate.Combine(this.m_PropertyDestroyer, destroyer);
       GC.KeepAlive(this);
     }
 

@@ -162,11 +162,11 @@ namespace ManagedUI.Interop
 					// freed even if the observer's disposal throws.
 					try
 					{
-						((IDisposable)m_spModelObserver).Dispose();
+						m_spModelObserver.Dispose();
 					}
 					finally
 					{
-						((IDisposable)m_spNativeModel).Dispose();
+						m_spNativeModel.Dispose();
 					}
 				}
 			}

@@ -29,7 +29,7 @@ namespace ZalvoBex.ViewModels.Color
       // The field is cleared and the change raised before disposal, so listeners read null rather
       // than a disposed view model.
       EditableColorViewModel color = this.m_Color;
-      this.m_Color = (EditableColorViewModel) null;
+      this.m_Color = null;
       this.RaisePropertyChanged("Color");
       if (color != null)
         color.Dispose();

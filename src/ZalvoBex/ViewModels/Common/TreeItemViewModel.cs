@@ -111,7 +111,7 @@ namespace ZalvoBex.ViewModels.Common
             this.RaisePropertyChanged("Name");
             if (name != null)
             {
-                ((IDisposable)name).Dispose();
+                name.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -124,7 +124,7 @@ namespace ZalvoBex.ViewModels.Common
             this.RaisePropertyChanged("SatisfiesFilter");
             if (satisfiesFilter != null)
             {
-                ((IDisposable)satisfiesFilter).Dispose();
+                satisfiesFilter.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -141,7 +141,7 @@ namespace ZalvoBex.ViewModels.Common
             this.RaisePropertyChanged("IconSizeAs");
             if (iconSizeAs != null)
             {
-                ((IDisposable)iconSizeAs).Dispose();
+                iconSizeAs.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -201,12 +201,12 @@ namespace ZalvoBex.ViewModels.Common
         /// </summary>
         private void OnDragOverCommand(ManagedUI.Interop.DragDrop.DragEventArgsEx value)
         {
-            CommandMarshaller.DragOver((IDropTarget)this, value);
+            CommandMarshaller.DragOver(this, value);
         }
 
         private void OnDropCommand(ManagedUI.Interop.DragDrop.DragEventArgsEx value)
         {
-            CommandMarshaller.Drop((IDropTarget)this, value);
+            CommandMarshaller.Drop(this, value);
         }
 
         #endregion

@@ -93,7 +93,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		RaisePropertyChanged("Children");
 		if (children != null)
 		{
-			((IDisposable)children).Dispose();
+			children.Dispose();
 		}
 		// Keeps this object reachable until the destroyer finishes, so the finalizer cannot
 		// release native state mid-call.
@@ -111,7 +111,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		RaisePropertyChanged("LevelNumber");
 		if (levelNumber != null)
 		{
-			((IDisposable)levelNumber).Dispose();
+			levelNumber.Dispose();
 		}
 		GC.KeepAlive(this);
 	}
@@ -127,7 +127,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		RaisePropertyChanged("IsActiveLevel");
 		if (isActiveLevel != null)
 		{
-			((IDisposable)isActiveLevel).Dispose();
+			isActiveLevel.Dispose();
 		}
 		GC.KeepAlive(this);
 	}
@@ -143,7 +143,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		RaisePropertyChanged("IsLevelVisible");
 		if (isLevelVisible != null)
 		{
-			((IDisposable)isLevelVisible).Dispose();
+			isLevelVisible.Dispose();
 		}
 		GC.KeepAlive(this);
 	}
@@ -159,7 +159,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 		RaisePropertyChanged("EntityCount");
 		if (entityCount != null)
 		{
-			((IDisposable)entityCount).Dispose();
+			entityCount.Dispose();
 		}
 		GC.KeepAlive(this);
 	}
@@ -738,7 +738,7 @@ public class LevelTreeItemViewModel : TreeItemViewModel
 			}
 			finally
 			{
-				((IDisposable)m_spNativeModel).Dispose();
+				m_spNativeModel.Dispose();
 			}
 		}
 	}

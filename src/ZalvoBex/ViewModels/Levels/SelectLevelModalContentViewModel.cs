@@ -27,7 +27,7 @@ namespace ZalvoBex.ViewModels.Levels
 			SelectLevelViewModel typedContent = m_TypedContent;
 			if (typedContent != null)
 			{
-				((IDisposable)typedContent).Dispose();
+				typedContent.Dispose();
 			}
 			GC.KeepAlive(this);
 		}

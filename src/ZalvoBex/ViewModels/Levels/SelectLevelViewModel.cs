@@ -27,7 +27,7 @@ namespace ZalvoBex.ViewModels.Levels
 			RaisePropertyChanged("RootGroup");
 			if (rootGroup != null)
 			{
-				((IDisposable)rootGroup).Dispose();
+				rootGroup.Dispose();
 			}
 			GC.KeepAlive(this);
 		}
@@ -43,7 +43,7 @@ namespace ZalvoBex.ViewModels.Levels
 			RaisePropertyChanged("SelectedLevel");
 			if (selectedLevel != null)
 			{
-				((IDisposable)selectedLevel).Dispose();
+				selectedLevel.Dispose();
 			}
 			GC.KeepAlive(this);
 		}

@@ -44,7 +44,7 @@ namespace ZalvoBex.ViewModels.Planes
       // edit.
       this.m_InPropertyDestroyer = true;
       TreeItemViewModelCollection children = this.m_Children;
-      this.m_Children = (TreeItemViewModelCollection) null;
+      this.m_Children = null;
       this.RaisePropertyChanged("Children");
       if (children != null)
         children.Dispose();
@@ -75,7 +75,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand renameCommand = this.m_RenameCommand;
-      this.m_RenameCommand = (ICommand) null;
+      this.m_RenameCommand = null;
       this.RaisePropertyChanged("RenameCommand");
       // Commands need not implement IDisposable; those that don't are simply dropped.
       if (renameCommand is IDisposable disposable)
@@ -90,7 +90,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand deleteGroupCommand = this.m_DeleteGroupCommand;
-      this.m_DeleteGroupCommand = (ICommand) null;
+      this.m_DeleteGroupCommand = null;
       this.RaisePropertyChanged("DeleteGroupCommand");
       if (deleteGroupCommand is IDisposable disposable)
         disposable.Dispose();
@@ -104,7 +104,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand deleteGroupAndPlanesCommand = this.m_DeleteGroupAndPlanesCommand;
-      this.m_DeleteGroupAndPlanesCommand = (ICommand) null;
+      this.m_DeleteGroupAndPlanesCommand = null;
       this.RaisePropertyChanged("DeleteGroupAndPlanesCommand");
       if (deleteGroupAndPlanesCommand is IDisposable disposable)
         disposable.Dispose();
@@ -118,7 +118,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand groupSelectedCommand = this.m_GroupSelectedCommand;
-      this.m_GroupSelectedCommand = (ICommand) null;
+      this.m_GroupSelectedCommand = null;
       this.RaisePropertyChanged("GroupSelectedCommand");
       if (groupSelectedCommand is IDisposable disposable)
         disposable.Dispose();
@@ -132,7 +132,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand ungroupSelectedCommand = this.m_UngroupSelectedCommand;
-      this.m_UngroupSelectedCommand = (ICommand) null;
+      this.m_UngroupSelectedCommand = null;
       this.RaisePropertyChanged("UngroupSelectedCommand");
       if (ungroupSelectedCommand is IDisposable disposable)
         disposable.Dispose();
@@ -146,7 +146,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       ICommand toggleGroupExpansionCommand = this.m_ToggleGroupExpansionCommand;
-      this.m_ToggleGroupExpansionCommand = (ICommand) null;
+      this.m_ToggleGroupExpansionCommand = null;
       this.RaisePropertyChanged("ToggleGroupExpansionCommand");
       if (toggleGroupExpansionCommand is IDisposable disposable)
         disposable.Dispose();

@@ -24,7 +24,7 @@ namespace ZalvoBex.ViewModels.Planes
     /// <summary>
     /// Null content is skipped; a failure in disposal still lets base disposal run.
     /// </summary>
-    private void DisposeTypedContent() => ((IDisposable) this.m_TypedContent)?.Dispose();
+    private void DisposeTypedContent() => this.m_TypedContent?.Dispose();
 
     public override ImportNamedPlanesViewModel TypedContent => this.m_TypedContent;
 

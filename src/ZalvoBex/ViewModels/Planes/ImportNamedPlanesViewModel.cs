@@ -22,7 +22,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       GroupReferenceViewModel rootGroup = this.m_RootGroup;
-      this.m_RootGroup = (GroupReferenceViewModel) null;
+      this.m_RootGroup = null;
       this.RaisePropertyChanged("RootGroup");
       if (rootGroup != null)
         rootGroup.Dispose();
@@ -33,7 +33,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       EditableBoolViewModel selectAll = this.m_SelectAll;
-      this.m_SelectAll = (EditableBoolViewModel) null;
+      this.m_SelectAll = null;
       this.RaisePropertyChanged("SelectAll");
       if (selectAll != null)
         selectAll.Dispose();

@@ -23,7 +23,7 @@ namespace ZalvoBex.ViewModels.Planes
     /// <summary>
     /// Null content is skipped; base disposal still runs if this throws.
     /// </summary>
-    private void DisposeTypedContent() => ((IDisposable) this.m_TypedContent)?.Dispose();
+    private void DisposeTypedContent() => this.m_TypedContent?.Dispose();
 
     public override SelectNamedPlaneViewModel TypedContent => this.m_TypedContent;
 

@@ -22,7 +22,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       GroupReferenceViewModel rootGroup = this.m_RootGroup;
-      this.m_RootGroup = (GroupReferenceViewModel) null;
+      this.m_RootGroup = null;
       this.RaisePropertyChanged("RootGroup");
       if (rootGroup != null)
         rootGroup.Dispose();
@@ -37,7 +37,7 @@ namespace ZalvoBex.ViewModels.Planes
     {
       this.m_InPropertyDestroyer = true;
       PlaneReferenceViewModel selectedPlane = this.m_SelectedPlane;
-      this.m_SelectedPlane = (PlaneReferenceViewModel) null;
+      this.m_SelectedPlane = null;
       this.RaisePropertyChanged("SelectedPlane");
       if (selectedPlane != null)
         selectedPlane.Dispose();
