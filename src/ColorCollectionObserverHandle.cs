@@ -11,14 +11,14 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
 
   public unsafe ColorCollectionObserver* GetReference()
   {
-    // The first word of the block is the collection pointer; no reference is added.
+    // The first word of the block is the collection observer pointer; no reference is added.
     ColorCollectionObserver* result = *(ColorCollectionObserver**)this.pPtr;
     System.GC.KeepAlive(this);
     return result;
   }
 
   /// <summary>
-  /// Same read as GetReference, for pointer-member style access.
+  /// Same read as GetReference, for pointer-member style access, but a released block gives null.
   /// </summary>
   [SpecialName]
   public unsafe ColorCollectionObserver* op_MemberSelection()
@@ -30,7 +30,7 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
 
   public unsafe void reset()
   {
-    // Releases the observed collection; later reads return whatever the reset leaves in the block.
+    // Detaches and frees the collection observer; later reads return whatever the reset leaves in the block.
     Module1.ResetColorCollectionObserver(this.pPtr);
     System.GC.KeepAlive(this);
   }

@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using NativeInterop;
 
 /// <summary>
-/// Owning handle of a native values observer.
+/// Owning handle of a coordinate display model's native observer.
 /// </summary>
 public sealed partial class CoordinateDisplayObserverHandle : IDisposable
 {

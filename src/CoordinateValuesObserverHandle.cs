@@ -4,7 +4,7 @@ using ManagedUI.Interop;
 using NativeInterop;
 
 /// <summary>
-/// Owning handle of a native collection observer.
+/// Owning handle of a native values observer.
 /// </summary>
 public sealed partial class CoordinateValuesObserverHandle : IDisposable
 {

@@ -13,8 +13,7 @@ public sealed partial class IconSizeValuesObserverHandle : IDisposable
     #region ------------ Methods -------------
 
     /// <summary>
-    /// Dereferences the handle's block to get the stored observer pointer; the handle must not have
-    /// been reset or disposed.
+    /// Reads the stored observer pointer; null after reset or for a released block.
     /// </summary>
     public unsafe ManagedUI.Interop.IconSizeValueNode* op_MemberSelection()
     {

@@ -9,7 +9,7 @@ public sealed partial class LevelObserverHandle : IDisposable
 	private unsafe LevelObserverBlock* pPtr;
 
 	/// <summary>
-	/// GetValue and op_MemberSelection return the same stored pointer.
+	/// GetValue and op_MemberSelection return the same stored pointer; op_MemberSelection gives null for a released block.
 	/// </summary>
 	public unsafe LevelReferenceCollectionObserver* GetValue()
 	{

@@ -22,7 +22,7 @@ public sealed partial class NativeCollectionObserver : IDisposable
     }
 
     /// <summary>
-    /// Reads the same stored pointer as GetCollection.
+    /// Reads the same stored pointer as GetCollection; a released block gives null.
     /// </summary>
     public unsafe ManagedUI.Interop.CollectionObserverNative* op_MemberSelection()
     {

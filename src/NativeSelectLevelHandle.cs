@@ -26,7 +26,7 @@ public sealed partial class NativeSelectLevelHandle : IDisposable
 	}
 
 	/// <summary>
-	/// Deletes the native object via the native module; the handle stays alive for the whole call.
+	/// Drops the held select level; the handle stays alive for the whole call.
 	/// </summary>
 	public unsafe void reset()
 	{

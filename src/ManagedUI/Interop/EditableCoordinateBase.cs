@@ -97,7 +97,7 @@ namespace ManagedUI.Interop
             }
         }
         #endregion        
-        #region Memebers
+        #region Members
         private bool m_IsDisposed;
         private readonly CoordinateValuesObserverHandle m_spStandardValuesObserver;
         private readonly CoordinateValuesObserverHandle m_spRecentValuesObserver;
@@ -109,7 +109,7 @@ namespace ManagedUI.Interop
         }
 
         /// <summary>
-        /// Each observer is destroyed through its raw pointer, then its handle is reset so it holds
+        /// Each observer is detached through its raw pointer, then its handle is reset so it holds
         /// no stale pointer.
         /// </summary>
         unsafe private void Destroy()
@@ -146,7 +146,7 @@ namespace ManagedUI.Interop
             {
                 try
                 {
-                    // Observers are destroyed first, then the base model, then the observer
+                    // Observers are detached first, then the base model, then the observer
                     // handles, so no observer outlives the model it watches.
                     Destroy();
                 }

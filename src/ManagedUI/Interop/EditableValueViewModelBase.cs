@@ -24,8 +24,8 @@ namespace ManagedUI.Interop {
         private  EventHandler< DataErrorsChangedEventArgs >  m_ErrorsChangedHandler ;
         
         /// <summary>
-        /// Owned handle to the native editable offset method. It is disposed last, after the model
-        /// and the observer have been released.
+        /// Owned handle to the native editable offset method. It is disposed last, after the view
+        /// model's properties are destroyed and the observer is released.
         /// </summary>
         protected   readonly  EditableOffsetMethodHandle m_spNativeModel  ; 
         
@@ -132,7 +132,7 @@ namespace ManagedUI.Interop {
         {
             if (disposing)
             {
-                // The model is released before the observer and native handle are disposed. Nested
+                // The view model is torn down before the observer and native handle are disposed. Nested
                 // finally blocks run all three even when one throws.
                 try
                 {

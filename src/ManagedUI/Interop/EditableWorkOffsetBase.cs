@@ -105,7 +105,7 @@ namespace ManagedUI.Interop
             }
         }
         #endregion        
-        #region Memebers
+        #region Members
         private bool m_IsDisposed;
         private readonly WorkOffsetValuesObserverHandle m_spStandardValuesObserver;
         private readonly WorkOffsetValuesObserverHandle m_spRecentValuesObserver;
@@ -117,8 +117,8 @@ namespace ManagedUI.Interop
         }
 
         /// <summary>
-        /// Each native observer is destroyed through its raw pointer first, then the handle is
-        /// reset, so the handle never keeps a pointer to a destroyed observer.
+        /// Each native observer is detached through its raw pointer first, then the handle is
+        /// reset, so the handle never keeps a pointer to a detached observer.
         /// </summary>
         unsafe private void Destroy()
         {            
@@ -128,7 +128,7 @@ namespace ManagedUI.Interop
             m_spRecentValuesObserver.reset();
             
             // The flag is set even when the observers were already released; repeated calls still
-            // reach the native destroy calls.
+            // reach the native detach calls.
             if (!m_IsDisposed)
             {
                 m_IsDisposed = true;

@@ -242,7 +242,8 @@ public sealed partial class LevelCollectionObserverHandle : System.IDisposable
 
    #region Methods
    /// <summary>
-   /// Same as op_MemberSelection. Both read the observer pointer stored at the start of the block.
+   /// Reads the observer pointer stored at the start of the block, like op_MemberSelection, but
+   /// without its null for a released block.
    /// </summary>
    public unsafe ManagedUI.Interop.LevelCollectionObserver* GetPointer()
    {

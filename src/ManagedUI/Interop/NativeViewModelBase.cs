@@ -113,7 +113,7 @@ namespace ManagedUI.Interop
     }
 
     /// <summary>
-    /// Native teardown runs first; then the observer is disposed before the model it watches, each
+    /// The view model is torn down first; then the observer is disposed before the model it watches, each
     /// in a finally so that a failure does not leak the other.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]

@@ -13,7 +13,7 @@ using System.Windows.Input;
 namespace ManagedUI.Interop
 {
 	/// <summary>
-	/// The debugger shows the braced Value text, for example "{None}" for that enum member.
+	/// The debugger shows the braced Value text, for example "{Gview}" for that enum member.
 	/// </summary>
 	[DebuggerDisplay("{DebuggerDisplay,nq}")]
 	public abstract class PlaneAssignmentEditor : PlaneAssignmentViewModelBase, IDisposable

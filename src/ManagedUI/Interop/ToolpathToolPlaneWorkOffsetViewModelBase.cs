@@ -135,11 +135,10 @@ namespace ManagedUI.Interop {
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose(bool disposing)
         {
-            // On the finalizer path nothing is released here. The handle objects own finalizers of
-            // their own.
+            // On the finalizer path nothing is released here.
             if (disposing)
             {
-                // Order: the model is released first, then the observer, then the native model
+                // Order: the view model is torn down first, then the observer, then the native model
                 // handle. Each step runs in a finally, so a throw in one step does not skip the
                 // steps after it.
                 try

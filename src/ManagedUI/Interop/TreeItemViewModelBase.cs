@@ -121,7 +121,7 @@ namespace ManagedUI.Interop
     }
 
     /// <summary>
-    /// Native teardown first, then the observer, then the tree item handle, each guarded by
+    /// The view model is torn down first, then the observer, then the tree item handle, each guarded by
     /// finally.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]

@@ -1437,7 +1437,7 @@ namespace ZalvoBex.ViewModels.Planes
 
         #endregion
 
-        #region Priority 0: IDisposable.Dispose
+        #region IDisposable.Dispose
 
         /// <summary>
         /// The disposing path sets the flag first, then disposes the base, then the native model.
