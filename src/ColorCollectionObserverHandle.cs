@@ -9,7 +9,7 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
 {
   private unsafe ColorCollectionObserverBlock* pPtr;
 
-  public unsafe ColorCollectionObserver* GetReference()
+  public unsafe ColorCollectionObserver* GetValue()
   {
     // The first word of the block is the collection observer pointer; no reference is added.
     ColorCollectionObserver* result = *(ColorCollectionObserver**)this.pPtr;
@@ -18,7 +18,7 @@ public sealed partial class ColorCollectionObserverHandle : System.IDisposable
   }
 
   /// <summary>
-  /// Same read as GetReference, for pointer-member style access, but a released block gives null.
+  /// Same read as GetValue, for pointer-member style access, but a released block gives null.
   /// </summary>
   [SpecialName]
   public unsafe ColorCollectionObserver* op_MemberSelection()

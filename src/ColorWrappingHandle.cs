@@ -34,7 +34,7 @@ public sealed partial class ColorWrappingHandle : IDisposable
     this.pPtr = wrapping;
   }
 
-  public unsafe NativeColorBuffer* GetReference()
+  public unsafe NativeColorBuffer* GetValue()
   {
     // The first word of the block holds the buffer pointer.
     NativeColorBuffer* bufferPtr = *(NativeColorBuffer**)this.pPtr;

@@ -11,14 +11,14 @@ public sealed partial class GroupWrappingHandle : IDisposable
 	/// Allocates a 16-byte block and builds the wrapper in it. If the build throws, the block is
 	/// freed so nothing leaks. A null allocation leaves pPtr null.
 	/// </summary>
-	public unsafe GroupWrappingHandle(NativeGroupReferenceBuffer* t)
+	public unsafe GroupWrappingHandle(NativeGroupReferenceBuffer* buffer)
 	{
 		GroupWrappingBlock* block = (GroupWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
 		GroupWrappingBlock* created;
 		try
 		{
-			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, buffer) : null;
 			constructed = true;
 		}
 		finally

@@ -8,17 +8,17 @@ public sealed partial class LevelWrappingHandle : IDisposable
 	private unsafe LevelWrappingBlock* pPtr;
 
 	/// <summary>
-	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
+	/// Allocates a 16-byte holder for buffer. If the build throws, the holder is freed; a null
 	/// allocation leaves pPtr null.
 	/// </summary>
-	public unsafe LevelWrappingHandle(NativeLevelReferenceBuffer* t)
+	public unsafe LevelWrappingHandle(NativeLevelReferenceBuffer* buffer)
 	{
 		LevelWrappingBlock* block = (LevelWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
 		LevelWrappingBlock* created;
 		try
 		{
-			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, buffer) : null;
 			constructed = true;
 		}
 		finally

@@ -31,17 +31,17 @@ public sealed partial class EntityWrappingHandle : IDisposable
 	private unsafe EntityWrappingBlock* pPtr;
 
 	/// <summary>
-	/// Allocates a 16-byte holder for t. If the build throws, the holder is freed; a null
+	/// Allocates a 16-byte holder for buffer. If the build throws, the holder is freed; a null
 	/// allocation leaves pPtr null.
 	/// </summary>
-	public unsafe EntityWrappingHandle(NativeEntityBuffer* t)
+	public unsafe EntityWrappingHandle(NativeEntityBuffer* buffer)
 	{
 		EntityWrappingBlock* block = (EntityWrappingBlock*)Module1.@new(16ul);
 		bool constructed = false;
 		EntityWrappingBlock* created;
 		try
 		{
-			created = (block != null) ? Module1.ConstructWrapping(block, t) : null;
+			created = (block != null) ? Module1.ConstructWrapping(block, buffer) : null;
 			constructed = true;
 		}
 		finally

@@ -136,13 +136,13 @@ public static unsafe class Module1
     // The functions that the handles and view models call by name.
     public static void* @new(ulong size) => NativeMemory.AllocZeroed((nuint)size);
     public static void delete(void* p, ulong size) => NativeMemory.Free(p);
-    public static NativeInterop.ChainWrappingBlock* ConstructChainWrapper(NativeInterop.ChainWrappingBlock* block, NativeInterop.NativeChainBuffer* t) => Store(block, t);
+    public static NativeInterop.ChainWrappingBlock* ConstructChainWrapper(NativeInterop.ChainWrappingBlock* block, NativeInterop.NativeChainBuffer* buffer) => Store(block, buffer);
     public static NativeInterop.TreeItemWrappingBlock* ConstructWrapping(NativeInterop.TreeItemWrappingBlock* block, NativeInterop.NativeBlock* native) => Store(block, native);
     public static NativeInterop.LevelTreeWrappingBlock* ConstructWrapping(NativeInterop.LevelTreeWrappingBlock* block, NativeInterop.NativeLevelTreeItemBuffer* target) => Store(block, target);
     public static NativeInterop.ColorWrappingBlock* ConstructColorWrapper(NativeInterop.ColorWrappingBlock* block, NativeInterop.NativeColorBuffer* buffer) => Store(block, buffer);
-    public static NativeInterop.EntityWrappingBlock* ConstructWrapping(NativeInterop.EntityWrappingBlock* block, NativeInterop.NativeEntityBuffer* t) => Store(block, t);
-    public static NativeInterop.GroupWrappingBlock* ConstructWrapping(NativeInterop.GroupWrappingBlock* block, global::NativeGroupReferenceBuffer* t) => Store(block, t);
-    public static NativeInterop.LevelWrappingBlock* ConstructWrapping(NativeInterop.LevelWrappingBlock* block, global::NativeLevelReferenceBuffer* t) => Store(block, t);
+    public static NativeInterop.EntityWrappingBlock* ConstructWrapping(NativeInterop.EntityWrappingBlock* block, NativeInterop.NativeEntityBuffer* buffer) => Store(block, buffer);
+    public static NativeInterop.GroupWrappingBlock* ConstructWrapping(NativeInterop.GroupWrappingBlock* block, global::NativeGroupReferenceBuffer* buffer) => Store(block, buffer);
+    public static NativeInterop.LevelWrappingBlock* ConstructWrapping(NativeInterop.LevelWrappingBlock* block, global::NativeLevelReferenceBuffer* buffer) => Store(block, buffer);
     public static void DestroyHeader(NativeInterop.NativeHeader* block) => DestroyBuffer(block);
     public static void DestroyChainBuffer(NativeInterop.NativeChainBufferData* block) => DestroyBuffer(block);
     public static void DestroyColorBuffer(NativeInterop.NativeColorBufferData* block) => DestroyBuffer(block);

@@ -9,21 +9,21 @@ using NativeInterop;
 public sealed partial class ChainReferenceHandle : IDisposable {
     private unsafe ChainReferenceBlock* pPtr;
     public unsafe IChainReference* GetChainReference() {
-        IChainReference* t;
+        IChainReference* result;
         // The first pointer-sized field of the native block holds the chain reference. A null pPtr
         // faults here.
-        t = *(IChainReference**)pPtr;
+        result = *(IChainReference**)pPtr;
         // Keeps this wrapper reachable until the native read has finished, so its finalizer cannot
         // release pPtr while the pointer is still being used.
         System.GC.KeepAlive(this);
-        return t;
+        return result;
     }
     [SpecialName]
     public unsafe IChainReference* op_MemberSelection() {
-        IChainReference* t;
-        t = *(IChainReference**)pPtr;
+        IChainReference* result;
+        result = *(IChainReference**)pPtr;
         System.GC.KeepAlive(this);
-        return t;
+        return result;
     }
     public unsafe void reset() {
         Module1.ResetChainReference(pPtr);
@@ -165,10 +165,10 @@ namespace ManagedUI.Interop {
         [Browsable(false)]
         public unsafe IChainReference* RawNativeModel {
             get {
-                IChainReference* t;
-                t = m_spNativeModel.GetChainReference();
+                IChainReference* result;
+                result = m_spNativeModel.GetChainReference();
                 System.GC.KeepAlive(this);
-                return t;
+                return result;
             }
         }
         /// <summary>
@@ -255,33 +255,33 @@ namespace ZalvoBex.ViewModels.Chaining {
 }
 public sealed partial class ChainWrappingHandle : IDisposable {
     private unsafe ChainWrappingBlock* pPtr;
-    public unsafe ChainWrappingHandle(NativeChainBuffer* t) {
-        ChainWrappingBlock* p;
-        ChainWrappingBlock* s;
+    public unsafe ChainWrappingHandle(NativeChainBuffer* buffer) {
+        ChainWrappingBlock* block;
+        ChainWrappingBlock* wrapping;
         // Allocates raw storage of 16 bytes, then constructs the wrapper in place inside it.
-        p = (ChainWrappingBlock*)Module1.@new(16ul);
+        block = (ChainWrappingBlock*)Module1.@new(16ul);
         try {
-            if (p != null) {
-                s = Module1.ConstructChainWrapper(p, t);
+            if (block != null) {
+                wrapping = Module1.ConstructChainWrapper(block, buffer);
             } else {
                 // When allocation returns null, pPtr stays null and later pointer reads will
                 // fault.
-                s = null;
+                wrapping = null;
             }
-            pPtr = s;
+            pPtr = wrapping;
         } catch {
             // Construction threw, so the raw storage is freed here with the same size, and the
             // exception is passed on.
-            Module1.delete(p, 16ul);
+            Module1.delete(block, 16ul);
             throw;
         }
     }
     public unsafe NativeChainBuffer* GetChainPointer() {
-        NativeChainBuffer* t;
+        NativeChainBuffer* result;
         // The chain buffer pointer is stored in the block's first field.
-        t = *(NativeChainBuffer**)pPtr;
+        result = *(NativeChainBuffer**)pPtr;
         System.GC.KeepAlive(this);
-        return t;
+        return result;
     }
     public unsafe void reset() {
         Module1.ResetChainWrapper(pPtr);
@@ -317,17 +317,17 @@ public sealed partial class ChainObserverHandle : IDisposable {
     /// Reads the pointer held in the first field of the observer block.
     /// </summary>
     public unsafe ManagedUI.Interop.ChainCollectionObserver* GetValue() {
-        ManagedUI.Interop.ChainCollectionObserver* t;
-        t = *(ManagedUI.Interop.ChainCollectionObserver**)pPtr;
+        ManagedUI.Interop.ChainCollectionObserver* result;
+        result = *(ManagedUI.Interop.ChainCollectionObserver**)pPtr;
         System.GC.KeepAlive(this);
-        return t;
+        return result;
     }
     [SpecialName]
     public unsafe ManagedUI.Interop.ChainCollectionObserver* op_MemberSelection() {
-        ManagedUI.Interop.ChainCollectionObserver* t;
-        t = (ManagedUI.Interop.ChainCollectionObserver*)Module1.Held(pPtr);
+        ManagedUI.Interop.ChainCollectionObserver* result;
+        result = (ManagedUI.Interop.ChainCollectionObserver*)Module1.Held(pPtr);
         System.GC.KeepAlive(this);
-        return t;
+        return result;
     }
     public unsafe void reset() {
         Module1.ResetChainObserver(pPtr);

@@ -49,7 +49,7 @@ namespace ManagedUI.Interop
     {
       // Once the observer has been reset, change events are dropped so bound views do not update
       // from a torn-down collection.
-      if (this.m_spCollectionObserver.GetReference() == null)
+      if (this.m_spCollectionObserver.GetValue() == null)
         return;
       base.OnCollectionChanged(args);
     }
