@@ -20,11 +20,11 @@ public sealed partial class CoordinateDisplayObserverHandle : IDisposable
         if (disposing)
         {
             // Managed and native parts are freed together only when Dispose is called explicitly.
-            ReleaseAll();
+            DestroyPointer();
         }
         else
         {
-            ReleaseNative();
+            FinalizePointer();
         }
     }
 
@@ -39,13 +39,13 @@ public sealed partial class CoordinateDisplayObserverHandle : IDisposable
         pPtr = Module1.NewBlock<CoordinateDisplayObserverBlock>(p);
     }
 
-    private unsafe void ReleaseAll()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void ReleaseNative()
+    private void FinalizePointer()
     {
-        ReleaseAll();
+        DestroyPointer();
     }
 }

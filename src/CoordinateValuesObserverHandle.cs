@@ -27,11 +27,11 @@ public sealed partial class CoordinateValuesObserverHandle : IDisposable
         if (disposing)
         {
             // The finalizer path frees only native memory.
-            ReleaseAll();
+            DestroyPointer();
         }
         else
         {
-            ReleaseNative();
+            FinalizePointer();
         }
     }
 
@@ -46,13 +46,13 @@ public sealed partial class CoordinateValuesObserverHandle : IDisposable
         pPtr = Module1.NewBlock<CoordinateValuesObserverBlock>(p);
     }
 
-    private unsafe void ReleaseAll()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void ReleaseNative()
+    private void FinalizePointer()
     {
-        ReleaseAll();
+        DestroyPointer();
     }
 }

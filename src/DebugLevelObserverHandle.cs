@@ -20,11 +20,11 @@ public sealed partial class DebugLevelObserverHandle : IDisposable
         if (disposing)
         {
             // The finalizer path releases only the native block.
-            ReleaseAll();
+            DestroyPointer();
         }
         else
         {
-            ReleaseNative();
+            FinalizePointer();
         }
     }
 
@@ -39,13 +39,13 @@ public sealed partial class DebugLevelObserverHandle : IDisposable
         pPtr = Module1.NewBlock<DebugLevelObserverBlock>(p);
     }
 
-    private unsafe void ReleaseAll()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void ReleaseNative()
+    private void FinalizePointer()
     {
-        ReleaseAll();
+        DestroyPointer();
     }
 }

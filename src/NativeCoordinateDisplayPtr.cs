@@ -33,11 +33,11 @@ public sealed partial class NativeCoordinateDisplayPtr : IDisposable
         // Explicit disposal releases everything; the finalizer releases only native memory.
         if (disposing)
         {
-            ReleaseAll();
+            DestroyPointer();
         }
         else
         {
-            ReleaseNative();
+            FinalizePointer();
         }
     }
 
@@ -52,13 +52,13 @@ public sealed partial class NativeCoordinateDisplayPtr : IDisposable
         pPtr = Module1.NewBlock<NativeCoordinateDisplayBlock>(p);
     }
 
-    private unsafe void ReleaseAll()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void ReleaseNative()
+    private void FinalizePointer()
     {
-        ReleaseAll();
+        DestroyPointer();
     }
 }

@@ -34,11 +34,11 @@ public sealed partial class NativeDebugLevelPtr : IDisposable
         {
             // Managed parts are released only on explicit disposal; the finalizer frees native
             // memory alone.
-            ReleaseAll();
+            DestroyPointer();
         }
         else
         {
-            ReleaseNative();
+            FinalizePointer();
         }
     }
 
@@ -53,13 +53,13 @@ public sealed partial class NativeDebugLevelPtr : IDisposable
         pPtr = Module1.NewBlock<NativeDebugLevelBlock>(p);
     }
 
-    private unsafe void ReleaseAll()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, reset);
     }
 
-    private void ReleaseNative()
+    private void FinalizePointer()
     {
-        ReleaseAll();
+        DestroyPointer();
     }
 }

@@ -21,11 +21,11 @@ public sealed partial class PlaneTreeItemHandle : IDisposable
     {
         if (disposing)
         {
-            DestroyManaged();
+            DestroyPointer();
         }
         else
         {
-            FinalizeNative();
+            FinalizePointer();
         }
     }
 
@@ -42,13 +42,13 @@ public sealed partial class PlaneTreeItemHandle : IDisposable
         pPtr = Module1.NewBlock<NativeInterop.PlaneTreeItemBlock>(p);
     }
 
-    private unsafe void DestroyManaged()
+    private unsafe void DestroyPointer()
     {
         Module1.ReleaseBlock(ref pPtr, null);
     }
 
-    private void FinalizeNative()
+    private void FinalizePointer()
     {
-        DestroyManaged();
+        DestroyPointer();
     }
 }
