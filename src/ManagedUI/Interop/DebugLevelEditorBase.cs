@@ -170,10 +170,10 @@ namespace ManagedUI.Interop
             {
                 
                 // Shows the current value in braces, for example "{None}", in the debugger.
-                string str = (("{" + this.Value.ToString()) 
+                string result = (("{" + this.Value.ToString()) 
                             + "}");
                 System.GC.KeepAlive(this);
-                return str;
+                return result;
             }
         }
         #region MemberClass readonly fields

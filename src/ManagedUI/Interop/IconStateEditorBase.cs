@@ -167,10 +167,10 @@ namespace ManagedUI.Interop
             {
                 
                 // Debugger shows the current icon state in braces, such as "{Value}".
-                string str = (("{" + this.Value.ToString()) 
+                string result = (("{" + this.Value.ToString()) 
                             + "}");
                 System.GC.KeepAlive(this);
-                return str;
+                return result;
             }
         }
         #region MemberClass readonly fields
