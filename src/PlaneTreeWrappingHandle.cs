@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 public sealed partial class PlaneTreeWrappingHandle : IDisposable
 {
 	/// <summary>
-	/// The native block's first field holds the plane tree wrapping block pointer.
+	/// The native block's first field holds the NativeGroupTreeItemBuffer pointer.
 	/// </summary>
 	private unsafe NativeInterop.PlaneTreeWrappingBlock* pPtr;
 

@@ -5,7 +5,7 @@ namespace ZalvoBex.ViewModels.Levels
 {
 /// <summary>
 /// Managed collection over a native level-tree item collection; the native pointer is reinterpreted
-/// as the base collection handle type.
+/// as the native collection type that the base constructor expects.
 /// </summary>
 public class LevelTreeItemViewModelCollection : LevelTreeItemCollection
 {
