@@ -63,7 +63,7 @@ namespace ManagedUI.Interop
         {
             // Enum.Parse throws for a null string or an unknown name; the parameter must be a
             // CoordinateDisplay member name such as "Undefined".
-            Value = (PlaneTreeItemViewModel.CoordinateDisplay)Enum.Parse(PlaneTreeItemViewModel.CoordinateDisplay.Undefined.GetType(), value);
+            Value = (PlaneTreeItemViewModel.CoordinateDisplay)Enum.Parse(typeof(PlaneTreeItemViewModel.CoordinateDisplay), value);
         }       
         #endregion
         #endregion

@@ -47,7 +47,7 @@ namespace ManagedUI.Interop
         /// </summary>
         private void OnAssignValueCommand(string value)
         {
-            this.Value = ((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)(System.Enum.Parse(ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel.None.GetType(), value)));
+            this.Value = ((ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel)(System.Enum.Parse(typeof(ZalvoBex.ViewModels.Planes.PlaneTreeItemViewModel.DebugLevel), value)));
             System.GC.KeepAlive(this);
         }
         

@@ -60,7 +60,7 @@ namespace ManagedUI.Interop
         /// </summary>
         private void OnAssignValueCommand(string value)
         {
-            this.Value = (TreeItemViewModel.IconSize)Enum.Parse(TreeItemViewModel.IconSize.Undefined.GetType(), value);
+            this.Value = (TreeItemViewModel.IconSize)Enum.Parse(typeof(TreeItemViewModel.IconSize), value);
             GC.KeepAlive(this);
         }
 

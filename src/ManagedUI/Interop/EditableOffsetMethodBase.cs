@@ -301,8 +301,7 @@ namespace ManagedUI.Interop {
         /// Otherwise Enum.Parse throws, and a null string throws ArgumentNullException.
         /// </summary>
         private void OnAssignValueCommand(string value) {
-            // Any enum member serves to obtain the enum type for parsing.
-            Value = (ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod)Enum.Parse(ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod.Automatic.GetType(), value);
+            Value = (ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod)Enum.Parse(typeof(ZalvoBex.ViewModels.Toolpath.ToolpathToolPlaneWorkOffsetViewModel.OffsetMethod), value);
             GC.KeepAlive(this); 
         }
 

@@ -59,7 +59,7 @@ namespace ManagedUI.Interop
          // Enum.Parse throws on null, on empty text, or on a name that is not a member, and it is
          // case-sensitive. A numeric string parses even if no member has that number. For example,
          // "Open" gives AggregateIcon.Open.
-         Value = (GroupTreeItemViewModel.AggregateIcon)Enum.Parse(GroupTreeItemViewModel.AggregateIcon.Open.GetType(), value);
+         Value = (GroupTreeItemViewModel.AggregateIcon)Enum.Parse(typeof(GroupTreeItemViewModel.AggregateIcon), value);
       }
       #endregion
 

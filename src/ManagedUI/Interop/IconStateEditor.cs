@@ -64,7 +64,7 @@ namespace ManagedUI.Interop
             // Parsing is case-sensitive; a name not in IconState, or an empty string, throws
             // ArgumentException and Value keeps its old state, while null throws
             // ArgumentNullException.
-            Value = (PlaneTreeItemViewModel.IconState)Enum.Parse(PlaneTreeItemViewModel.IconState.Undefined.GetType(), value);
+            Value = (PlaneTreeItemViewModel.IconState)Enum.Parse(typeof(PlaneTreeItemViewModel.IconState), value);
 
             // don't remove... GC optimizing away everything
             // see: http://www.codeproject.com/KB/mcpp/GC_KeepAlive.aspx

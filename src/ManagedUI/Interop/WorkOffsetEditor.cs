@@ -68,7 +68,7 @@ namespace ManagedUI.Interop
         {
             // Enum.Parse throws on a null string or a name that is not a WorkOffsetDisplay member,
             // so the command parameter must be a member name such as "Automatic".
-            Value = (PlaneTreeItemViewModel.WorkOffsetDisplay)Enum.Parse(PlaneTreeItemViewModel.WorkOffsetDisplay.Automatic.GetType(), value);
+            Value = (PlaneTreeItemViewModel.WorkOffsetDisplay)Enum.Parse(typeof(PlaneTreeItemViewModel.WorkOffsetDisplay), value);
         }       
         #endregion
         #endregion
